@@ -1,0 +1,50 @@
+using PriroRel.MyViews;
+using PriroRel.WPF.Renderers.Helpers;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Xamarin.Forms.Platform.WPF;
+
+namespace PriroRel.WPF.Renderers
+{
+    class NativeTouchReceiverViewRenderer : ViewRenderer<Xamarin.Forms.View, Grid>
+    {
+        NativeTouchReceiverView _View;
+        private RendererNavigationHelper _Helper;
+       
+        protected override void OnElementChanged(Xamarin.Forms.Platform.WPF.ElementChangedEventArgs<Xamarin.Forms.View> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement != null)
+            {
+                if (_Helper != null)
+                {
+                    _Helper.ResetControl();
+                }
+                _Helper = null;
+            }
+
+            if ((e.NewElement != null) && (_Helper == null))
+            {
+               _View= (NativeTouchReceiverView)e.NewElement;
+
+                if (Control == null)
+                {
+                    
+                    var grid1 = new Grid();                    
+                    SetNativeControl(grid1);
+                    _Helper = new RendererNavigationHelper(grid1, _View, _View._FormsMyControlHelper);                   
+                    grid1.Background = System.Windows.Media.Brushes.Transparent;
+                   
+                }
+            }
+
+
+        }
+        
+        public bool CapturePointer(bool enable)
+        {
+            return false;
+        }
+
+    }
+}
