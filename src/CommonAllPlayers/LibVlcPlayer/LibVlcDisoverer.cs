@@ -38,7 +38,10 @@ namespace CommonAllPlayers.LibVlcPlayer
             _MediaDiscoverer = new MediaDiscoverer(libvlc, name );
             _MediaDiscoverer.Stopped += _MediaDiscoverer_Stopped;
             if (_MediaDiscoverer.Start() == false)
+            {
+                _MediaDiscoverer = null;
                 return false;
+            }
 
             Task.Run(() =>
             {

@@ -1,11 +1,8 @@
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlaybackToolsUI;
 using System.Collections.Generic;
 using Tools;
 using UIC;
-using UIC.AppWindows;
-using UIC.Widgets;
 
 namespace CommonAllPlayers.LibVlcPlayer
 {

@@ -1,0 +1,71 @@
+using System.IO;
+using System.Threading;
+using CommonAllPlayers.LibVlcPlayer;
+using CPC.Engines.Settings;
+using LibVLCSharp.Shared;
+using Tools;
+using Xunit;
+
+namespace Program.Tests.CommonAllPlayers
+{
+    public class LibVlcTests
+    {
+        [Fact]
+        public void AudioDevicesAreLibVlcsOwn()
+        {
+            UIC.PlatformDepended.ILibVlc api = new LibVlcPlatformDepended();
+            var devices = api.LibVlc_GetAudioDevices();
+
+            using (var libVLC = new LibVLC())
+            using (var player = new MediaPlayer(libVLC))
+            {
+                Assert.Equal(player.AudioOutputDeviceEnum.Length, devices.Count);
+                foreach (var device in player.AudioOutputDeviceEnum)
+                    Assert.Equal(device.Description, devices[device.DeviceIdentifier]);
+            }
+        }
+
+        [Fact]
+        public void DiscovererWithoutDaemonFailsAndStopsCleanly()
+        {
+            var discoverer = new LibVlcDiscoverer();
+            bool called = false;
+            Assert.False(discoverer.Start("lan", list => called = true));
+            discoverer.Stop();
+            Assert.False(called);
+            LibVlcApiManager.Free();
+        }
+
+        static string PlayMissingFileAndReadLog(int logLevel)
+        {
+            CpcEnginesOptions.LogEnabled = logLevel;
+            LibVlcApiManager._Log = null;
+            string logFile = Path.Combine(MyFolders.GetLogsPath().GetPath(), "libvlc.log");
+            File.Delete(logFile);
+
+            var libVLC = LibVlcApiManager.GetLib();
+            using (var media = new Media(libVLC, "file:///no/such/film.ts", FromType.FromLocation))
+            using (var player = new MediaPlayer(media))
+            {
+                player.Play();
+                for (int i = 0; i < 50 && !File.Exists(logFile); i++)
+                    Thread.Sleep(100);
+                player.Stop();
+            }
+            LibVlcApiManager.Free();
+            return File.Exists(logFile) ? File.ReadAllText(logFile) : "";
+        }
+
+        [Fact]
+        public void LogWritesLibVlcMessagesFromNormal()
+        {
+            Assert.Contains("no/such/film.ts", PlayMissingFileAndReadLog(ELogLevel.Normal));
+        }
+
+        [Fact]
+        public void LogStaysEmptyBelowNormal()
+        {
+            Assert.Equal("", PlayMissingFileAndReadLog(ELogLevel.Off));
+        }
+    }
+}
