@@ -1,7 +1,6 @@
 using CPC;
 using System.Windows.Controls;
 using CPC.Engines;
-using CPC.Utils;
 using Xamarin.Forms;
 
 namespace JalneRia

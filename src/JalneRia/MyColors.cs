@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CPC.Managers;
-using CPC.Steema;
 using UIC.Managers;
 using Xamarin.Forms;
 

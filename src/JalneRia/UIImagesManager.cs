@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using CPC.Customization;
 using CPC.Managers;
+#if CHANNEL_LIST
 using CPC.TV;
 using Tools;
 using Tools.ChLogos;
+#endif
 using UIC;
 using Xamarin.Forms;
 
@@ -63,6 +65,7 @@ namespace JalneRia
       UIImages.UicReset();
     }
 
+#if CHANNEL_LIST
     public static MyImageSource GetChannelLogo(ChList.Node node)
     {
       MyImageSource myImageSource = new MyImageSource();
@@ -100,5 +103,6 @@ namespace JalneRia
           return (MyImageSource) null;
       }
     }
+#endif
   }
 }

@@ -16,5 +16,11 @@ namespace Tools
             Directory.CreateDirectory(path);
             return new PclFolder(path);
         }
+
+        // The folder the program runs from.
+        public static PclFolder GetApplicationPath()
+        {
+            return new PclFolder(AppDomain.CurrentDomain.BaseDirectory);
+        }
     }
 }
