@@ -8,7 +8,6 @@ using BaseEngine;
 using BaseTypes;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.BaseTypes;
 
 namespace EngineWrapper.ProgEngine
 {

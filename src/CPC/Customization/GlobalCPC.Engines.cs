@@ -1,0 +1,9 @@
+namespace CPC.Customization
+{
+    // What the program's build makes possible: the engines' flags.
+    public static partial class GlobalCPC
+    {
+        // The vendor's DVB engine can be used (WPFLoading sets it as IsMeldaTraEnginePossible: one flag, this name).
+        public static bool IsProgDVBEnginePossible;
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Runtime.InteropServices;
+using BaseEngine;
+using BaseEngine.VideoSurface;
+using BaseTypes;
+using CPC.Engines.ProgEngine;
+using EngineWrapper.ProgEngine;
+
+namespace CPC.Engines
+{
+    // The engine's calls back into the program (registered by DirectEngineAPI through CPAPI_SetBackApi, in this order):
+    // each handler hands the engine's event to the part of the program that listens for it.
+    public static class DirectEngineApiBackApi
+    {
+        private const CallingConvention CALL_Convention = CallingConvention.Cdecl;
+        private const CharSet API_CharSet = CharSet.Unicode;
+
+        // What the engine asks of the program that created it.
+        public static IDirectEngineApiBackApiOwner Owner;
+
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnAddEpgEventHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string epgEvent);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnGraphEventHandler(int graphID);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnAfterScanTransponderHandler(int channelsFound);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnChangeTunerStateHandler(uint devID, int state);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnMediaPropertiesHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string properties);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnNotSupportedChannelHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string reason);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnTextSubtitlesHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string text);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnBitmapSubtitlesHandler(int graphID, IntPtr bitmap);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnUpdateDynamicUrlHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string url);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnUpdateRecordStateHandler(int graphID, int recordID);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnVideoSizeHandler(int graphID, int width, int height, int ratioX, int ratioY);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void UiCallHandler();
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnMPOpenUrlHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string url);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnChangePlaybackModeHandler(int setChannelID, int playerWay);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnChannelTextInfoHandler(int graphID, [MarshalAs(UnmanagedType.LPWStr)] string text);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnPlaybackFinishedHandler(int graphID);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnOnUiCommandHandler(int cmd, [MarshalAs(UnmanagedType.LPWStr)] string parameters);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnRemoteControlKeyHandler(int key);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnMosaicImageHandler(int index, IntPtr bitmap);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnRequestRecreateOfSurfaceHandler(int graphID);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnOnChangeSpdifOverPcmModeHandler([MarshalAs(UnmanagedType.I1)] bool spdifOverPcm);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnUiRecordStartStopHandler(int graphID, [MarshalAs(UnmanagedType.I1)] bool start);
+        [UnmanagedFunctionPointer(CALL_Convention, CharSet = API_CharSet)] public delegate void OnUiRecordTrafficHandler(int recordID, long bytes);
+
+        // A graph's playback is inited: its render can be set up.
+        public static void OnGraphEvent(int graphID)
+        {
+            EngineEvents.AsyncRaiseAfterInitPlayback(new GraphID(graphID));
+        }
+
+        public static void OnVideoSize(int graphID, int width, int height, int ratioX, int ratioY)
+        {
+            EngineEvents.RaiseVideoSize(new GraphID(graphID), width, height, new Ratio(ratioX, ratioY), false);
+        }
+
+        public static void OnPlaybackFinished(int graphID)
+        {
+            StaticEngineEvents.DoPlaybackFinished(new GraphID(graphID));
+        }
+
+        // The bitmaps are the program's to free; none of their viewers is in the build yet.
+        public static void OnBitmapSubtitles(int graphID, IntPtr bitmap)
+        {
+            DirectEngineAPI.FreeBitmap(bitmap);
+        }
+
+        public static void OnMosaicImage(int index, IntPtr bitmap)
+        {
+            DirectEngineAPI.FreeBitmap(bitmap);
+        }
+
+        // The listeners of these (EPG, scanner, tuner state, subtitles, records, UI commands, remote keys, ...) are not in the build yet:
+        // the events are let go until the issues that bring them in.
+        public static void OnAddEpgEvent(int graphID, string epgEvent) { }
+        public static void OnAfterScanTransponder(int channelsFound) { }
+        public static void OnChangeTunerState(uint devID, int state) { }
+        public static void OnMediaProperties(int graphID, string properties) { }
+        public static void OnNotSupportedChannel(int graphID, string reason) { }
+        public static void OnTextSubtitles(int graphID, string text) { }
+        public static void OnUpdateDynamicUrl(int graphID, string url) { }
+        public static void OnUpdateRecordState(int graphID, int recordID) { }
+        public static void UiCall() { }
+        public static void OnMPOpenUrl(int graphID, string url) { }
+        public static void OnChangePlaybackMode(int setChannelID, int playerWay) { }
+        public static void OnChannelTextInfo(int graphID, string text) { }
+        public static void OnOnUiCommand(int cmd, string parameters) { }
+        public static void OnRemoteControlKey(int key) { }
+        public static void OnRequestRecreateOfSurface(int graphID) { }
+        public static void OnOnChangeSpdifOverPcmMode(bool spdifOverPcm) { }
+        public static void OnUiRecordStartStop(int graphID, bool start) { }
+        public static void OnUiRecordTraffic(int recordID, long bytes) { }
+    }
+}
