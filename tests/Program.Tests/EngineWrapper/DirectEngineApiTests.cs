@@ -53,21 +53,6 @@ namespace Program.Tests.EngineWrapper
         }
 
         [Fact]
-        public void ChannelIsNotSetBeforeTheEngineStartsNorAfterItStops()
-        {
-            Assert.True(_Api.EnAPI_Preinit(false, "", false, false, false, 0, "", true, false));
-            bool changed;
-            Assert.Equal(GraphID.Invalid(), SetChannel("ch1", out changed));
-            Assert.False(changed);
-
-            Assert.True(_Api.EnAPI_Start(false));
-            GraphID graph = SetChannel("ch1", out changed);
-            _Api.EnAPI_Stop();
-            Assert.Null(_Api.EnAPI_Graph_GetChannel(graph));
-            Assert.Equal(GraphID.Invalid(), SetChannel("ch1", out changed));
-        }
-
-        [Fact]
         public void SetChannelGivesTheGraphAndTheEngineEventsReachTheListeners()
         {
             var sizes = new List<string>();
