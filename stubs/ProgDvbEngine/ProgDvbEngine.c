@@ -56,10 +56,17 @@ static int u16eq(const wchar16 *a, const wchar16 *b)
     return b && n == u16len(b) && memcmp(a, b, n * sizeof(wchar16)) == 0;
 }
 
-static Graph *find(int id)
+/* The graph a call names (0: the current graph), or 0 when it names none. */
+static int graph_id(int id)
 {
     if (id == 0) id = g_Current;
-    return id > 0 && id <= MAX_GRAPHS && g_Graphs[id].used ? &g_Graphs[id] : NULL;
+    return id > 0 && id <= MAX_GRAPHS && g_Graphs[id].used ? id : 0;
+}
+
+static Graph *find(int id)
+{
+    id = graph_id(id);
+    return id ? &g_Graphs[id] : NULL;
 }
 
 static void drop(int id)
@@ -72,10 +79,10 @@ static void drop(int id)
 /* Sets the channel of a graph (a new one when the id names none) and calls what an engine calls then. */
 static int set_channel(int graphID, const wchar16 *channel)
 {
-    int id = 0, changed;
+    int id, changed;
     if (!g_Started) return -1;
-    if (find(graphID)) id = graphID ? graphID : g_Current;
-    else for (id = 1; id <= MAX_GRAPHS && g_Graphs[id].used; id++) ;
+    id = graph_id(graphID);
+    if (!id) for (id = 1; id <= MAX_GRAPHS && g_Graphs[id].used; id++) ;
     if (id > MAX_GRAPHS) return -1;
     changed = !u16eq(channel, g_Graphs[id].channel);
     free(g_Graphs[id].channel);
@@ -132,7 +139,8 @@ EXPORT wchar16 *CPAPI_Graph_GetChannel(int graphID)
 
 EXPORT void CPAPI_StopChannel(int graphID)
 {
-    if (find(graphID)) drop(graphID ? graphID : g_Current);
+    int id = graph_id(graphID);
+    if (id) drop(id);
 }
 
 EXPORT uint8_t CPAPI_Graph_Pause(int graphID)
@@ -147,15 +155,17 @@ EXPORT uint8_t CPAPI_Graph_IsPaused(int graphID) { Graph *g = find(graphID); ret
 
 EXPORT uint8_t CPAPI_Graph_Select(int graphID)
 {
-    if (!find(graphID)) return 0;
-    if (graphID) g_Current = graphID;
+    int id = graph_id(graphID);
+    if (!id) return 0;
+    g_Current = id;
     return 1;
 }
 
 EXPORT uint8_t CPAPI_Graph_Close(int graphID)
 {
-    if (!find(graphID)) return 0;
-    drop(graphID ? graphID : g_Current);
+    int id = graph_id(graphID);
+    if (!id) return 0;
+    drop(id);
     return 1;
 }
 
