@@ -39,6 +39,7 @@ namespace CommonAllPlayers.LibVlcPlayer
             _MediaDiscoverer.Stopped += _MediaDiscoverer_Stopped;
             if (_MediaDiscoverer.Start() == false)
             {
+                _MediaDiscoverer.Dispose();
                 _MediaDiscoverer = null;
                 return false;
             }

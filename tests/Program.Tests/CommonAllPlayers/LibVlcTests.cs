@@ -46,10 +46,12 @@ namespace Program.Tests.CommonAllPlayers
             var libVLC = LibVlcApiManager.GetLib();
             using (var media = new Media(libVLC, "file:///no/such/film.ts", FromType.FromLocation))
             using (var player = new MediaPlayer(media))
+            using (var failed = new ManualResetEventSlim())
             {
+                // libvlc logs why the input can't be opened before it reports the error.
+                player.EncounteredError += (s, e) => failed.Set();
                 player.Play();
-                for (int i = 0; i < 50 && !File.Exists(logFile); i++)
-                    Thread.Sleep(100);
+                Assert.True(failed.Wait(5000));
                 player.Stop();
             }
             LibVlcApiManager.Free();
