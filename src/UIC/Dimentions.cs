@@ -6,7 +6,8 @@ namespace UIC
     // The sizes of the UI, in device-independent units. The borders may be set by a skin.
     public static class Dimentions
     {
-        public static double LeftRightBorder = 8;
+        public static float LeftRightBorder = 8;
+        public static double EpgDurationLineHeight = 4;
         public static double ChannelsItemsBorderDip = 4;
         public static double Font_ExtraLarge = 24;
 
@@ -22,7 +23,7 @@ namespace UIC
         {
             switch (name)
             {
-                case "LeftRightBorder": LeftRightBorder = Tools.MyStrings.SafeToDouble1(value); return true;
+                case "LeftRightBorder": LeftRightBorder = (float)Tools.MyStrings.SafeToDouble1(value); return true;
                 case "ChannelsItemsBorderDip": ChannelsItemsBorderDip = Tools.MyStrings.SafeToDouble1(value); return true;
             }
             return false;

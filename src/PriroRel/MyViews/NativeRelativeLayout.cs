@@ -1,4 +1,4 @@
-using NativeGradientBackground;
+using static PriroRel.MyViews.NativeGradientBackground;
 using PriroRel.MyViews.Helpers;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
 using NoPCL;
 using PriroRel.MyViews.Skia;
 using JalneRia;
@@ -230,7 +229,7 @@ namespace PriroRel.MyViews
                         divider = (float)(w - _LeftBorder * 2) / width;
                         pnt.TextSize = (float)Math.Min(pnt.TextSize * divider * AVSettings.SubtitlesScale, OSDValues.Subtitles.MaxSubtitlesSize);
 
-                        width = pnt.MeasureText("WWWWW") * _CharsPerLine / 5;
+                        width = pnt.MeasureText("WWWWW") * cpl / 5;
 
                         var vStrHeight = pnt.TextSize + 1;
 
@@ -281,8 +280,6 @@ namespace PriroRel.MyViews
                     var newColorIndex = cc - 16;
                     if (newColorIndex >= 0 && newColorIndex <= 7)
                     {
-                        inside = GetColor(newColorIndex);
-                        outline = newColorIndex >= 4 ? SKColors.Black : SKColors.White;
                         i = j;
                         break;
                     }
@@ -342,6 +339,7 @@ namespace PriroRel.MyViews
                     if (newColorIndex >= 0 && newColorIndex <= 7)
                     {
                         inside = GetColor(newColorIndex);
+                        outline = newColorIndex >= 4 ? SKColors.Black : SKColors.White;
                     }
                     start = i + 1;
                 }

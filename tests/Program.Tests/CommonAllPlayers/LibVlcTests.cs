@@ -36,7 +36,8 @@ namespace Program.Tests.CommonAllPlayers
             LibVlcApiManager.Free();
         }
 
-        static string PlayMissingFileAndReadLog(int logLevel)
+        // The log once it holds the awaited text (libvlc may write it after the error event), or after 5 s.
+        static string PlayMissingFileAndReadLog(int logLevel, string awaited = null)
         {
             CpcEnginesOptions.LogEnabled = logLevel;
             LibVlcApiManager._Log = null;
@@ -54,6 +55,8 @@ namespace Program.Tests.CommonAllPlayers
                 Assert.True(failed.Wait(5000));
                 player.Stop();
             }
+            for (int i = 0; awaited != null && i < 100 && !(File.Exists(logFile) && File.ReadAllText(logFile).Contains(awaited)); i++)
+                Thread.Sleep(50);
             LibVlcApiManager.Free();
             return File.Exists(logFile) ? File.ReadAllText(logFile) : "";
         }
@@ -61,7 +64,7 @@ namespace Program.Tests.CommonAllPlayers
         [Fact]
         public void LogWritesLibVlcMessagesFromNormal()
         {
-            Assert.Contains("no/such/film.ts", PlayMissingFileAndReadLog(ELogLevel.Normal));
+            Assert.Contains("no/such/film.ts", PlayMissingFileAndReadLog(ELogLevel.Normal, "no/such/film.ts"));
         }
 
         [Fact]

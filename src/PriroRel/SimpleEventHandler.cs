@@ -1,0 +1,4 @@
+namespace PriroRel
+{
+    public delegate void SimpleEventHandler();
+}

@@ -1,0 +1,68 @@
+// Stand-in for Xamarin.Forms (not served here): the value types of sizes and places.
+namespace Xamarin.Forms
+{
+    public struct Rectangle
+    {
+        public double X { get; set; }
+        public double Y { get; set; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+
+        public Rectangle(double x, double y, double width, double height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+    }
+
+    public struct Thickness
+    {
+        public double Left { get; set; }
+        public double Top { get; set; }
+        public double Right { get; set; }
+        public double Bottom { get; set; }
+
+        public Thickness(double uniformSize) : this(uniformSize, uniformSize, uniformSize, uniformSize) { }
+
+        public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize) { }
+
+        public Thickness(double left, double top, double right, double bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+    }
+
+    public enum LayoutAlignment
+    {
+        Start,
+        Center,
+        End,
+        Fill
+    }
+
+    public struct LayoutOptions
+    {
+        public static readonly LayoutOptions Start = new LayoutOptions(LayoutAlignment.Start, false);
+        public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
+        public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
+        public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
+        public static readonly LayoutOptions StartAndExpand = new LayoutOptions(LayoutAlignment.Start, true);
+        public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(LayoutAlignment.Center, true);
+        public static readonly LayoutOptions EndAndExpand = new LayoutOptions(LayoutAlignment.End, true);
+        public static readonly LayoutOptions FillAndExpand = new LayoutOptions(LayoutAlignment.Fill, true);
+
+        public LayoutAlignment Alignment { get; set; }
+        public bool Expands { get; set; }
+
+        public LayoutOptions(LayoutAlignment alignment, bool expands)
+        {
+            Alignment = alignment;
+            Expands = expands;
+        }
+    }
+}
