@@ -10,6 +10,8 @@ namespace UIC
         public static double EpgDurationLineHeight = 4;
         public static double ChannelsItemsBorderDip = 4;
         public static double Font_ExtraLarge = 24;
+        public static double Font_Medium = 16;
+        public static double Font_Small = 13;
 
         // The skin's values back to their defaults.
         public static void ResetValues()

@@ -34,7 +34,10 @@ namespace Xamarin.Forms
 
         public double WidthRequest { get; set; } = -1;
         public double HeightRequest { get; set; } = -1;
+        public double MinimumWidthRequest { get; set; } = -1;
         public bool IsVisible { get; set; } = true;
+        public bool InputTransparent { get; set; }
+        public double Opacity { get; set; } = 1;
 
         public Rectangle Bounds { get; private set; }
         public double X { get { return Bounds.X; } }
