@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using YoutubeExplode.Videos.Streams;
 using YoutubeExplode.Common;
 using YoutubeExplode.Channels;
-using CPC.Utils;
 using VOD;
 using Prog.Core.MediaPlay;
 using YoutubeExplode.Playlists;
@@ -192,8 +191,16 @@ namespace ProgYoutube
                 _CancellationTokenSource.Cancel();
             }
             _CancellationTokenSource = new CancellationTokenSource();
-            var video = await _Youtube.Videos.GetAsync(YoutubeExplode.Videos.VideoId.Parse(videoID.Value), _CancellationTokenSource.Token);
-            var res = ToYoutubeVideoExtInfo(video);
+            YoutubeVideoExtInfo res = null;
+            try
+            {
+                var video = await _Youtube.Videos.GetAsync(YoutubeExplode.Videos.VideoId.Parse(videoID.Value), _CancellationTokenSource.Token);
+                res = ToYoutubeVideoExtInfo(video);
+            }
+            catch (Exception e)
+            {
+                ProvidersManager._m.g_Log.WriteLine("QueryVideoExtInfo Error! " + e.ToString());
+            }
             receiver?.Youtube_ReceiveVideoExtInfo(res, tag);
         }
 
