@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms (not served here): the element tree (Element, VisualElement, View, Layout, Page)
-// and Application, with the members the program calls. It keeps property values, the parent/children tree, and
-// the bounds the platform lays an element out to (raising SizeChanged); no layout engine, no drawing.
+// and Application, with the members the program calls. It keeps property values, the parent/children tree
+// (a child takes its parent's binding context unless it has its own; ChildAdded/ChildRemoved), and the bounds
+// the platform lays an element out to (raising SizeChanged); no layout engine, no drawing.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,6 +11,7 @@ namespace Xamarin.Forms
     public class Element : BindableObject
     {
         Element _Parent;
+        readonly List<Element> _LogicalChildren = new List<Element>();
 
         public Element Parent
         {
@@ -19,25 +21,98 @@ namespace Xamarin.Forms
                 if (_Parent == value)
                     return;
                 _Parent = value;
+                SetInheritedBindingContext(value?.BindingContext);
                 OnParentSet();
             }
+        }
+
+        internal IReadOnlyList<Element> LogicalChildren
+        {
+            get { return _LogicalChildren; }
+        }
+
+        public event EventHandler<ElementEventArgs> ChildAdded;
+        public event EventHandler<ElementEventArgs> ChildRemoved;
+
+        internal void InsertLogicalChild(int index, Element child)
+        {
+            _LogicalChildren.Insert(index, child);
+            OnChildAdded(child);
+        }
+
+        internal void RemoveLogicalChild(Element child)
+        {
+            if (_LogicalChildren.Remove(child))
+                OnChildRemoved(child);
+        }
+
+        protected virtual void OnChildAdded(Element child)
+        {
+            child.Parent = this;
+            ChildAdded?.Invoke(this, new ElementEventArgs(child));
+        }
+
+        protected virtual void OnChildRemoved(Element child)
+        {
+            child.Parent = null;
+            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
         }
 
         protected virtual void OnParentSet()
         {
         }
+
+        protected override void OnBindingContextChanged()
+        {
+            foreach (var child in _LogicalChildren)
+                child.SetInheritedBindingContext(BindingContext);
+            base.OnBindingContextChanged();
+        }
+    }
+
+    public class ElementEventArgs : EventArgs
+    {
+        public Element Element { get; private set; }
+
+        public ElementEventArgs(Element element)
+        {
+            Element = element;
+        }
+    }
+
+    [Flags]
+    public enum MeasureFlags
+    {
+        None = 0,
+        IncludeMargins = 1
     }
 
     public class VisualElement : Element
     {
-        public Color BackgroundColor { get; set; }
+        public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create("BackgroundColor", typeof(Color), typeof(VisualElement), default(Color));
+        public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create("IsVisible", typeof(bool), typeof(VisualElement), true);
+
+        int _BatchCount;
+
+        public Color BackgroundColor
+        {
+            get { return (Color)GetValue(BackgroundColorProperty); }
+            set { SetValue(BackgroundColorProperty, value); }
+        }
+
+        public bool IsVisible
+        {
+            get { return (bool)GetValue(IsVisibleProperty); }
+            set { SetValue(IsVisibleProperty, value); }
+        }
 
         public double WidthRequest { get; set; } = -1;
         public double HeightRequest { get; set; } = -1;
         public double MinimumWidthRequest { get; set; } = -1;
-        public bool IsVisible { get; set; } = true;
+        public double MinimumHeightRequest { get; set; } = -1;
         public bool InputTransparent { get; set; }
         public double Opacity { get; set; } = 1;
+        public bool IsFocused { get; private set; }
 
         public Rectangle Bounds { get; private set; }
         public double X { get { return Bounds.X; } }
@@ -46,6 +121,29 @@ namespace Xamarin.Forms
         public double Height { get; private set; } = -1;
 
         public event EventHandler SizeChanged;
+
+        // Changes between BatchBegin and the last BatchCommit belong together (the platform redraws once).
+        public bool Batched
+        {
+            get { return _BatchCount > 0; }
+        }
+
+        public void BatchBegin()
+        {
+            _BatchCount++;
+        }
+
+        public void BatchCommit()
+        {
+            _BatchCount = Math.Max(0, _BatchCount - 1);
+        }
+
+        // No platform moves the focus here: the element takes it.
+        public bool Focus()
+        {
+            IsFocused = true;
+            return true;
+        }
 
         // The platform gives the element its place; a new size reaches OnSizeAllocated and SizeChanged.
         public void Layout(Rectangle bounds)
@@ -62,6 +160,22 @@ namespace Xamarin.Forms
         protected virtual void OnSizeAllocated(double width, double height)
         {
         }
+
+        // Without a platform there is no native size: the request is the element's own size requests
+        // (-1 where none), with its margins if asked.
+        public SizeRequest Measure(double widthConstraint, double heightConstraint, MeasureFlags flags = MeasureFlags.None)
+        {
+            var request = new Size(WidthRequest, HeightRequest);
+            var minimum = new Size(MinimumWidthRequest != -1 ? MinimumWidthRequest : request.Width, MinimumHeightRequest != -1 ? MinimumHeightRequest : request.Height);
+            var view = this as View;
+            if ((flags & MeasureFlags.IncludeMargins) != 0 && view != null)
+            {
+                var m = view.Margin;
+                request = new Size(request.Width + m.HorizontalThickness, request.Height + m.VerticalThickness);
+                minimum = new Size(minimum.Width + m.HorizontalThickness, minimum.Height + m.VerticalThickness);
+            }
+            return new SizeRequest(request, minimum);
+        }
     }
 
     public class View : VisualElement
@@ -69,33 +183,18 @@ namespace Xamarin.Forms
         public LayoutOptions HorizontalOptions { get; set; } = LayoutOptions.Fill;
         public LayoutOptions VerticalOptions { get; set; } = LayoutOptions.Fill;
         public Thickness Margin { get; set; }
+
+        public IList<IGestureRecognizer> GestureRecognizers { get; } = new List<IGestureRecognizer>();
     }
 
     // A view holding child views.
     public abstract class Layout : View
     {
-        protected readonly List<Element> InternalChildren = new List<Element>();
+        public Thickness Padding { get; set; }
 
         public IReadOnlyList<Element> Children
         {
-            get { return InternalChildren; }
-        }
-
-        public event EventHandler<ElementEventArgs> ChildAdded;
-        public event EventHandler<ElementEventArgs> ChildRemoved;
-
-        internal void OnChildAdded(Element child, int index)
-        {
-            InternalChildren.Insert(index, child);
-            child.Parent = this;
-            ChildAdded?.Invoke(this, new ElementEventArgs(child));
-        }
-
-        internal void OnChildRemoved(Element child)
-        {
-            InternalChildren.Remove(child);
-            child.Parent = null;
-            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
+            get { return LogicalChildren; }
         }
     }
 
@@ -126,14 +225,14 @@ namespace Xamarin.Forms
             protected override void InsertItem(int index, T item)
             {
                 base.InsertItem(index, item);
-                _Owner.OnChildAdded(item, index);
+                _Owner.InsertLogicalChild(index, item);
             }
 
             protected override void RemoveItem(int index)
             {
                 var item = this[index];
                 base.RemoveItem(index);
-                _Owner.OnChildRemoved(item);
+                _Owner.RemoveLogicalChild(item);
             }
 
             protected override void SetItem(int index, T item)
@@ -150,24 +249,46 @@ namespace Xamarin.Forms
         }
     }
 
-    public class ElementEventArgs : EventArgs
-    {
-        public Element Element { get; private set; }
-
-        public ElementEventArgs(Element element)
-        {
-            Element = element;
-        }
-    }
-
+    // A page: a new size gives its content the page's area (LayoutChildren).
     public class Page : VisualElement
     {
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            LayoutChildren(0, 0, width, height);
+        }
+
+        protected virtual void LayoutChildren(double x, double y, double width, double height)
+        {
+            foreach (var child in LogicalChildren)
+                (child as VisualElement)?.Layout(new Rectangle(x, y, width, height));
+        }
     }
 
     public class Application : Element
     {
+        Page _MainPage;
+
+        public Application()
+        {
+            Current = this;
+        }
+
         public static Application Current { get; set; }
 
-        public Page MainPage { get; set; }
+        public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+
+        public Page MainPage
+        {
+            get { return _MainPage; }
+            set
+            {
+                if (_MainPage != null)
+                    RemoveLogicalChild(_MainPage);
+                _MainPage = value;
+                if (value != null)
+                    InsertLogicalChild(LogicalChildren.Count, value);
+            }
+        }
     }
 }

@@ -15,6 +15,73 @@ namespace Xamarin.Forms
             Width = width;
             Height = height;
         }
+
+        public Size Size
+        {
+            get { return new Size(Width, Height); }
+        }
+
+        public bool Contains(double x, double y)
+        {
+            return x >= X && x < X + Width && y >= Y && y < Y + Height;
+        }
+    }
+
+    public struct Point
+    {
+        public double X { get; set; }
+        public double Y { get; set; }
+
+        public Point(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public static bool operator ==(Point a, Point b)
+        {
+            return a.X == b.X && a.Y == b.Y;
+        }
+
+        public static bool operator !=(Point a, Point b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object o)
+        {
+            return o is Point p && this == p;
+        }
+
+        public override int GetHashCode()
+        {
+            return X.GetHashCode() ^ (Y.GetHashCode() * 397);
+        }
+    }
+
+    public struct Size
+    {
+        public double Width { get; set; }
+        public double Height { get; set; }
+
+        public Size(double width, double height)
+        {
+            Width = width;
+            Height = height;
+        }
+    }
+
+    // A view's wanted size and the least it can do with.
+    public struct SizeRequest
+    {
+        public Size Request { get; set; }
+        public Size Minimum { get; set; }
+
+        public SizeRequest(Size request, Size minimum)
+        {
+            Request = request;
+            Minimum = minimum;
+        }
     }
 
     public struct Thickness
@@ -34,6 +101,16 @@ namespace Xamarin.Forms
             Top = top;
             Right = right;
             Bottom = bottom;
+        }
+
+        public double HorizontalThickness
+        {
+            get { return Left + Right; }
+        }
+
+        public double VerticalThickness
+        {
+            get { return Top + Bottom; }
         }
     }
 

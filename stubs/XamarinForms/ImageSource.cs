@@ -1,4 +1,10 @@
-// Stand-in for Xamarin.Forms (not served here): ImageSource and FileImageSource, with the members the program calls.
+// Stand-in for Xamarin.Forms (not served here): ImageSource, FileImageSource and StreamImageSource, with the members
+// the program calls.
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+
 namespace Xamarin.Forms
 {
     public abstract class ImageSource : Element
@@ -6,6 +12,12 @@ namespace Xamarin.Forms
         public static ImageSource FromFile(string file)
         {
             return new FileImageSource { File = file };
+        }
+
+        // The stream is opened when the image is read.
+        public static ImageSource FromStream(Func<Stream> stream)
+        {
+            return new StreamImageSource { Stream = token => Task.Run(stream, token) };
         }
 
         public static implicit operator ImageSource(string source)
@@ -18,5 +30,11 @@ namespace Xamarin.Forms
     public sealed class FileImageSource : ImageSource
     {
         public string File { get; set; }
+    }
+
+    // An image read from a stream.
+    public class StreamImageSource : ImageSource
+    {
+        public Func<CancellationToken, Task<Stream>> Stream { get; set; }
     }
 }

@@ -50,12 +50,25 @@ namespace Xamarin.Forms
 
     public class Label : View
     {
-        public string Text { get; set; }
+        public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(Label));
+        public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create("HorizontalTextAlignment", typeof(TextAlignment), typeof(Label), TextAlignment.Start);
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+
+        public TextAlignment HorizontalTextAlignment
+        {
+            get { return (TextAlignment)GetValue(HorizontalTextAlignmentProperty); }
+            set { SetValue(HorizontalTextAlignmentProperty, value); }
+        }
+
         public Color TextColor { get; set; }
         public double FontSize { get; set; }
         public FontAttributes FontAttributes { get; set; }
         public LineBreakMode LineBreakMode { get; set; } = LineBreakMode.WordWrap;
-        public TextAlignment HorizontalTextAlignment { get; set; }
         public TextAlignment VerticalTextAlignment { get; set; }
         public int MaxLines { get; set; } = -1;
         public Thickness Padding { get; set; }
@@ -70,7 +83,14 @@ namespace Xamarin.Forms
 
     public class Image : View
     {
-        public ImageSource Source { get; set; }
+        public static readonly BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(ImageSource), typeof(Image));
+
+        public ImageSource Source
+        {
+            get { return (ImageSource)GetValue(SourceProperty); }
+            set { SetValue(SourceProperty, value); }
+        }
+
         public Aspect Aspect { get; set; }
     }
 

@@ -1,0 +1,130 @@
+// Stand-in for Xamarin.Forms (not served here): ListView with its items, templates and selection, cells and
+// DataTemplate. The platform makes a list's cells from its template; a cell's view takes the cell's binding
+// context. Selecting an item raises ItemSelected.
+using System;
+using System.Collections;
+
+namespace Xamarin.Forms
+{
+    public class ElementTemplate
+    {
+        readonly Type _Type;
+
+        internal ElementTemplate(Type type)
+        {
+            _Type = type;
+        }
+
+        public object CreateContent()
+        {
+            return Activator.CreateInstance(_Type);
+        }
+    }
+
+    public class DataTemplate : ElementTemplate
+    {
+        public DataTemplate(Type type) : base(type)
+        {
+        }
+    }
+
+    public abstract class Cell : Element
+    {
+    }
+
+    public class ViewCell : Cell
+    {
+        View _View;
+
+        public View View
+        {
+            get { return _View; }
+            set
+            {
+                if (_View == value)
+                    return;
+                if (_View != null)
+                    RemoveLogicalChild(_View);
+                _View = value;
+                if (value != null)
+                    InsertLogicalChild(0, value);
+            }
+        }
+    }
+
+    public abstract class ItemsView<TVisual> : View where TVisual : BindableObject
+    {
+        public IEnumerable ItemsSource { get; set; }
+        public DataTemplate ItemTemplate { get; set; }
+    }
+
+    public enum ListViewSelectionMode
+    {
+        None,
+        Single
+    }
+
+    public class SelectedItemChangedEventArgs : EventArgs
+    {
+        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex)
+        {
+            SelectedItem = selectedItem;
+            SelectedItemIndex = selectedItemIndex;
+        }
+
+        public object SelectedItem { get; private set; }
+        public int SelectedItemIndex { get; private set; }
+    }
+
+    public class ListView : ItemsView<Cell>
+    {
+        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create("SelectedItem", typeof(object), typeof(ListView));
+
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+            set { SetValue(SelectedItemProperty, value); }
+        }
+
+        public ListViewSelectionMode SelectionMode { get; set; } = ListViewSelectionMode.Single;
+        public bool HasUnevenRows { get; set; }
+        public bool IsGroupingEnabled { get; set; }
+        public DataTemplate GroupHeaderTemplate { get; set; }
+
+        public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
+
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == SelectedItemProperty.PropertyName)
+                ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(SelectedItem, IndexOf(SelectedItem)));
+        }
+
+        // The item's place in the list (within the groups when grouped), or -1.
+        int IndexOf(object item)
+        {
+            if (item == null || ItemsSource == null)
+                return -1;
+            int i = 0;
+            foreach (var o in ItemsSource)
+            {
+                if (IsGroupingEnabled && o is IEnumerable group && !(o is string))
+                {
+                    foreach (var inner in group)
+                    {
+                        if (Equals(inner, item))
+                            return i;
+                        i++;
+                    }
+                }
+                else
+                {
+                    if (Equals(o, item))
+                        return i;
+                    i++;
+                }
+            }
+            return -1;
+        }
+    }
+}
