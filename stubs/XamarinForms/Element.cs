@@ -145,14 +145,20 @@ namespace Xamarin.Forms
             return true;
         }
 
-        // The platform gives the element its place; a new size reaches OnSizeAllocated and SizeChanged.
+        // The platform gives the element its place; a new size raises PropertyChanged (Width, Height) and reaches
+        // OnSizeAllocated and SizeChanged.
         public void Layout(Rectangle bounds)
         {
             Bounds = bounds;
             if (Width == bounds.Width && Height == bounds.Height)
                 return;
+            bool bNewWidth = Width != bounds.Width, bNewHeight = Height != bounds.Height;
             Width = bounds.Width;
             Height = bounds.Height;
+            if (bNewWidth)
+                OnPropertyChanged("Width");
+            if (bNewHeight)
+                OnPropertyChanged("Height");
             OnSizeAllocated(Width, Height);
             SizeChanged?.Invoke(this, EventArgs.Empty);
         }
