@@ -103,6 +103,11 @@ namespace Xamarin.Forms
             Bottom = bottom;
         }
 
+        public static implicit operator Thickness(double uniformSize)
+        {
+            return new Thickness(uniformSize);
+        }
+
         public double HorizontalThickness
         {
             get { return Left + Right; }
