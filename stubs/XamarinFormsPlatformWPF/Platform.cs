@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Forms.Platform.WPF (not served here): Forms.Init, the [ExportRenderer] registrations, and
-// Platform's renderer per element. Init reads the ExportRenderer pairs of the loaded assemblies; CreateRenderer
-// makes the renderer registered for the element's type or its nearest base type (the built-in layout and scroll
-// renderers, else a plain one) and gives it the element.
+// Platform's renderer per element. Init registers the built-in layout and scroll renderers and reads the
+// ExportRenderer pairs of the loaded assemblies; CreateRenderer makes the renderer registered for the element's
+// type or its nearest base type (else a plain one) and gives it the element. GetRenderer and SetRenderer touch no
+// WPF type (an element without a renderer has none).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,6 +30,8 @@ namespace Xamarin.Forms.Platform.WPF
         {
             if (IsInitialized)
                 return;
+            Platform.Register(typeof(Layout), typeof(LayoutRenderer));
+            Platform.Register(typeof(ScrollView), typeof(ScrollViewRenderer));
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 foreach (ExportRendererAttribute a in assembly.GetCustomAttributes(typeof(ExportRendererAttribute), false))
                     Platform.Register(a.TargetType, a.HandlerType);
@@ -40,11 +43,7 @@ namespace Xamarin.Forms.Platform.WPF
     {
         internal static readonly BindableProperty RendererProperty = BindableProperty.Create("Renderer", typeof(IVisualElementRenderer), typeof(Platform));
 
-        static readonly Dictionary<Type, Type> g_Renderers = new Dictionary<Type, Type>
-        {
-            { typeof(Layout), typeof(LayoutRenderer) },
-            { typeof(ScrollView), typeof(ScrollViewRenderer) },
-        };
+        static readonly Dictionary<Type, Type> g_Renderers = new Dictionary<Type, Type>();
 
         Platform()
         {
