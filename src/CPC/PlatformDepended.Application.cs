@@ -12,6 +12,9 @@ namespace CPC
         {
             // The main window's handle the engine attaches to (IntPtr.Zero before the window exists).
             IntPtr GetMainWinHandleForEngineStart();
+
+            // Saves a picture of the video (fname null: the platform's default file).
+            void ScreenShot(string fname = null);
         }
     }
 }
