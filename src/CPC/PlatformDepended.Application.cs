@@ -13,6 +13,9 @@ namespace CPC
             // The main window's handle the engine attaches to (IntPtr.Zero before the window exists).
             IntPtr GetMainWinHandleForEngineStart();
 
+            // Ends the program.
+            void FinalTerminateApp();
+
             // Saves a picture of the video (fname null: the platform's default file).
             void ScreenShot(string fname = null);
         }

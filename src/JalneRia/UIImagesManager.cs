@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using CPC.Customization;
 using CPC.Managers;
-#if CHANNEL_LIST
-using CPC.TV;
 using Tools;
 using Tools.ChLogos;
-#endif
 using UIC;
 using Xamarin.Forms;
 
@@ -65,7 +62,6 @@ namespace JalneRia
       UIImages.UicReset();
     }
 
-#if CHANNEL_LIST
     public static MyImageSource GetChannelLogo(ChList.Node node)
     {
       MyImageSource myImageSource = new MyImageSource();
@@ -103,6 +99,5 @@ namespace JalneRia
           return (MyImageSource) null;
       }
     }
-#endif
   }
 }

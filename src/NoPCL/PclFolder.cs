@@ -16,5 +16,11 @@ namespace NoPCL
         {
             return _Path;
         }
+
+        // A file of this name is in the folder.
+        public bool FileExists(string name)
+        {
+            return File.Exists(Path.Combine(_Path, name));
+        }
     }
 }

@@ -11,6 +11,11 @@ namespace Tools
         private readonly bool _Enabled;
         private readonly object _Lock = new object();
 
+        // The detailed logs of the program are on.
+        public static bool bEnabledLogs = false;
+
+        public bool IsLogEnabled => _Enabled;
+
         public Log(PclFolder folder, string fileName, bool enabled)
         {
             _FileName = Path.Combine(folder.GetPath(), fileName);
@@ -24,6 +29,17 @@ namespace Tools
             lock (_Lock)
             {
                 File.AppendAllText(_FileName, text + Environment.NewLine);
+            }
+        }
+
+        // Appends the text with no line end (the line goes on).
+        public void WriteLineNoEOF(string text)
+        {
+            if (!_Enabled)
+                return;
+            lock (_Lock)
+            {
+                File.AppendAllText(_FileName, text);
             }
         }
     }

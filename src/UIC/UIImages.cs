@@ -16,6 +16,29 @@ namespace UIC
         // Called when the images are reset: the platform drops the images it keeps.
         public static Action OnResetCache;
 
+        // A channel's attribute marks (the channel list's small images).
+        public enum EAttrImage
+        {
+            None,
+            Favorite,
+            Archive,
+            Lock,
+            Crypted
+        }
+
+        // The image id of an attribute mark (list_favorite…); null for none.
+        public static string GetAttrUIImage(EAttrImage attr)
+        {
+            switch (attr)
+            {
+                case EAttrImage.Favorite: return "list_favorite";
+                case EAttrImage.Archive: return "list_archive";
+                case EAttrImage.Lock: return "list_lock";
+                case EAttrImage.Crypted: return "list_crypted";
+                default: return null;
+            }
+        }
+
         public static bool IsDisabledImage(string id)
         {
             return id.Length > 1 && id[0] == DisabledImagePrefix;
