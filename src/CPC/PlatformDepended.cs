@@ -33,9 +33,6 @@ namespace CPC
         // The licence and billing service.
         public static IAppBilling AppBilling;
 
-        // The localization texts of the platform.
-        public static ILocalization Localization;
-
         // Which player plays which kind of channel by default.
         public static DefImplementation.DefaultPlaybackSettings DefaultPlaybackSettings;
 
