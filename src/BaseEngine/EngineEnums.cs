@@ -28,11 +28,29 @@ namespace BaseEngine
     {
     }
 
+    // The state of a playback's connection (the engine's and the system players' states).
     public enum ENetworkConnectionStatus
     {
+        Ok,
+        Empty,
+        Starting,
+        Opening,
+        Preparing,
+        Buffering,
+        Ready,
+        Playing,
+        MissingRequest,
+        UnsupportedContent,
+        FastError,
+        ErrAll,
+        ErrTvCodecIsNotSupported,
     }
 
+    // How the playback moves in time: live, live with unknown span, or seekable.
     public enum EPlaybackType
     {
+        Live,
+        UnknownLive,
+        Seek,
     }
 }

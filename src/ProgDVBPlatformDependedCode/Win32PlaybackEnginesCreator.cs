@@ -1,12 +1,7 @@
 using BaseEngine;
-using BaseEngine.BitmapCapture;
-using BaseEngine.Interfaces;
 using CPC.Engines;
-using CPC.Engines.MediaTransceiver;
 using CPC.Engines.ProgEngine;
-using CPC.Engines.ProgEngine.G2levels;
 using CPC.Engines.SystemPlayers.MediaPlayerPlus;
-using PriroRel.FtvPlatformDepended;
 using PriroRel.PlaybackEngines;
 using PriroRel.WPF.PlaybackEngines.MP;
 using System;
@@ -115,7 +110,7 @@ namespace ProgDVBPlatformDependedCode
 
         public override CPC.Engines.ProgEngine.IUIPlayerForProgEngineManager CreatePlayerForProgEngineManager(CPC.Engines.ProgEngine.ProgDvbGraph en, CPC.Engines.ProgEngine.IEnginePlatformApi api)
         {
-            return base.CreatePlayerForProgEngineManager(en, api);
+            return new ProgDVBUIPlayerForProgEngineManager(en);
         }
     }
 }

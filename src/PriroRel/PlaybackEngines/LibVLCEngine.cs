@@ -1,19 +1,8 @@
 using System;
 using BaseEngine;
 using BaseTypes;
-using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Engines.SystemPlayers;
-using CPC.Loc;
-using CPC.PlatformDepended;
-using LibVLCSharp.Platforms.Windows;
-using LibVLCSharp.Shared;
-using LibVLCSharp.Shared.Structures;
-using NoPCL;
-using Platform;
-using UIC;
-using UIC.AppWindows;
-using UIC.Managers;
 
 namespace PriroRel.PlaybackEngines
 {

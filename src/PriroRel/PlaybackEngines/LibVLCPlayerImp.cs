@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BaseEngine;
@@ -11,16 +10,12 @@ using CPC.Engines;
 using CPC.Engines.Settings;
 using CPC.Engines.SystemPlayers;
 using CPC.Loc;
-using CPC.PlatformDepended;
-using LibVLCSharp.Platforms.Windows;
+using static CPC.PlatformDepended;
 using LibVLCSharp.Shared;
 using LibVLCSharp.Shared.Structures;
-using NoPCL;
-using Platform;
 using UIC;
 using UIC.AppWindows;
 using UIC.Managers;
-using static BaseEngine.VideoSurface.VideoSurfaceWrapper;
 
 namespace PriroRel.PlaybackEngines
 {
@@ -79,15 +74,21 @@ namespace PriroRel.PlaybackEngines
 					_MediaPlayer.EnableHardwareDecoding = EnginesSettings.LibVlc.bUseHardware;
 					if (!string.IsNullOrEmpty(EnginesSettings.LibVlc.AudioDevice))
 					{
-						_MediaPlayer.SetAudioOutput(EnginesSettings.LibVlc.AudioDevice);
+						_MediaPlayer.SetOutputDevice(EnginesSettings.LibVlc.AudioDevice);
 					}
-					System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(PriroRel.WPF.App.g_TvWindowOrNull);
-					_MediaPlayer.Hwnd = helper.Handle;
+					try
+					{
+						SetWindowHandle();
+					}
+					catch (Exception ex)
+					{
+						Log.WriteLine("VLC.Window handle Error: " + ex.Message);
+					}
 					_bTerminated = false;
 					if (_VideoWindowController != null)
 					{
 						_VideoWindowController.IVideoWindowController_OnPlayerEngineConnect(
-							VideoSurface.EVideoSurfaceType.DirectVideoPanel,
+							EVideoSurfaceType.VLC,
 							SystemPlayerImpOwner.ISystemPlayerImpOwner_GetVideoPanelOfPlayer());
 					}
 				}
@@ -101,13 +102,20 @@ namespace PriroRel.PlaybackEngines
 			}
 		}
 
+		// WPF: the window libvlc draws into
+		void SetWindowHandle()
+		{
+			System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(PriroRel.WPF.App.g_TvWindowOrNull);
+			_MediaPlayer.Hwnd = helper.Handle;
+		}
+
 		public override void intSetVideoWindowController(IVideoWindowController ipi)
 		{
 			if (_VideoWindowController == null && ipi != null)
 			{
 				_VideoWindowController = ipi;
 				_VideoWindowController.IVideoWindowController_OnPlayerEngineConnect(
-							VideoSurface.EVideoSurfaceType.DirectVideoPanel,
+							EVideoSurfaceType.VLC,
 							SystemPlayerImpOwner.ISystemPlayerImpOwner_GetVideoPanelOfPlayer());
 			}
 			else
@@ -357,7 +365,7 @@ namespace PriroRel.PlaybackEngines
 						md.AddOption(":start-time=" + ((int)p.FileStartPosition.TotalSeconds).ToString());
 
 					if (!string.IsNullOrEmpty(p.UserAgent))
-						md.AddOption(string.Format(":http-user-agent='{0}'", p.UserAgent));
+						md.AddOption(string.Format(":http-user-agent={0}", p.UserAgent));
 					_MediaPlayer.Media = md;
 					_MediaPlayer.Play();
 					SetVolume(_LastVolumeLog, _LastVolumeLine);
@@ -407,7 +415,7 @@ namespace PriroRel.PlaybackEngines
 
 		private void _MediaPlayer_VolumeChanged(object sender, MediaPlayerVolumeChangedEventArgs e)
 		{
-			if (((_MuteGraphLevel ? 0 : _LastVolumeLine)) != e.Volume)
+			if ((int)((_MuteGraphLevel ? 0 : _LastVolumeLine) * 100f) != (int)Math.Round(e.Volume * 100f))
 			{
 				Task.Run(
 () =>
@@ -472,7 +480,7 @@ namespace PriroRel.PlaybackEngines
 						{
 							ret.m_AudioStreams = _MediaPlayer.AudioTrackCount - 1;
 						}
-						if (_MediaPlayer.TitleCount > 0)
+						if (_MediaPlayer.SpuCount > 0)
 						{
 							ret.m_IsSubtitlesPresent = true;
 						}
@@ -519,12 +527,12 @@ namespace PriroRel.PlaybackEngines
 									ChannelLngStream stream = ch.Mpeg.m_LngStreams[ch.Mpeg.m_rawCurrentSubtitle];
 								}
 							}
-							for (int i = 0; i < _MediaPlayer.TitleCount; i++)
+							for (int i = 0; i < _MediaPlayer.SpuCount; i++)
 							{
-								TrackDescription track = _MediaPlayer.TitleDescription[i];
+								TrackDescription track = _MediaPlayer.SpuDescription[i];
 								if (track.Id >= 0)
 								{
-									if (_MediaPlayer.Title == track.Id)
+									if (_MediaPlayer.Spu == track.Id)
 									{
 										current = items.Count;
 									}
@@ -547,11 +555,11 @@ namespace PriroRel.PlaybackEngines
 				{
 					if (item == null)
 					{
-						_MediaPlayer.Title = -1;
+						_MediaPlayer.SetSpu(-1);
 					}
 					else if (item.IsSubtitles)
 					{
-						_MediaPlayer.Title = EnginesSettings.bEnableSubtitles ? item.IndexFromPid : -1;
+						_MediaPlayer.SetSpu(EnginesSettings.bEnableSubtitles ? item.IndexFromPid : -1);
 					}
 					else
 					{
@@ -641,9 +649,9 @@ namespace PriroRel.PlaybackEngines
 						else
 							Subtitles = _LastPlayParams.Channel.Mpeg.GetSubtitlesIndexOrMinus();
 
-						if (Subtitles >= 0 && _MediaPlayer.TitleCount > 1)
+						if (Subtitles >= 0 && _MediaPlayer.SpuCount > 1)
 						{
-							_MediaPlayer.Title = _LastPlayParams.Channel.Mpeg.m_LngStreams[Subtitles].ID;
+							_MediaPlayer.SetSpu(_LastPlayParams.Channel.Mpeg.m_LngStreams[Subtitles].ID);
 						}
 
 						var index = _LastPlayParams.Channel.Mpeg.slowGetAudioIndex();

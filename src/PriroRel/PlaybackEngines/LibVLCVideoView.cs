@@ -1,9 +1,8 @@
 using System;
+using BaseEngine;
 using BaseEngine.VideoSurface;
-using Xamarin.Forms;
 
 using LibVLCSharp.Forms.Shared;
-using LibVLCSharp.Shared;
 
 namespace PriroRel.PlaybackEngines
 {
@@ -134,7 +133,7 @@ namespace PriroRel.PlaybackEngines
 
 		public EVideoSurfaceType GetSurfaceType()
 		{
-			return EVideoSurfaceType.LibVLCSurface;
+			return EVideoSurfaceType.VLC;
 		}
 
 		public void DestoryOldSurface(bool needDispose)

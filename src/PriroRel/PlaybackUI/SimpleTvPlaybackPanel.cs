@@ -24,10 +24,8 @@ namespace PriroRel.PlaybackUI
 
 	using PriroRel.MainForm;
 
-	using ProgUtils4;
 
 
-	using ProgProtobuf;
 
     using MyViews;
 
@@ -648,6 +646,7 @@ namespace PriroRel.PlaybackUI
                 }
             }
 
+            _LastMySurfaceEvents = receiver;
             _VideoWindowGeo.OnPlayerEngineConnect(receiver);
             CreateNewSurface(type);
         }

@@ -1,12 +1,10 @@
 using System;
 using BaseEngine.VideoSurface;
 using BaseTypes;
-using CommonNativeUi;
 using CPC.Engines;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC;
 using UIC.AppWindows;
-using VodsSearch;
 using Xamarin.Forms;
 using Point = Xamarin.Forms.Point;
 

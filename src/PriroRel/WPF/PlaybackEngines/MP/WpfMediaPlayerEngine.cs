@@ -4,20 +4,16 @@ using System.Threading;
 using BaseEngine;
 using BaseEngine.VideoSurface;
 using BaseTypes;
-using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.SystemPlayers;
-using CPC.Loc;
 using PriroRel.MyViews;
 using Tools;
 using UIC;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 
-using System.Windows.Markup;
 using System.Windows;
-using System.Windows.Media;
 using System.Windows.Controls;
+using Log = CPC.Engines.Log;
 
 
 namespace PriroRel.WPF.PlaybackEngines.MP
@@ -84,6 +80,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
 
 
                     _MediaElement = new System.Windows.Controls.MediaElement();
+                    _MediaElement.LoadedBehavior = MediaState.Manual;
                     _MediaElement.MediaOpened += _MediaElement_MediaOpened;
                     _MediaElement.MediaEnded += _MediaElement_MediaEnded;
                     _MediaElement.MediaFailed += _MediaElement_MediaFailed;
@@ -203,6 +200,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
 
                 _Canvas = new Canvas();
                 panel.Children.Add(_MediaElement);
+                _bAdded = true;
                 EngineEvents.AsyncRaiseAfterInitPlayback(GraphID.Current());
 
             }
@@ -553,7 +551,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
             TimeSpan ii = TimeSpan.Zero;
             try
             {
-               
+                ii = _MediaElement.NaturalDuration.HasTimeSpan ? _MediaElement.NaturalDuration.TimeSpan : TimeSpan.MaxValue;
                 _LastPosition = _MediaElement.Position;
             }
             catch (Exception)
