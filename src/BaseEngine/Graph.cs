@@ -29,6 +29,36 @@ namespace BaseEngine
             return _MediaProperties;
         }
 
+        // The engine's media properties, "name=value" pairs (the MediaProperties field names) separated by ';' or lines.
+        public void OnMediaProperties(string properties)
+        {
+            var mp = new MediaProperties();
+            int x = 0, y = 0;
+            foreach (string pair in (properties ?? "").Split(new[] { ';', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq <= 0)
+                    continue;
+                string name = pair.Substring(0, eq).Trim();
+                string value = pair.Substring(eq + 1).Trim();
+                int n;
+                int.TryParse(value, out n);
+                switch (name)
+                {
+                    case "m_Width": mp.m_Width = n; break;
+                    case "m_Height": mp.m_Height = n; break;
+                    case "m_FrameRate": mp.m_FrameRate = value; break;
+                    case "m_RatioX": x = n; break;
+                    case "m_RatioY": y = n; break;
+                    case "m_AudioChannels2": mp.m_AudioChannels2 = n; break;
+                    case "m_AudioStreams": mp.m_AudioStreams = n; break;
+                    case "m_IsSubtitlesPresent": mp.m_IsSubtitlesPresent = n != 0 || value == "true"; break;
+                }
+            }
+            mp.m_StreamRatio = new BaseTypes.Ratio(x, y);
+            _MediaProperties = mp;
+        }
+
         // The recording running in this graph, or null.
         public RecordProcessID IsAnyRecordingInGraph()
         {

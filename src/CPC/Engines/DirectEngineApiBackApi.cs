@@ -58,10 +58,20 @@ namespace CPC.Engines
             StaticEngineEvents.DoPlaybackFinished(new GraphID(graphID));
         }
 
-        // The bitmaps are the program's to free; none of their viewers is in the build yet.
+        // The bitmap is the program's to free: it is made the platform's first. It covers the video.
         public static void OnBitmapSubtitles(int graphID, IntPtr bitmap)
         {
-            DirectEngineAPI.FreeBitmap(bitmap);
+            var p = new BitmapSubtitlesParams { NativeBitmap = bitmap, Left = 0, Top = 0, Right = 1, Bottom = 1 };
+            try
+            {
+                p.FrameworkBitmap = UIC.PlatformDepended.API.FrameworkFunctions?.ConvertNativeBitmapToPlatform(p);
+            }
+            finally
+            {
+                DirectEngineAPI.FreeBitmap(bitmap);
+            }
+            p.NativeBitmap = IntPtr.Zero;
+            StaticEngineEvents.DoBitmapSubtitles(new GraphID(graphID), p);
         }
 
         public static void OnMosaicImage(int index, IntPtr bitmap)
@@ -69,25 +79,63 @@ namespace CPC.Engines
             DirectEngineAPI.FreeBitmap(bitmap);
         }
 
-        // The listeners of these (EPG, scanner, tuner state, subtitles, records, UI commands, remote keys, ...) are not in the build yet:
-        // the events are let go until the issues that bring them in.
+        public static void OnTextSubtitles(int graphID, string text)
+        {
+            StaticEngineEvents.DoTextSubtitles(new GraphID(graphID), text);
+        }
+
+        public static void OnRequestRecreateOfSurface(int graphID)
+        {
+            Main.OnRequestRecreateOfSurface(new GraphID(graphID));
+        }
+
+        public static void OnMediaProperties(int graphID, string properties)
+        {
+            Main.GetGraph(new GraphID(graphID))?.OnMediaProperties(properties);
+        }
+
+        public static void OnUpdateRecordState(int graphID, int recordID)
+        {
+            Graph g = Main.GetGraph(new GraphID(graphID));
+            if (g != null)
+                g._RecordID = recordID > 0 ? new RecordProcessID(recordID) : null;
+            StaticEngineEvents.DoRecordStateChanged(new GraphID(graphID));
+        }
+
+        public static void OnUiRecordStartStop(int graphID, bool start)
+        {
+            Graph g = Main.GetGraph(new GraphID(graphID));
+            if (g != null && !start)
+                g._RecordID = null;
+            StaticEngineEvents.DoRecordStateChanged(new GraphID(graphID));
+        }
+
+        public static void OnUiRecordTraffic(int recordID, long bytes)
+        {
+            StaticEngineEvents.DoRecordTraffic(new RecordProcessID(recordID), bytes);
+        }
+
+        public static void OnNotSupportedChannel(int graphID, string reason)
+        {
+            GraphStatus.SetError(new TextErrorMsg(reason));
+        }
+
+        public static void OnOnChangeSpdifOverPcmMode(bool spdifOverPcm)
+        {
+            Audio._m.OnChangeSpdifOverPcmMode(spdifOverPcm);
+        }
+
+        // The listeners of these (EPG, scanner, tuner state, UI commands, remote keys, ...) are not in the program:
+        // the events are let go.
         public static void OnAddEpgEvent(int graphID, string epgEvent) { }
         public static void OnAfterScanTransponder(int channelsFound) { }
         public static void OnChangeTunerState(uint devID, int state) { }
-        public static void OnMediaProperties(int graphID, string properties) { }
-        public static void OnNotSupportedChannel(int graphID, string reason) { }
-        public static void OnTextSubtitles(int graphID, string text) { }
         public static void OnUpdateDynamicUrl(int graphID, string url) { }
-        public static void OnUpdateRecordState(int graphID, int recordID) { }
         public static void UiCall() { }
         public static void OnMPOpenUrl(int graphID, string url) { }
         public static void OnChangePlaybackMode(int setChannelID, int playerWay) { }
         public static void OnChannelTextInfo(int graphID, string text) { }
         public static void OnOnUiCommand(int cmd, string parameters) { }
         public static void OnRemoteControlKey(int key) { }
-        public static void OnRequestRecreateOfSurface(int graphID) { }
-        public static void OnOnChangeSpdifOverPcmMode(bool spdifOverPcm) { }
-        public static void OnUiRecordStartStop(int graphID, bool start) { }
-        public static void OnUiRecordTraffic(int recordID, long bytes) { }
     }
 }

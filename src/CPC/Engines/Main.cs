@@ -64,6 +64,24 @@ namespace CPC.Engines
 
         public static bool IsProgEngineWorking { get { return _bProgEngineStarted; } }
 
+        static Main()
+        {
+            BaseEngine.VideoSurface.EngineEvents.VideoSizeChanged += OnVideoSize;
+        }
+
+        // The DVB graphs keep their video's size and ratio as media properties.
+        private static void OnVideoSize(GraphID graphID, int width, int height, Ratio ratio, bool notPossibleDoubleResize)
+        {
+            if (graphID.IsMediaPlayer || !Engines.ProgEngine.HasGraph(graphID))
+                return;
+            Graph g = Engines.ProgEngine.GetGraph(graphID);
+            var mp = g._MediaProperties ?? new MediaProperties();
+            mp.m_Width = width;
+            mp.m_Height = height;
+            mp.m_StreamRatio = ratio;
+            g._MediaProperties = mp;
+        }
+
         // Starts the DVB engine once (preinit, then start).
         public static bool StartProgEngine()
         {
@@ -132,6 +150,16 @@ namespace CPC.Engines
                     _VideoPanels.Remove(graphID.UnsafeID);
             }
             Engines.GetEngineByIDOrCurrent(graphID)?.Engine_SetVideoWindowController(graphID, ctl);
+        }
+
+        // The engine asks for a graph's surface again: its window recreates it.
+        internal static void OnRequestRecreateOfSurface(GraphID graphID)
+        {
+            IVideoWindowController ctl;
+            lock (_VideoPanels)
+                _VideoPanels.TryGetValue(graphID.UnsafeID, out ctl);
+            if (ctl != null)
+                CPC.PlatformDepended.Sync.UIRunAsync(() => ctl.IVideoWindowController_RequestRecreateOfSurface());
         }
 
         public static Graph GetGraph(GraphID graphID)
