@@ -25,7 +25,7 @@ namespace VOD
 
     // A row of the VOD grid: up to 8 films from a list (from index _Start), each with its caption, logo and background
     // (Caption0..7, Logo0..7, BackColor0..7, bound by the row's cells). Mouse and clicks go to the list (_OwnerListView).
-    public class VodFilmsListViewItemsRawModel : INotifyPropertyChanged
+    internal class VodFilmsListViewItemsRawModel : INotifyPropertyChanged
     {
         public const int MaxColumns = 8;
 

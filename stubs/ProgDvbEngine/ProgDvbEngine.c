@@ -4,10 +4,12 @@
  * their C signatures (UTF-16 strings, 1-byte bools where marshalled as I1, 4-byte BOOLs elsewhere,
  * returned strings to be freed by CPAPI_FreeString), and keeps only the state that lets the C# side
  * run: the callbacks given by CPAPI_SetBackApi, started/stopped, the graphs with the channel each was
- * given and its pause state. After a channel is set it calls the graph event and video size callbacks.
+ * given and its pause state, the equalizer's bands; it reads a channel file as plain text. After a channel is set it calls
+ * the graph event and video size callbacks.
  * It decodes nothing: the other entry points answer "nothing there" (0, false or NULL).
  */
 #include <stdint.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 
@@ -169,6 +171,56 @@ EXPORT uint8_t CPAPI_Graph_Close(int graphID)
     return 1;
 }
 
+/* The equalizer's bands as last sent: the master, then ten bands. */
+static int g_EqBands[11];
+
+EXPORT uint8_t CPAPI_ApEqualizerSetBands(int master, int b0, int b1, int b2, int b3, int b4, int b5, int b6, int b7, int b8, int b9)
+{
+    int b[11] = { master, b0, b1, b2, b3, b4, b5, b6, b7, b8, b9 };
+    memcpy(g_EqBands, b, sizeof(g_EqBands));
+    return 1;
+}
+
+/* A channel file is plain text (UTF-8) here: it is handed back whole, as UTF-16. */
+EXPORT wchar16 *CPAPI_ReadChannelsFromFile(const wchar16 *fname)
+{
+    size_t n = u16len(fname), i, len = 0;
+    char *path = malloc(n * 3 + 1), *p = path;
+    unsigned char *text;
+    wchar16 *r;
+    FILE *f;
+    long size;
+    for (i = 0; i < n; i++) {
+        unsigned c = fname[i];
+        if (c < 0x80) *p++ = (char)c;
+        else if (c < 0x800) { *p++ = (char)(0xC0 | c >> 6); *p++ = (char)(0x80 | (c & 0x3F)); }
+        else { *p++ = (char)(0xE0 | c >> 12); *p++ = (char)(0x80 | (c >> 6 & 0x3F)); *p++ = (char)(0x80 | (c & 0x3F)); }
+    }
+    *p = 0;
+    f = fopen(path, "rb");
+    free(path);
+    if (!f) return NULL;
+    fseek(f, 0, SEEK_END);
+    size = ftell(f);
+    fseek(f, 0, SEEK_SET);
+    text = malloc(size + 1);
+    size = (long)fread(text, 1, size, f);
+    fclose(f);
+    r = malloc((size + 1) * sizeof(wchar16));
+    for (i = 0; i < (size_t)size; ) {
+        unsigned c = text[i++];
+        size_t more = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0, k;
+        if (i + more > (size_t)size) more = 0;
+        if (more) c &= 0x3F >> more;
+        for (k = 0; k < more; k++) c = c << 6 | (text[i++] & 0x3F);
+        if (c >= 0x10000) { c -= 0x10000; r[len++] = (wchar16)(0xD800 | c >> 10); r[len++] = (wchar16)(0xDC00 | (c & 0x3FF)); }
+        else r[len++] = (wchar16)c;
+    }
+    r[len] = 0;
+    free(text);
+    return r;
+}
+
 /* Entry points whose state the stand-in doesn't keep: nothing there. */
 EXPORT wchar16 *CPAPI_Graph_CreateScreenShot(int grID, const wchar16 *fname) { return NULL; }
 EXPORT void *CPAPI_Graph_GetTimeshiftIcon(int graphID, int64_t utcTime) { return NULL; }
@@ -201,7 +253,6 @@ EXPORT void CPAPI_UIThreadCall(void) { }
 EXPORT void CPAPI_SetVolume(int v) { }
 EXPORT wchar16 *CPAPI_ThMediaProperties(int graphID) { return NULL; }
 EXPORT void CPAPI_ApSetSettings(int32_t enabled, int32_t equalizerEnabled, int agcPeriudMS, int32_t agcFirstPeriud) { }
-EXPORT uint8_t CPAPI_ApEqualizerSetBands(int master, int b0, int b1, int b2, int b3, int b4, int b5, int b6, int b7, int b8, int b9) { return 0; }
 EXPORT int CPAPI_ApIsPressent(void) { return 0; }
 EXPORT uint8_t CPAPI_ApSpecterEnable(int32_t en) { return 0; }
 EXPORT wchar16 *CPAPI_ApSpecterGetValues(int count, int max) { return NULL; }
@@ -241,4 +292,3 @@ EXPORT uint8_t CPAPI_CIMenuCommand(int cmd, int slot, int answer_imenu, const wc
 EXPORT uint8_t CPAPI_MosaicRequest(int width, int height, int ChannelsCount, const wchar16 *channels) { return 0; }
 EXPORT wchar16 *CPAPI_Dialogs_Get(int dialogID, uint32_t devID) { return NULL; }
 EXPORT int CPAPI_Dialogs_Set(int dialogID, uint32_t devID, const wchar16 *data) { return 0; }
-EXPORT wchar16 *CPAPI_ReadChannelsFromFile(const wchar16 *fname) { return NULL; }

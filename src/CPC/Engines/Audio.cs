@@ -81,6 +81,8 @@ namespace CPC.Engines
 
         private void Apply(EVolumeChangingSource source)
         {
+            Settings.CpcEnginesOptions.Volume100 = Volume100;
+            Settings.CpcEnginesOptions.Mute = bMute;
             Main.ApplyVolume(Volume100 / 100f, bMute);
             VolumeManualChanging?.Invoke(source);
         }

@@ -6,6 +6,9 @@ namespace CPC.Engines
     // The state of the current playback as the engine reports it: the signal, the tuner, pause, crypt and stream.
     public class GraphPlaybackInfo
     {
+        // The state as last asked of the engine (Main.UpdatePlaybackInfo), or null.
+        public static GraphPlaybackInfo LastValue;
+
         public class SignalInfo
         {
             public int m_LevelOrBufferingPercent;

@@ -193,6 +193,17 @@ namespace CPC.Engines
             }
         }
 
+        // Asks the engine for the playback's state (signal, traffic, pause) and keeps it as GraphPlaybackInfo.LastValue;
+        // the engine's critical message, if any, comes back too.
+        public static GraphPlaybackInfo UpdatePlaybackInfo(ref string criticalMessage)
+        {
+            var api = IEnginePlatformApi.g_EnginePlatformApi;
+            if (api == null)
+                return null;
+            GraphPlaybackInfo.LastValue = api.EnAPI_ThGetAllState2(ref criticalMessage);
+            return GraphPlaybackInfo.LastValue;
+        }
+
         // Audio's volume (0..1) and mute, handed to every engine.
         internal static void ApplyVolume(float volumeLine, bool mute)
         {
