@@ -8,6 +8,7 @@ namespace PriroRel.PlaybackUI
 	using System.Collections.Generic;
 
 	using Xamarin.Forms;
+	using Point = Xamarin.Forms.Point;
 
 	using UIC.MultiChannel;
 
