@@ -22,9 +22,15 @@ namespace CPC.Helpers
 
         public float Value { get { return _Ratio.IsUnknow ? -1 : (float)_Ratio.X / _Ratio.Y; } }
 
-        // A new channel: its own ratio if it has one, else the video's will come.
+        private Channel _Channel;
+
+        // A new channel: its own ratio if it has one, else the video's will come. The same channel again keeps a ratio chosen from the menu.
         public void OnSetChannel(Channel ch)
         {
+            bool same = ch != null && _Channel != null && ch.m_ID.CompareIDes(_Channel.m_ID) == 0;
+            _Channel = ch;
+            if (same && _Source == ERatioSource.FromMenuSelection)
+                return;
             _Source = ERatioSource.fromVideo;
             _Ratio = Ratio.Unknow();
             if (ch != null && ch.m_Ratio != null && !ch.m_Ratio.IsUnknow)
