@@ -8,6 +8,7 @@ namespace PriroRel.PlaybackUI
 	using System.Collections.Generic;
 
 	using Xamarin.Forms;
+	using Point = Xamarin.Forms.Point;
 
 	using UIC.MultiChannel;
 
@@ -24,10 +25,8 @@ namespace PriroRel.PlaybackUI
 
 	using PriroRel.MainForm;
 
-	using ProgUtils4;
 
 
-	using ProgProtobuf;
 
     using MyViews;
 
@@ -648,6 +647,7 @@ namespace PriroRel.PlaybackUI
                 }
             }
 
+            _LastMySurfaceEvents = receiver;
             _VideoWindowGeo.OnPlayerEngineConnect(receiver);
             CreateNewSurface(type);
         }

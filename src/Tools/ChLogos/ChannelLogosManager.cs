@@ -9,8 +9,8 @@ namespace Tools.ChLogos
 
         private static readonly string[] _Extensions = { ".png", ".jpg" };
 
-        // The channel's own logo, or null when it has none.
-        public MyImageSource GetImage(BaseTypes.Channel channel)
+        // The file of the channel's own logo, or null when it has none.
+        public string GetLogoFile(BaseTypes.Channel channel)
         {
             if (channel == null || string.IsNullOrEmpty(channel.m_Caption) || CPC.PlatformDepended.FileSystem == null)
                 return null;
@@ -24,9 +24,16 @@ namespace Tools.ChLogos
             {
                 string fname = Path.Combine(folder.GetPath(), name + ext);
                 if (File.Exists(fname))
-                    return MyImageSource.FromFile(fname);
+                    return fname;
             }
             return null;
+        }
+
+        // The channel's own logo, or null when it has none.
+        public MyImageSource GetImage(BaseTypes.Channel channel)
+        {
+            string fname = GetLogoFile(channel);
+            return fname != null ? MyImageSource.FromFile(fname) : null;
         }
     }
 }
