@@ -36,9 +36,6 @@ namespace CPC
         // Which player plays which kind of channel by default.
         public static DefImplementation.DefaultPlaybackSettings DefaultPlaybackSettings;
 
-        // The platform's playback engines (the type is the engines' part: CPC.PlatformDepended.IPlaybackEnginesCreator).
-        public static IPlaybackEnginesCreator EnginesCreator;
-
         public interface ISync
         {
             void UIRunAsync(Action action);
