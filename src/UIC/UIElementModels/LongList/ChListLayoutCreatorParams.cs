@@ -1,0 +1,24 @@
+namespace UIC.UIElementModels.LongList
+{
+    // How the cells of a channel list are laid out (logo, caption, description ...).
+    public class ChListLayoutCreatorParams
+    {
+        public ChannelItemBaseModel.EMode Mode;
+
+        public ChListLayoutCreatorParams(ChannelItemBaseModel.EMode mode)
+        {
+            Mode = mode;
+        }
+    }
+
+    // The single row of an empty list ("No channels", "No EPG events").
+    public class EmptyListBaseModel
+    {
+        public string Caption { get; }
+
+        public EmptyListBaseModel(string caption)
+        {
+            Caption = caption;
+        }
+    }
+}
