@@ -8,7 +8,7 @@ using UIC.UIElementModels.LongList;
 namespace UIC
 {
     // The model of a channel cell: the node's caption, the current event (DescriptionText) and its
-    // progress, the attribute images (favourite, archive, lock, crypted); the platforms' cells derive from it.
+    // progress, the attribute images (favourite); the platforms' cells derive from it.
     public class ChannelItemBaseModel : ListItemModelBase
     {
         public enum EMode
@@ -38,10 +38,7 @@ namespace UIC
             {
                 if (n == null)
                     yield break;
-                if (n.IsFavorite) yield return "list_favorite";
-                if (n.IsArchive) yield return "list_archive";
-                if (n.IsLocked) yield return "list_lock";
-                if (n.IsCrypted) yield return "list_crypted";
+                if (n.bFavorite) yield return "list_favorite";
             }
         }
 

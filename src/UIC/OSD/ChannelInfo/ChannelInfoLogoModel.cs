@@ -18,9 +18,8 @@ namespace UIC.OSD.ChannelInfo
         {
             if (_LogoView == null)
                 return;
-            BaseTypes.ChannelID cid = CurrentChannelStore.UI_GetCurrent_ChannelID(GraphID.Current());
-            ChList.Node node = cid.IsEmpty() ? null : ChList.ChannelList._m.FindChannel(cid);
-            _LogoView.Source = node == null ? null : PriroRel.Code.ChListImages.UpdateLogoImage(node);
+            BaseTypes.Channel ch = CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current());
+            _LogoView.Source = ch == null ? null : PriroRel.Code.ChListImages.UpdateLogoImage(new ChList.Node(ChList.Node.EType.tChannel, ch.m_Caption, ch));
         }
 
         public void OnDestroy()

@@ -163,7 +163,7 @@ namespace UIC.OSD.ChannelInfo
             {
                 EPG.EpgEventText t = now.GetDefaultEpgText(BaseTypes.LanguageID.Default());
                 _View.SetCurrentEpgCaptionTextAndHideIfEmpty(TvChannelsDS.GetEventCaptionForList(now, t));
-                _View.SetCurrentEpgDesctiptionTextAndHideIfEmpty(TvChannelsDS.EpgFunctions.GetEventDesriptionForList(now, t));
+                _View.SetCurrentEpgDesctiptionTextAndHideIfEmpty(EPG.EpgFunctions.GetEventDesriptionForList(now, t));
                 int percent;
                 string left;
                 GetProgress(now.UtcTimeAsDT, now.UtcEndTimeAsDT, utcNow, out percent, out left);
@@ -180,7 +180,7 @@ namespace UIC.OSD.ChannelInfo
             double gone = (utcNow - utcBegin).TotalSeconds;
             percent = total <= 0 ? 0 : (int)Math.Max(0, Math.Min(100, gone * 100 / total));
             TimeSpan rest = utcEnd - utcNow;
-            left = rest.TotalMinutes < 0 ? "" : ((int)Math.Ceiling(rest.TotalMinutes)).ToString() + " " + Loc.g.GetString("min");
+            left = rest.TotalMinutes < 0 ? "" : ((int)Math.Ceiling(rest.TotalMinutes)).ToString() + " " + g.GetString("min");
         }
 
         static string GetNextText(EpgEvent ev)

@@ -30,18 +30,18 @@ namespace UIC.OSD.ChannelInfo.Indicators
 
         public override void OnClick()
         {
-            Graph g = Main.GetCurrentGraph();
-            if (g == null)
+            Graph graph = Main.GetCurrentGraph();
+            if (graph == null)
                 return;
             int current;
-            List<StreamItem> tracks = g.GetTracks(_bAudio, out current);
+            List<StreamItem> tracks = graph.GetTracks(_bAudio, out current);
             if (tracks == null || tracks.Count == 0)
                 return;
             List<string> names = tracks.Select(t => t.Name).ToList();
-            PlatformDialogs.ShowCustomListDlg(names, current, Loc.g.GetString(_bAudio ? "Audio" : "Subtitles"), i =>
+            PlatformDialogs.ShowCustomListDlg(names, current, g.GetString(_bAudio ? "Audio" : "Subtitles"), i =>
             {
                 if (i >= 0 && i < tracks.Count)
-                    g.SetTrack(tracks[i]);
+                    graph.SetTrack(tracks[i]);
             });
         }
     }
