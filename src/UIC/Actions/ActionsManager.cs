@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using BaseEngine;
+using BaseTypes;
+using ChList;
 using CPC.Engines;
 using UIC.AppWindows;
 using UIC.Actions.Items;
@@ -6,7 +10,8 @@ using UIC.Actions.Items;
 namespace UIC.Actions
 {
     // Runs the actions of keys, buttons and menu items (EAction) on the current window:
-    // volume steps (Audio's step) and mute with the volume OSD, zoom steps with the zoom OSD, exit.
+    // volume steps (Audio's step) and mute with the volume OSD, zoom steps with the zoom OSD, radio channel
+    // up/down, exit.
     public class ActionsManager
     {
         public static ActionsManager _m = new ActionsManager();
@@ -36,6 +41,12 @@ namespace UIC.Actions
                     ZoomIn.SetZoom(ZoomIn.GetZoom() + ZoomIn.ZoomStep);
                     ShowZoom();
                     break;
+                case EAction.RadioUp:
+                    StepRadioChannel(1);
+                    break;
+                case EAction.RadioDown:
+                    StepRadioChannel(-1);
+                    break;
                 case EAction.Exit:
                     if (AppWindowsManager.MainWindow != null)
                         AppWindowsManager.MainWindow.AsyncCloseWindow();
@@ -58,6 +69,18 @@ namespace UIC.Actions
                 Execute(EAction.osd_down1);
             else if (key == MyKeycode.DPAD_RIGHT)
                 Execute(EAction.osd_up1);
+        }
+
+        // The next (step 1) or previous radio channel of the list, cyclic, from the playing one.
+        static void StepRadioChannel(int step)
+        {
+            List<Node> radio = ChannelList._m.RadioRoot.Children;
+            if (radio.Count == 0)
+                return;
+            ChannelID cur = CurrentChannelStore.UI_GetCurrent_ChannelID(GraphID.Current());
+            int i = radio.FindIndex(n => n.Channel is Channel && ((Channel)n.Channel).m_ID.CompareIDes(cur) == 0);
+            int next = i < 0 ? 0 : ((i + step) % radio.Count + radio.Count) % radio.Count;
+            Main.SetChannel((Channel)radio[next].Channel, GraphID.Current());
         }
 
         static void ShowVolume()
