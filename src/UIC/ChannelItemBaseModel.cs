@@ -20,25 +20,25 @@ namespace UIC
             GridLogoAndCaption,
         }
 
-        // The attribute images of a node, in order: the index-th present one, or null.
+        // The attribute marks of a node, in order: the index-th present one, or None.
         public class AttrImagesHelper
         {
-            public string GetAttrImg(int index, ChList.Node n)
+            public UIImages.EAttrImage GetAttrImg(int index, ChList.Node n)
             {
                 int i = 0;
-                foreach (string img in GetAttrImages(n))
+                foreach (UIImages.EAttrImage a in GetAttrImages(n))
                 {
                     if (i++ == index)
-                        return img;
+                        return a;
                 }
-                return null;
+                return UIImages.EAttrImage.None;
             }
 
-            static System.Collections.Generic.IEnumerable<string> GetAttrImages(ChList.Node n)
+            static System.Collections.Generic.IEnumerable<UIImages.EAttrImage> GetAttrImages(ChList.Node n)
             {
                 if (n == null)
                     yield break;
-                if (n.bFavorite) yield return "list_favorite";
+                if (n.bFavorite) yield return UIImages.EAttrImage.Favorite;
             }
         }
 

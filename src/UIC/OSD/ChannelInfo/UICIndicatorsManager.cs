@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using UIC.AppWindows;
 using UIC.OSD.ChannelInfo.Indicators;
 
 namespace UIC.OSD.ChannelInfo
 {
-    // The row of indicator buttons of the channel info (audio tracks, subtitles): creates them through the
+    // The row of indicator buttons of the channel info (audio tracks, subtitles; pause, back to TV): creates them through the
     // platform's factory, shows those needed, and hides from the last ones those the row has no room for.
     public class UICIndicatorsManager
     {
@@ -14,6 +15,16 @@ namespace UIC.OSD.ChannelInfo
             None = 0,
             Audio = 1,
             Subtitile = 2,
+            PlaybackPause = 4,
+            TVUnzap = 8,
+            Default = Audio | Subtitile,
+        }
+
+        // The radio shares the window with a list (radio on top): its buttons row takes the way back to TV
+        // (or the pause of a playback) instead of the usual indicators.
+        public static bool IsNeedSplitMode(AppWindow w)
+        {
+            return w.VideoPanelManager != null && w.VideoPanelManager.VideoPanelMode == EVideoPanelMode.RadioTopContentPanel;
         }
 
         protected bool _SmallButtonsMode;
@@ -45,6 +56,10 @@ namespace UIC.OSD.ChannelInfo
                 AddIndicator(new IndicatorTracks(parent, f, true));
             if ((eButtons & EButtons.Subtitile) != 0)
                 AddIndicator(new IndicatorTracks(parent, f, false));
+            if ((eButtons & EButtons.PlaybackPause) != 0)
+                AddIndicator(new IndicatorPlaybackPause(parent, f));
+            if ((eButtons & EButtons.TVUnzap) != 0)
+                AddIndicator(new IndicatorTVUnzap(parent, f));
         }
 
         protected void AddIndicator(IndicatorBase ib)
