@@ -5,6 +5,7 @@ using BaseTypes;
 using CPC.Engines;
 using CPC.Loc;
 using EPG.Data;
+using UIC.Actions.Items;
 using UIC.AppWindows;
 using UIC.DataSourcesHelpers;
 using UIC.OSD.ChannelInfo.Indicators;
@@ -261,6 +262,12 @@ namespace UIC.OSD.ChannelInfo
         {
             bool leftMenu = OwnerAppWindow.OSD != null && OwnerAppWindow.OSD.LeftMenuVisible_LastValue;
             SetNextEpgFrameVisible(!leftMenu && !OwnerAppWindow.DisplayState.IsPortrait);
+        }
+
+        // A tap on an EPG line: the guide.
+        protected void ShowEpgClick()
+        {
+            SwitchToGuide.ShowGuide(false);
         }
 
         // The timeshift moved to another event: the EPG lines follow.
