@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using BaseEngine;
 using BaseTypes;
 using CPC.Engines;
@@ -220,18 +219,17 @@ namespace UIC.OSD.ChannelInfo
             PlatformDialogs.PopupBaseUIElemetsDlg(EUIElementsDialogID.RecordProcessInfo, dialogParams);
         }
 
+        // The indicators follow the playback's tracks (as its media properties count them).
         void UpdateIndicators(Graph g)
         {
             if (_IndicatorsManager == null)
                 return;
             var p = new IndicatorBase.UpdateVisibleParams();
-            if (g != null)
+            MediaProperties mp = g == null ? null : g.GetMediaProperties(false);
+            if (mp != null)
             {
-                int current;
-                List<StreamItem> audio = g.GetTracks(true, out current);
-                List<StreamItem> subtitles = g.GetTracks(false, out current);
-                p.AudioTracksCount = audio == null ? 0 : audio.Count;
-                p.SubtitlesTracksCount = subtitles == null ? 0 : subtitles.Count;
+                p.AudioTracksCount = mp.m_AudioStreams;
+                p.SubtitlesTracksCount = mp.m_IsSubtitlesPresent ? 1 : 0;
             }
             _IndicatorsManager.UpdateVisible(p);
         }
