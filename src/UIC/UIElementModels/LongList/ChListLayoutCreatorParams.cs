@@ -10,15 +10,4 @@ namespace UIC.UIElementModels.LongList
             Mode = mode;
         }
     }
-
-    // The single row of an empty list ("No channels", "No EPG events").
-    public class EmptyListBaseModel
-    {
-        public string Caption { get; }
-
-        public EmptyListBaseModel(string caption)
-        {
-            Caption = caption;
-        }
-    }
 }
