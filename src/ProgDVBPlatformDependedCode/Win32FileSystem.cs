@@ -110,11 +110,11 @@ namespace ProgDVBPlatformDependedCode
                 case CPC.PlatformDepended.IFileSystem.EFolderType.Record:
                     return GetDefaultRecordFolder();
                 case CPC.PlatformDepended.IFileSystem.EFolderType.Photo:
-                    return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyMusic);
+                    return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                 case CPC.PlatformDepended.IFileSystem.EFolderType.Music:
-                    return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyVideos);
-                case CPC.PlatformDepended.IFileSystem.EFolderType.Screenshots:
                     return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyMusic);
+                case CPC.PlatformDepended.IFileSystem.EFolderType.Screenshots:
+                    return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
             }
             return "";
         }

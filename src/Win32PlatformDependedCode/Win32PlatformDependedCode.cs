@@ -1,7 +1,7 @@
 using CommonAllPlayers.LibVlcPlayer;
 using CPC.Engines;
 using CPC.Engines.ProgEngine;
-using MeldaTraPlatformDependedCode;
+using ProgDVBPlatformDependedCode;
 using System.Text;
 
 namespace Win32PlatformDependedCode
@@ -52,7 +52,7 @@ namespace Win32PlatformDependedCode
             UIC.AppWindows.AppWindowsManager.InitWindowBase += SetAppWindowApiBase;
 
 
-            UIC.PlatformDepended.API.MeldaTra = new Win32IMeldaTra();
+            UIC.PlatformDepended.API.ProgDVB = new Win32IProgDVB();
             CPC.PlatformDepended.AppBilling = new UIC.PD.WinLicense.WinLicenseAppBilling();
             UIC.PlatformDepended.API.UiSounds = new Win32UiSounds();
         }

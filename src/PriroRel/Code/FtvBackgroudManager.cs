@@ -55,7 +55,7 @@ namespace PriroRel.Code
 		{
 			switch(mode)
 			{
-				case EUseBackground.None: break;
+				case EUseBackground.Unknow: break;
 				case EUseBackground.Root:
 					plm.SetBackgroundType(MyViews.NativeGradientBackground.EBackgroundType.Main2,force);
 					plm.SetMainVideoPanelColor(JalneRia.MyColors.Transparent);

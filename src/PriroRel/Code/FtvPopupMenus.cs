@@ -3,7 +3,6 @@ using System;
 using BaseEngine;
 using BaseTypes;
 using ChList;
-using CPC.Playlist;
 using VOD;
 
 using Xamarin.Forms;
@@ -11,9 +10,7 @@ using Xamarin.Forms;
 using UIC.AppWindows;
 using UIC.MenuModels;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
-using UIC.EPG;
-using UIC.MenuModels.PopupContextMenus;
+using static UIC.PlatformDepended.API;
 
 
 namespace PriroRel.Code

@@ -1,19 +1,11 @@
 using Xamarin.Forms;
-using TALSALIA.ProgSharedRes;
 using JalneRia;
 using UIC.AppWindows;
-using UIC.PlatformDepended.API;
-using TALSALIA.UIC.DisplayStates;
-using TALSALIA.UIC.PlatformDepended.PlatformUi;
-using TALSALIA.MyViews.Fonts;
 using PriroRel.MainForm;
 using PriroRel.PopupDialogs;
-using UIC.DisplayStates;
 using Xamarin;
-using UIC.ActivityStackseManager;
 using PriroRel.Code;
 using UIC.OptionsElements;
-using TALSALIA.Customization;
 using TALSALIA.UIC.LifeCycle;
 using UIC.LifeCycle;
 
@@ -121,15 +113,15 @@ namespace PriroRel.FtvAppWindows
 
         public override void FirstInit()
         {
-            MainLifeCycle._m.OnCreate( true);
+            UIC.LifeCycle.MainLifeCycle._m.OnCreate( true);
 
             UIC.PlatformDepended.API.DisplayPlatformApi.SetupSafeAreaAndOtherOSParams();
 
             CreateAppWindow(MultiAppWindow.EID.ID_MAIN);
             base.FirstInit();
 
-            ((TalsaliaMainLifeCycle)MainLifeCycle._m).OnStart();
-            ((TalsaliaMainLifeCycle)MainLifeCycle._m).OnResume();
+            ((TalsaliaMainLifeCycle)UIC.LifeCycle.MainLifeCycle._m).OnStart();
+            ((TalsaliaMainLifeCycle)UIC.LifeCycle.MainLifeCycle._m).OnResume();
 
             UIC.PlatformDepended.API.Menus.OnMainFormInit();
         }

@@ -1,17 +1,9 @@
 using ChList;
 using TALSALIA.UIC.PlatformDepended;
-using TALSALIA.UIC.PlatformDepended.PlatformUi;
-using TALSALIA.UIC.PlayBack;
-using TALSALIA.UICommand.SystemEvents;
-using PriroRel.FtvPanelsLayout;
 using PriroRel.MainForm;
 using PriroRel.PlatformDependedCode;
 using UIC.AppWindows;
-using UIC.AppWindows.VideoPanel.VideoPanel;
 using UIC.Managers;
-using UIC.PlatformDepended.API;
-using UIC.Tv;
-using UIC.Tv.PlayingTv;
 using UIC.UIElementModels;
 using Xamarin.Forms;
 

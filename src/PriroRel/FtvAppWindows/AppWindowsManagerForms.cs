@@ -1,6 +1,5 @@
 using PriroRel.Code;
 using UIC.AppWindows;
-using MeldaTraNet.Models;
 using Xamarin.Forms;
 using UIC.PlatformDepended;
 

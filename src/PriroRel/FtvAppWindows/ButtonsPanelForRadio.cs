@@ -1,4 +1,3 @@
-using MeldaTraNet;
 using PriroRel.MyViews;
 using PriroRel.MyViews.Helpers;
 using PriroRel.OSD;

@@ -3,8 +3,6 @@ using PriroRel.PopupDialogs;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.MenuModels;
-using UIC.MenuModels.MenuModelEvents;
-using UIC.PlatformDepended.API;
 using Xamarin.Forms;
 
 namespace PriroRel.FtvAppWindows {

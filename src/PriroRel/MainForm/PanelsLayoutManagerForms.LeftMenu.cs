@@ -3,7 +3,6 @@ using CPC.Customization;
 using static FrameworkConverter;
 using PriroRel.Code;
 using PriroRel.FtvAppWindows;
-using PriroRel.GestureSupport;
 using PriroRel.MyViews;
 using JalneRia;
 using System;
@@ -12,14 +11,10 @@ using SysCt = System.Collections.Generic;
 using UIC;
 using UIC.Actions;
 using UIC.AppWindows;
-using UIC.AppWindows.AppScreens;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
-using UIC.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 
 namespace PriroRel.MainForm

@@ -6,25 +6,19 @@ using Xamarin.Forms;
 
 using PriroRel.MyViews;
 using CPC.Customization;
-using Utils;
 using UIC.AppWindows;
 using UIC.VideoPanels;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using NoPCL;
 using CPC.Engines.ProgEngine;
-using PriroRel.MyViews.Cells;
 using PriroRel.PopupDialogs;
 using UIC.Managers;
 using PriroRel.FtvAppWindows;
 using JalneRia;
 using UIC.Layouts;
 using AppTools;
-using ProgAppRes;
 using PriroRel.Code;
 using UIC.MultiChannel;
-using ProgTvApiToOpenFunctions;
-using NotifyCommandCenter;
-using Devices.Cmds;
 
 namespace PriroRel.MainForm
 {

@@ -1,7 +1,6 @@
 using CPC;
 using static FrameworkConverter;
 using PriroRel.FtvAppWindows;
-using PriroRel.GestureSupport;
 using PriroRel.MyViews;
 using JalneRia;
 using System;

@@ -1,17 +1,12 @@
-using CPC.PlatformDepended;
-using CPC.UI;
-using NotifyCommandCenter;
-using ProgAppRes;
+using static CPC.PlatformDepended;
 using PriroRel.MyViews;
 using PriroRel.VideoPanels;
 using JalneRia;
-using ProgTvApiToOpenFunctions;
 using System;
 using System.Collections.Generic;
 using UIC;
 using UIC.AppWindows;
 using UIC.MultiChannel;
-using UIC.MyViews;
 using Xamarin.Forms;
 
 namespace PriroRel.MainForm

@@ -3,31 +3,19 @@ using BaseEngine;
 using Xamarin.Forms;
 using CPC.Customization;
 using CPC.Engines;
-using CPC.Engines.Playback;
-using PriroRel.MainForm.Layouts;
 using CPC.Engines.Settings;
 using CPC.Helpers;
 using CPC.Loc;
-using CPC.PlatformDepended;
-using CPC.SupportedDevice;
-using CPC.VideoBlock;
-using PriroRel.ChannelBlock;
+using static CPC.PlatformDepended;
 using PriroRel.Code;
 using UIC.AppWindows;
-using UIC.CentralManagers;
 using UIC.MenuModels;
-using UIC.MediaPanel;
 using UIC.MultiChannel;
-using UIC.BlockAndControl;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using PriroRel.MyViews;
-using PriroRel.Screensaver;
 using PriroRel.UIElements;
 using JalneRia;
-using ProgSharedRes.MyForms;
-using UIC.ScreensaverProvider;
 using UIC;
-using UIC.MenuModels.PopupContextMenus;
 using IPlaybackPanelBase = UIC.MultiChannel.ProgTVMultiChannelManager.IPlaybackPanelBase;
 
 
@@ -259,8 +247,8 @@ namespace PriroRel.MainForm
             var owner = _LeftMenuAndOsdLayoutManager.OwnerAppWindow;
             var f_gid = gid.IsInvalid ? BaseEngine.GraphID.Current() : gid;
             UicMenuItemList m = isPip ? 
-                MeldaTraVideoContextMenu.CreatePip(owner, f_gid) :
-                MeldaTraVideoContextMenu.Create(owner, f_gid);
+                ProgDvbVideoContextMenu.CreatePip(owner, f_gid) :
+                ProgDvbVideoContextMenu.CreateMain(owner, f_gid);
             Menus.ShowContextMenu(m, owner, f_gid, VideoPanelsParent.Children.Count>0 ? VideoPanelsParent.Children[0] : VideoPanelsParent, x, y);
             return true;
         }

@@ -1,5 +1,4 @@
-using CPC.PlatformDepended;
-using PriroRel.EpgUi.Controls.BaseEvents;
+using static CPC.PlatformDepended;
 using PriroRel.FtvAppWindows;
 using PriroRel.MyViews.Helpers;
 using PriroRel.MyViews.Skia;
@@ -14,7 +13,7 @@ using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.Managers;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using Xamarin.Forms;
 namespace PriroRel.MyViews
 {

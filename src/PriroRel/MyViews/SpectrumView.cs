@@ -1,4 +1,4 @@
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using PriroRel.MyViews.Skia;
 using JalneRia;
 using SkiaSharp;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PriroRel.Code;
 using PriroRel.MyViews;
 using PriroRel.UIElements;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC;
 using UIC.AppWindows;
 using UIC.Helpers;

@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using UIC.AppWindows;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BaseTypes;
 
 using CPC.Customization;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 
 using NoPCL;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using CPC.Scheduler;
 using Tools;
 using UIC;

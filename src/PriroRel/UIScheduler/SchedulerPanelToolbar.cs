@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BaseTypes;
 using CPC.Epg;
-using CPC.Playlist;
 using PriroRel;
 using Tools;
 using UIC.AppWindows;
@@ -10,9 +9,7 @@ using UIC.Layouts;
 using UIC.PopupDialogs;
 using UIC.UIElementModels;
 using UIC.UIElementModels.TopButtons;
-using UIC.UIElementModels.UICTopButtons;
 using Xamarin.Forms;
-using Point = BaseTypes.Point;
 
 namespace PriroRel.UIScheduler
 {

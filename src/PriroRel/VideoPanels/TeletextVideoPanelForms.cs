@@ -1,7 +1,5 @@
 using System;
-using Jalrotec.MyXamarinForms;
 using PriroRel.MyViews;
-using PriroRel.Utils;
 using PriroRel.FtvAppWindows.FtvTopMainMenu;
 using UIC;
 using UIC.AppWindows;

@@ -1,24 +1,16 @@
-using Jalrotec.MyXamarinForms;
 using PriroRel.MainForm;
 using PriroRel.MyViews;
-using PriroRel.Utils;
 using PriroRel.PopupDialogs;
 using PriroRel.VideoPanels.Equalizer;
 using CPC.Customization;
 using CPC.Engines;
 using CPC.Engines.Settings;
-using CPC.PlatformDepended;
-using Enough.Collections;
 using JalneRia;
 using UIC;
 using UIC.Actions;
 using UIC.AppWindows;
-using UIC.AppWindows.Main;
-using UIC.AppWindows.Preview;
 using UIC.MenuModels;
-using UIC.Options;
 using UIC.PlatformDepended;
-using UIC.PlatformDepended.API;
 using UIC.UIElementModels;
 using Xamarin.Forms;
 

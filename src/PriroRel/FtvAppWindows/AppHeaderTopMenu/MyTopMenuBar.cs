@@ -1,9 +1,6 @@
 using PriroRel.MyViews;
 using UIC.AppWindows;
 using UIC.MenuModels;
-using UIC.MenuModels.MenuModelEvents;
-using UIC.MenuModels.TopMenus;
-using UIC.UIElementModels.UICMenus;
 using Xamarin.Forms;
 
 namespace PriroRel.FtvAppWindows.AppHeaderTopMenu {

@@ -1,20 +1,14 @@
 using CPC.Helpers;
 using CPC.Loc;
-using CPC.Remote;
-using CPC.TelemetryEvents;
 using UIC.LeftMenuPages;
 using PriroRel.MyViews;
 using UIC.UIElementModels;
-using XUI;
 using UIC.Helpers;
 using UIC.AppWindows;
 using UIC.Actions;
-using PriroRel.Screensaver;
 
 using Xamarin.Forms;
-using PriroRel.XUI.LeftMenuPages;
 using CPC.Managers;
-using UIC.PlatformDepended.API;
 
 
 using PriroRel.MyViews.Helpers;
@@ -71,7 +65,7 @@ namespace PriroRel.MainForm.LeftMenu
 
             
 
-            bool bAddOkButton = !context.bRightOptionsMode || OwnerAppWindow.ID != UIC.AppWindows.MultiAppWindow.EID.First_AppWindow;
+            bool bAddOkButton = !context.bRightOptionsMode || OwnerAppWindow.ID != UIC.AppWindows.MultiAppWindow.EID.ID_MAIN;
             if (caption != LeftMenuPageModelContext.NO_OK_BUTTON)
             {
                 if (bAddOkButton || caption!=null)

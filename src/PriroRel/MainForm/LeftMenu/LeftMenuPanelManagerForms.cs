@@ -1,20 +1,13 @@
-using CPC.SupportedDevice;
-using CPC.TelemetryEvents;
 using Xamarin.Forms;
 using PriroRel.UIElements;
 using UIC.AppWindows;
-using UIC.MediaPanel;
 using UIC.Managers;
 using NoPCL;
 using UIC.UIElementModels;
-using XUI;
-using UIC.BlockAndControl;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using UIC.LeftMenuPages;
 using PriroRel.Code;
-using UIC.PlatformDepended.API;
 using PriroRel.FtvAppWindows;
-using UIC.Centrals;
 using PriroRel.MyViews;
 using System;
 using UIC;
@@ -153,7 +146,7 @@ namespace PriroRel.MainForm.LeftMenu
                 this._MenuPanel = panel;
                 if (panel != null)
                 {
-                    if (OwnerAppWindow.ID == UIC.AppWindows.MultiAppWindow.EID.First_AppWindow ||
+                    if (OwnerAppWindow.ID == UIC.AppWindows.MultiAppWindow.EID.ID_MAIN ||
                         OwnerAppWindow.ID == UIC.AppWindows.MultiAppWindow.EID.Second_AppWindow)
                     {
                         PanelsLayoutManagerForms pm = (PanelsLayoutManagerForms)OwnerAppWindow.PanelsLayout;

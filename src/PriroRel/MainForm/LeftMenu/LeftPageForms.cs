@@ -1,55 +1,14 @@
-using TALSALIA.UIC;
 using System;
 using UIC.UIElementModels;
 using UIC.LeftMenuPages;
 using UIC.AppWindows;
 using UIC.Helpers;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.UI.Views;
-using PriroRel.FtvViews;
 using PriroRel.FtvAppWindows;
-using TALSALIA.UIC.LeftMenu;
-using TALSALIA.MyViews;
-using TALSALIA.UIC.OptionsElements;
-using TALSALIA.UIC.LongDescription;
-using TALSALIA.UIC.EPGElements;
-using TALSALIA.UIC.Settings;
-using TALSALIA.UIC.Settings.FtvButtonFields;
-using TALSALIA.UIC.PlatformDepended.PlatformUi;
-using TALSALIA.UIC.Settings.ChannelsLists;
-using TALSALIA.UIC.Searching;
-using TALSALIA.UICommand.SystemEvents;
-using TALSALIA.UIC.PlatformDepended;
-using PriroRel.PopupDialogs.UICKeyImp;
 using ChList;
-using TALSALIA.UIC.LeftMenu.ChannelList;
-using TALSALIA.UIC.OSD;
-using TALSALIA.UIC.ProgressiveMenu;
 using TALSALIA.UIC.UIElementModels.TopButtons;
-using TALSALIA.ProgSharedRes;
-using TALSALIA.MyViews.WuxFormatedText;
-using TALSALIA.UIC.Helpers;
-using UIC.Deamons;
-using VODParser;
-using VODMenu;
-using TALSALIA.UIC.PlaybackFtv;
-using TALSALIA.Interfaces;
-using TALSALIA.UIC.Interfaces;
-using TALSALIA.UIC.OSD7;
-using Xamarin.Forms.Svg;
-using Xamarin.Forms.Themes;
-using TALSALIA.UIC.Settings.BackupAndRestore.EpgDataBase;
-using TALSALIA.UIC.PackageDownLoad;
-using TALSALIA.UIC.PackageDownload;
-using TALSALIA.UIC.PackageDownLoad.Version;
-using UIC.TmdbApi.Tv;
 using JalneRia;
-using TALSALIA.UIC.Sleep;
-using UIC.Tv;
-using UIC.TV.TRT;
-using UIC.PlatformDepended.API;
 using PriroRel.UIElements;
-using OOR;
 
 namespace PriroRel.MainForm.LeftMenu
 {
@@ -331,7 +290,7 @@ namespace PriroRel.MainForm.LeftMenu
         {
             if (_ListView == null)
             {
-                TALSALIA.PlatformDepended.Sync.UIRunAsync(() =>
+                CPC.PlatformDepended.Sync.UIRunAsync(() =>
                 {
                     if (_Model != null)
                     {
@@ -424,7 +383,7 @@ namespace PriroRel.MainForm.LeftMenu
                     double ss = _ListView.Height;
                     if (ss > _Model.OwnerAppWindow.DisplayState.ScreenHeightDip + 10)
                     {
-                        TALSALIA.UILog.Log("Error! ListView too large " + ((int)ss).ToString());
+                        CPC.UILog.Log("Error! ListView too large " + ((int)ss).ToString());
 
                         if (Device.RuntimePlatform == Device.Android)
                             _ListView.HeightRequest = (_Parent.IGroup_GetParent() as View).Height;
@@ -494,7 +453,7 @@ namespace PriroRel.MainForm.LeftMenu
                 }
             }
             catch (Exception ex)
-            { TALSALIA.UILog.Log("AfterAddView Crash! " + ex.ToString()); }
+            { CPC.UILog.Log("AfterAddView Crash! " + ex.ToString()); }
         }
 
         public bool FindFocus()
@@ -540,7 +499,7 @@ namespace PriroRel.MainForm.LeftMenu
 
 
 
-        public bool OnDialogButton(EMenuPanelDialogButton btn, bool isHardwareKey)
+        public bool OnDialogButton(EMenuPanelDialogButton btn, bool isHardwareKey = false)
         {
             try
             {
@@ -552,7 +511,7 @@ namespace PriroRel.MainForm.LeftMenu
                     case EMenuPanelDialogButton.CUSTOM:
                         return _Model.DoCustomButton();
 
-                    case EMenuPanelDialogButton.CUSTOM2:
+                    case EMenuPanelDialogButton.CUSTOM_2:
                         return _Model.DoSecondCustomButton();
 
                     case EMenuPanelDialogButton.OK:
@@ -566,7 +525,7 @@ namespace PriroRel.MainForm.LeftMenu
             }
             catch (Exception ex)
             {
-                TALSALIA.UILog.Log("Error OnDialogButton Crash :" + ex.ToString());
+                CPC.UILog.Log("Error OnDialogButton Crash :" + ex.ToString());
                 return false;
             }
         }

@@ -1,17 +1,13 @@
 using PriroRel.Code;
 using JalneRia;
 using UIC;
-using UIC.Dialogs;
 using UIC.AppWindows;
 using UIC.LeftMenuPages;
 using System;
-using UIC.UIElementModels.LongList;
-using Model.ElementModels;
 using ChList;
 using Xamarin.Forms;
 using BaseTypes;
 using UIC.UIElementModels;
-using UIC.PlatformDepended.API;
 using CPC.Loc;
 
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword

@@ -1,11 +1,6 @@
 using ChList;
 using PriroRel.MyViews.CLOLV;
 using PriroRel.MyViews.Helpers;
-using PriroRel.MyViews.ListView;
-using PriroRel.MyViews.Navigation;
-using PriroRel.Networks;
-using PriroRel.UIElementModels;
-using PriroRel.UIElementModels.CLOListView;
 using JalneRia;
 using System;
 using UIC;

@@ -1,7 +1,3 @@
-using PriroRel.MyViews.Navigation;
-using PriroRel.Networks;
-using PriroRel.UIElementModels;
-using PriroRel.UIElementModels.CLOListView;
 using JalneRia;
 using UIC;
 using UIC.Epg;

@@ -1,7 +1,6 @@
 using CPC.Loc;
 using EPG;
 using EPG.Data;
-using FtvAppWindows;
 using PriroRel.Code;
 using PriroRel.FtvAppWindows;
 using PriroRel.MyViews.CLOLV;
@@ -11,22 +10,16 @@ using System.Collections.Generic;
 using System.Text;
 using Xamarin.Forms;
 using BaseTypes;
-using CPC.Dialogs;
 using CPC.Customization;
-using CPC.Settings;
-using RS = ProgResources;
 using UIC;
 using UIC.UIElementModels;
 using UIC.AppWindows;
 using UIC.Helpers;
 using UIC.LeftMenuPages;
-using UIC.Settings;
 using UIC.OptionsElements;
 using UIC.Epg;
 using UIC.DataSourcesHelpers;
-using static UIC.DataSourcesHelpers.TvChannelsDS;
-using UIC.PlatformDepended.API;
-using UIC.DisplayState;
+using static UIC.PlatformDepended.API;
 
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 
@@ -364,7 +357,7 @@ namespace PriroRel.MyViews.UIEpg
 
                                 DateTime currtime = DateTime.UtcNow;
 
-                                DateTime time = epgEvents.Events[0].UtcEndTimeAsDT.ToLocalTime().Date;
+                                DateTime time = epgEvents.Events[0].UtcTimeAsDT.ToLocalTime().Date;
                                 BaseDaysGroupedListView.EpgEventDayModel epgEventDay = new BaseDaysGroupedListView.EpgEventDayModel(time);
 
                                 eventDayModels.Add(epgEventDay);

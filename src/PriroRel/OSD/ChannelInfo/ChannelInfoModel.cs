@@ -1,7 +1,6 @@
 using System;
 using PriroRel.MyViews;
 using JalneRia;
-using CPC.DB;
 
 using Xamarin.Forms;
 using UIC.AppWindows;
@@ -11,24 +10,13 @@ using UIC.OSD.ChannelInfo;
 using UIC.PopupDialogs;
 using CPC.Loc;
 using UIC.Actions;
-using UICChannelInfo = UIC.OSD.ChannelInfo;
 
-using PriroRel.Updater;
-using UIC.PlatformDepended.API;
-using HLSDecoderAPI;
 using CPC;
 using CPC.Engines;
 using UIC;
 using CPC.Customization;
 using static UIC.OSD.ChannelInfo.UICIndicatorsManager;
-using static UIC.OSD.UIManufacturer;
-using UIC.OSD.DialogButtons;
-using static CPC.HistoryManagerEngine;
-using static CPC.ConflictСhannelMngr;
-using UIC.AppWindows.VideoPanel;
 using UIC.OSD.Timeshift;
-using CPC.PlatformNotDepended;
-using CPC.WinT;
 
 namespace PriroRel.OSD.ChannelInfo
 {
@@ -163,7 +151,7 @@ namespace PriroRel.OSD.ChannelInfo
 			_ProgTVViews._TryAgainButton.IsVisible = errorState;
 			_ProgTVViews._CurrentEpgDescription.bForceHide = errorState || OwnerAppWindow.DisplayState.bForceAllScreenOnSmallScreen;
 			_ProgTVViews._CurrentEpgCaption.bForceHide = errorState;
-			_ProgTVViews.Zones.bRightPanelVisible = errorState && _bNeedNextEpgFrame;
+			_ProgTVViews.Zones.bRightPanelVisible = !errorState && _bNeedNextEpgFrame;
 		}
 
 		#endregion

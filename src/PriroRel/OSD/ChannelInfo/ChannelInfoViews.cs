@@ -9,10 +9,8 @@ using JalneRia;
 using UIC.AppWindows;
 using UIC.OSD.ChannelInfo;
 using UIC.OSD;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC.PopupDialogs;
-using UIC.OSD.DialogButtons;
-using UIC.AppWindows.VideoPanel;
 
 namespace PriroRel.OSD.ChannelInfo
 {

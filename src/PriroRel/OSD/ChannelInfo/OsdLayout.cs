@@ -1,5 +1,5 @@
 using CPC;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using PriroRel.MyViews;
 using PriroRel.VideoPanels;
 using System;
@@ -13,8 +13,6 @@ using PriroRel.MyViews.Helpers;
 using Xamarin.Forms;
 using UIC.Managers;
 using CPC.Engines;
-using UIC.Messages;
-using UIC.TV;
 using UIC.Actions;
 using CPC.Customization;
 using JalneRia;
@@ -121,7 +119,7 @@ namespace PriroRel.OSD.ChannelInfo
             LeftBottomZone.Margin = new Thickness(0, Dimentions.CaptionAndDescriptionMinusDiv, 0, 0);
             _Grid.GridAdd(TimeshiftPanelZone, 0, 3);
             var SmallIndicatorMode = bSmallIndicatorsBottoms;
-            if (bNeedIndicatorsInOsd && InputTypeManager.bTouchPressent && Customization.Manager.Current.IsHide(Customization.BaseCustom.EHideFlags.CaptionIndicatorButtons) == false)
+            if (bNeedIndicatorsInOsd && InputTypeManager.bTouchPressent && CPC.Customization.Manager.Current.IsHide(Customization.BaseCustom.EHideFlags.CaptionIndicatorButtons) == false)
             {
                 if (bIndicatorsInBottom)
                 {

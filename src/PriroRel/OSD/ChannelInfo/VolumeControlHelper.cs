@@ -1,14 +1,11 @@
 using CPC.Customization;
 using CPC.Engines;
-using CPC.PlatformDepended;
 using PriroRel.MyViews;
 using JalneRia;
 using System;
 using System.Linq;
 using UIC;
 using UIC.AppWindows;
-using UIC.Messages;
-using UIC.TV;
 using Xamarin.Forms;
 
 namespace PriroRel.OSD.ChannelInfo

@@ -1,7 +1,6 @@
 using System;
 using PriroRel.MyViews;
 using UIC.UIElementModels;
-using UIC.UIElementModels.Scanner;
 using UIC;
 using UIC.Actions;
 using UIC.Actions.Items;

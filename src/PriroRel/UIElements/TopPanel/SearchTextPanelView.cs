@@ -1,5 +1,5 @@
 using System;
-using UIC.PlatformDepended.API;
+using static UIC.PlatformDepended.API;
 using UIC;
 using UIC.UIElementModels;
 using PriroRel.FtvAppWindows;

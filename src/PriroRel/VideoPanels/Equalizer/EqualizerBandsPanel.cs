@@ -8,10 +8,9 @@ namespace PriroRel.VideoPanels.Equalizer
     using UIC;
     using UIC.Actions;
     using UIC.AppWindows;
-    using UIC.Containers;
     using UIC.Helpers;
     using UIC.Managers;
-    using UIC.PlatformDepended.API;
+    using static UIC.PlatformDepended.API;
     using Xamarin.Forms;
 
     class EqualizerBandsPanel : Grid

@@ -3,9 +3,7 @@ namespace PriroRel.VideoPanels.SwipeActions
     using UIC;
     using UIC.Actions;
     using UIC.AppWindows;
-    using UIC.Panels;
     using Xamarin.Forms;
-    using UIC.Containers;
     using PriroRel.FtvAppWindows;
     using PriroRel.MainForm;
 

@@ -1,8 +1,5 @@
 using UIC.AppWindows;
-using UIC.Backgrounds;
-using UIC.Dialogs;
 using UIC.Actions;
-using UIC.Videos.OSD;
 using UIC.Helpers;
 
 namespace PriroRel.VideoPanels.SwipeActions
@@ -114,6 +111,7 @@ namespace PriroRel.VideoPanels.SwipeActions
         }
         public override void OnCancel()
         {
+            _ColorParameter?.SetValue(UIC.Managers.VideoColorsController.FromFloat((float)_StartValue));
             OwnerAppWindow.OSD?.AfterSwipe();
         }
     }
@@ -125,7 +123,7 @@ namespace PriroRel.VideoPanels.SwipeActions
         {
             _IsVert=isVert;
             _PrevXY = isVert ? y:x;
-            _PrevValue = 0;
+            _PrevValue = _PrevXY;
         }
         public override void OnMove(float x, float y)
         {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using CPC.Loc;
-using CPC.PlatformDepended;
+using static CPC.PlatformDepended;
 using PriroRel.Code;
 using PriroRel.FtvAppWindows;
 using System.Threading.Tasks;
@@ -11,13 +11,10 @@ using JalneRia;
 using UIC;
 using UIC.Actions;
 using UIC.AppWindows;
-using UIC.Backgrounds;
 using UIC.Epg;
 using UIC.Helpers;
-using UIC.PlatformDepended.API;
-using UIC.Player;
+using static UIC.PlatformDepended.API;
 using UIC.UIElementModels;
-using UIC.VodMovie.ProgDVB.amcache;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 using ListView = Xamarin.Forms.ListView;
@@ -141,7 +138,7 @@ namespace PriroRel.VideoPanels.VODui {
             private void _Control_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
             {
                 var item = BindingContext as VodFilmsListViewItemsRawModel;
-                item?.OnMousePress(_Index);
+                item?.OnMouseRelease(_Index);
             }
 
 
@@ -259,7 +256,7 @@ namespace PriroRel.VideoPanels.VODui {
         }
         public void SetVodsItems(bool isFirst, List<VOD.VodNode> items,int newSelected)
         {
-            int columnCount = Math.Min(8,(int) (Width / GetFilmWidth()));
+            int columnCount = Math.Max(1, Math.Min(8,(int) (Width / GetFilmWidth())));
             if (columnCount!=_ColumnCount)
                 isFirst=true;
             VodFilmsListViewItemsRawView.g_ColumnsCount = _ColumnCount = columnCount;

@@ -21,7 +21,7 @@ namespace PriroRel.WPF.MainLifeCycle
         public WPFLoading()
         {
 
-            GlobalCPC.IsMeldaTraEnginePossible = true;
+            GlobalCPC.IsProgDVBEnginePossible = true;
             GlobalCPC.IsDVB = true;
             GlobalCPC.IsOpenMAXPossible = false;
 

@@ -1,11 +1,6 @@
 using UIC.UIElementModels;
-using TALSALIA.UIC.Helpers;
-using TALSALIA.UIC.UIElementModels;
 using Xamarin.Forms;
-using PriroRel.FtvViews;
 using UIC.UIElementModels.TopButtons;
-using TALSALIA.MyViews;
-using TALSALIA.ProgSharedRes;
 
 namespace PriroRel.MainForm.LeftCaption.Elements
 {
