@@ -98,6 +98,7 @@ namespace PriroRel.OSD
 
 
 
+            _SearchEpgPanelHelper = new SearchEpgPanelHelper();
             if (_SearchEpgPanelHelper != null)
             {
                 _SearchEpgPanelHelper.Create(_Buttons, hg, _ButtonBaseParams, null);

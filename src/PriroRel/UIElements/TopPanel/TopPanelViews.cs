@@ -24,6 +24,15 @@ namespace PriroRel.UIElements.TopPanel
 	{
 		protected ImageButtonView _ImageButton;
 		private TopButtonBase _Model;
+		public TopButtonView( IGroup parent, TopButtonBase model )
+		{
+			_Model = model;
+			_ImageButton = new ImageButtonView(true);
+			_ImageButton._FormsMyControlHelper.Click += _Model.OnClick;
+			ITopButtonView_SetSizeAndMargin();
+			ITopButtonView_UpdateImage(false);
+			parent.AddChild(_ImageButton);
+		}
 		private void OnImageSkinUpdate(object sender, EventArgs e)
 		{
 			ITopButtonView_UpdateImage(false);

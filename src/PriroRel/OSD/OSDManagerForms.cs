@@ -1,0 +1,188 @@
+using System;
+using BaseEngine;
+using BaseTypes;
+using PriroRel.Code;
+using PriroRel.MyViews;
+using PriroRel.OSD.ChannelInfo;
+using PriroRel.UIElements.TopPanel;
+using UIC;
+using UIC.AppWindows;
+using UIC.Helpers;
+
+namespace PriroRel.OSD
+{
+	// The OSD of a Forms window over its UIC base: the toolbar in the top place and one bottom panel
+	// (the channel info, or the volume, zoom … shown for a while) in the bottom place of the TV/radio panel
+	// that owns them. A panel: CreateView, put in place, AfterCreate; UpdateInformation when a channel or
+	// file is set; OnTimer; OnDestroy when it is replaced. Keys go first to the bottom panel.
+	class OSDManagerForms : UIC.OSD.OSDManager
+	{
+		// The TV/radio panel that holds the OSD's places.
+		public interface IOSDManagerOwner
+		{
+			void OSDManagerOwner_SetTopTranserency(bool tr);
+			void OSDManagerOwner_SetBottomTranserency(bool tr);
+		}
+
+		IOSDManagerOwner _Owner;
+		SimpleGradientSingleLayout _BottomPlace;
+		SimpleGradientSingleLayout _TopPlace;
+		BaseUITopPanel _TopPanel;
+		BaseUIBottomPanel _BottomPanel;
+		bool _LeftMenuVisible;
+
+		// The clock of the window's toolbar (set by the ClockView while it exists).
+		internal ClockView _ClockView;
+
+		public OSDManagerForms(AppWindow o) : base(o)
+		{
+			CPC.Engines.Main.OnSetChannelOrFile += Main_OnSetChannelOrFile;
+		}
+
+		internal OSDChannelInfo InfoButtonPanelOrNull { get { return _BottomPanel as OSDChannelInfo; } }
+
+		public override bool LeftMenuVisible_LastValue { get { return _LeftMenuVisible; } }
+
+		public override event Action<bool> LeftMenuVisibleChanged;
+
+		public override event Action OnChangeMode;
+
+		// No panel in the bottom place (subtitles alone are not a panel).
+		public override bool IsNoneOrSubtitles { get { return _BottomPanel == null; } }
+
+		public void OnInitParentPanel(IOSDManagerOwner owner, SimpleGradientSingleLayout bottom, SimpleGradientSingleLayout top)
+		{
+			_Owner = owner;
+			_BottomPlace = bottom;
+			_TopPlace = top;
+			OnInitParentPanel(initState: true);
+		}
+
+		public override void OnInitParentPanel(bool initState)
+		{
+			if (_TopPlace == null)
+				return;
+			SetTopPanel(new OSDToolbar(OwnerAppWindow));
+			SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
+			ApplySafeArea();
+		}
+
+		public override void OnDoneParentPanel()
+		{
+			SetTopPanel(null);
+			SetBottomPanel(null);
+			_Owner = null;
+			_TopPlace = null;
+			_BottomPlace = null;
+		}
+
+		public override void ShowVolume()
+		{
+			SetBottomPanel(new OSDVolume(OwnerAppWindow));
+		}
+
+		public override void ShowZoom()
+		{
+			SetBottomPanel(new OSDZoom(OwnerAppWindow));
+		}
+
+		// A volume or zoom swipe ended: the channel info comes back.
+		public override void AfterSwipe()
+		{
+			if (_BottomPanel is OSDVolume || _BottomPanel is OSDZoom)
+				SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
+		}
+
+		// The shown panel closes itself: the bottom place is emptied.
+		public override void IOSDPanelOwner_Close()
+		{
+			SetBottomPanel(null);
+		}
+
+		public override bool OsdOnKeypress(UICKeyEventArgs args, ref bool ProcessByGui)
+		{
+			return _BottomPanel != null && _BottomPanel.OsdOnKeypress(args, ref ProcessByGui);
+		}
+
+		public override void OnTimer()
+		{
+			if (_TopPanel != null)
+				_TopPanel.OnTimer();
+			if (_BottomPanel != null)
+				_BottomPanel.OnTimer();
+		}
+
+		public override void DoClockViewSetPercent(int percent)
+		{
+			if (_ClockView != null)
+				_ClockView.SetPercent(percent);
+		}
+
+		public override void DoClockViewSetTrafficValue(long speed)
+		{
+			if (_ClockView != null)
+				_ClockView.SetTrafficValue(speed);
+		}
+
+		public override void OnLeftMenuVisibleChanged(bool visible)
+		{
+			_LeftMenuVisible = visible;
+			LeftMenuVisibleChanged?.Invoke(visible);
+		}
+
+		public override void ApplySafeArea()
+		{
+			if (_TopPlace == null)
+				return;
+			var p = FTVDisplayState.OsdSafeAreaPadding;
+			_TopPlace.Padding = new Xamarin.Forms.Thickness(p.Left, p.Top, p.Right, 0);
+			_BottomPlace.Padding = new Xamarin.Forms.Thickness(p.Left, 0, p.Right, p.Bottom);
+		}
+
+		// The panels are built for the orientation: they are made again.
+		public override void OnRotate()
+		{
+			if (_TopPlace == null)
+				return;
+			SetTopPanel(new OSDToolbar(OwnerAppWindow));
+			if (_BottomPanel is OSDChannelInfo)
+				SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
+			ApplySafeArea();
+		}
+
+		void Main_OnSetChannelOrFile(Channel channel, string fname, ESetChildChannelMode mode)
+		{
+			CPC.PlatformDepended.Sync.UIRunAsync(() =>
+			{
+				if (_BottomPanel != null)
+					_BottomPanel.UpdateInformation();
+			});
+		}
+
+		void SetTopPanel(BaseUITopPanel panel)
+		{
+			if (_TopPanel != null)
+				_TopPanel.OnDestroy();
+			_TopPanel = panel;
+			if (_TopPlace == null)
+				return;
+			_TopPlace.Content = panel == null ? null : panel.CreateView();
+			if (panel != null)
+				panel.AfterCreate();
+		}
+
+		void SetBottomPanel(BaseUIBottomPanel panel)
+		{
+			if (_BottomPanel != null)
+				_BottomPanel.OnDestroy();
+			_BottomPanel = panel;
+			if (_BottomPlace != null)
+			{
+				_BottomPlace.Content = panel == null ? null : panel.CreateView();
+				if (panel != null)
+					panel.AfterCreate();
+			}
+			OnChangeMode?.Invoke();
+		}
+	}
+}
