@@ -25,6 +25,8 @@ namespace PriroRel.MyViews.Helpers
         public bool bClickMyGesture;
 
         public event Action Click;
+        // A long touch or the right button asks for the view's context menu.
+        public event Action<UIC.Epg.EpgListModel.EClickSource> CallContextMenu;
         public event MyKeyPressHandler MyKeyPress;
         public Func<float, float, EMyTouchAction, bool> MyTouchDip;
 
@@ -42,6 +44,13 @@ namespace PriroRel.MyViews.Helpers
         public void CallClick2()
         {
             Click?.Invoke();
+        }
+
+        public bool IsCallContextMenu { get { return CallContextMenu != null; } }
+
+        public void RaiseCallContextMenu(UIC.Epg.EpgListModel.EClickSource source)
+        {
+            CallContextMenu?.Invoke(source);
         }
 
         public bool CallKeyPress(UICKeyEventArgs args)
