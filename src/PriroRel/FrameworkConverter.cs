@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 
 // Layout helpers over Xamarin.Forms, as the platforms have them.
@@ -9,5 +10,66 @@ static class FrameworkConverter
 		Grid.SetColumn(view, col);
 		Grid.SetRow(view, row);
 		grid.Children.Add(view);
+	}
+
+	public static void GridRemove(Grid grid, View view)
+	{
+		grid.Children.Remove(view);
+	}
+
+	// The child goes under the grid's other children.
+	public static void GridLowerChild(Grid grid, View child)
+	{
+		grid.LowerChild(child);
+	}
+
+	// The layout lays its children out again now.
+	public static void ForceLayout(View view)
+	{
+		var layout = view as Layout;
+		if (layout != null)
+			layout.ForceLayout();
+	}
+
+	// A view without a size yet calls onSized at its first size (true: the caller waits for it); else false.
+	public static bool SetDelayedSizeChangedIfNeed(View view, Action onSized)
+	{
+		if (view.Width > 0 && view.Height > 0)
+			return false;
+		EventHandler handler = null;
+		handler = (s, e) =>
+		{
+			if (view.Width <= 0 || view.Height <= 0)
+				return;
+			view.SizeChanged -= handler;
+			onSized();
+		};
+		view.SizeChanged += handler;
+		return true;
+	}
+
+	public static UIC.UICRect ToUICRect(this Rectangle r)
+	{
+		return new UIC.UICRect(r.X, r.Y, r.Width, r.Height);
+	}
+
+	// A frame around one view, its border coloured (a PiP tile's, a tooltip's rounded one).
+	public class FrameBorder : Frame
+	{
+		public FrameBorder()
+		{
+			HasShadow = false;
+			Padding = new Thickness(0);
+		}
+
+		public void SetBorderColor(Color color)
+		{
+			BorderColor = color;
+		}
+
+		public void SetCornerRadius(float radius)
+		{
+			CornerRadius = radius;
+		}
 	}
 }
