@@ -1,0 +1,37 @@
+using PriroRel.MyViews.UIEpg;
+using PriroRel.VideoPanels;
+using UIC.AppWindows;
+using UIC.Epg;
+using Xamarin.Forms;
+
+namespace PriroRel.UIEpg
+{
+	// The video area showing the EPG list of the current channel (EpgEventsListView over its model).
+	class EpgListPanel : BaseVideoPanelForms
+	{
+		EpgEventsListView _ListView;
+
+		public EpgListPanel(AppWindow wnd) : base(wnd)
+		{
+		}
+
+		public override View CreateView(MyBundle state)
+		{
+			_ListView = new EpgEventsListView(new EpgListModel(OwnerAppWindow), OwnerAppWindow, false);
+			return _ListView.OnCreate(true, true);
+		}
+
+		public override void OnBeforeDestroyView()
+		{
+			if (_ListView != null)
+				_ListView.OnBeforeDestroyView();
+		}
+
+		public override void OnAfterDestroyView()
+		{
+			if (_ListView != null)
+				_ListView.OnAfterDestroyView();
+			_ListView = null;
+		}
+	}
+}
