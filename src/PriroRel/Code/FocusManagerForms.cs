@@ -157,7 +157,7 @@ namespace PriroRel.Code
             return false;
         }
 
-        static FormsMyControlHelper GetHelper(View v)
+        internal static FormsMyControlHelper GetHelper(View v)
         {
             if (v == null)
                 return null;
