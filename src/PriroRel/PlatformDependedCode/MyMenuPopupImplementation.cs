@@ -20,14 +20,28 @@ namespace PriroRel.PlatformDependedCode
 			new PopupMenu(wnd).Show(uicMenuList);
 		}
 
+		// A long touch or the right button on the view builds its menu (onOpening) and shows it.
 		public override void InitContextMenu(object view, EventHandler onOpening)
 		{
 			_OpeningHandlers[view] = onOpening;
+			var helper = Code.FocusManagerForms.GetHelper(view as Xamarin.Forms.View);
+			if (helper != null)
+				helper.CallContextMenu += source => OpenContextMenu(view);
 		}
 
 		public override void ConvertAndSetContextMenu(UicMenuItemList list, object view, Node currentNode, GraphID graphID)
 		{
 			_Menus[view] = list;
+		}
+
+		void OpenContextMenu(object view)
+		{
+			EventHandler onOpening;
+			if (_OpeningHandlers.TryGetValue(view, out onOpening))
+				onOpening?.Invoke(view, EventArgs.Empty);
+			UicMenuItemList menu;
+			if (_Menus.TryGetValue(view, out menu) && menu != null)
+				new PopupMenu(AppWindowsManager.CurrentWindow).Show(menu);
 		}
 
 		public override void OnMainFormInit()
