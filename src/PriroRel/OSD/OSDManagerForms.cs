@@ -5,6 +5,7 @@ using PriroRel.Code;
 using PriroRel.MyViews;
 using PriroRel.OSD.ChannelInfo;
 using PriroRel.UIElements.TopPanel;
+using PriroRel.VideoPanels.Equalizer;
 using UIC;
 using UIC.AppWindows;
 using UIC.Helpers;
@@ -29,6 +30,7 @@ namespace PriroRel.OSD
 		SimpleGradientSingleLayout _TopPlace;
 		BaseUITopPanel _TopPanel;
 		BaseUIBottomPanel _BottomPanel;
+		EqualizerPanel _EqualizerPanel;
 		bool _LeftMenuVisible;
 
 		// The clock of the window's toolbar (set by the ClockView while it exists).
@@ -48,7 +50,7 @@ namespace PriroRel.OSD
 		public override event Action OnChangeMode;
 
 		// No panel in the bottom place (subtitles alone are not a panel).
-		public override bool IsNoneOrSubtitles { get { return _BottomPanel == null; } }
+		public override bool IsNoneOrSubtitles { get { return _BottomPanel == null && _EqualizerPanel == null; } }
 
 		public void OnInitParentPanel(IOSDManagerOwner owner, SimpleGradientSingleLayout bottom, SimpleGradientSingleLayout top)
 		{
@@ -84,6 +86,35 @@ namespace PriroRel.OSD
 		public override void ShowZoom()
 		{
 			SetBottomPanel(new OSDZoom(OwnerAppWindow));
+		}
+
+		// The equalizer over the video (its OK or BACK closes it).
+		public override void ShowEqualizarPanel()
+		{
+			SetBottomPanel(null);
+			if (_BottomPlace == null)
+				return;
+			_EqualizerPanel = new EqualizerPanel(OwnerAppWindow, EqualizerPanel.EEqLayoutMode.OsdVideo);
+			_BottomPlace.Content = _EqualizerPanel.CreateView4(g_EqualizerMaxHeightKoof);
+			_EqualizerPanel.AfterCreate();
+			OnChangeMode?.Invoke();
+		}
+
+		// The equalizer over the video takes at most this share of the height.
+		const double g_EqualizerMaxHeightKoof = 0.6;
+
+		// The timeshift bar on or off; on, it shows in the channel info.
+		public override void ShowTimeshift(bool v)
+		{
+			ChannelInfoTimeShiftModel.DoChangeTimeShiftVisible(v);
+			if (v && _BottomPanel == null && _EqualizerPanel == null)
+				SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
+		}
+
+		// The bottom place emptied (a recording shows in the video's own record row).
+		public override void ToNoneOrRecordMode()
+		{
+			SetBottomPanel(null);
 		}
 
 		// A volume or zoom swipe ended: the channel info comes back.
@@ -173,6 +204,11 @@ namespace PriroRel.OSD
 
 		void SetBottomPanel(BaseUIBottomPanel panel)
 		{
+			if (_EqualizerPanel != null)
+			{
+				_EqualizerPanel.OnDestroy();
+				_EqualizerPanel = null;
+			}
 			if (_BottomPanel != null)
 				_BottomPanel.OnDestroy();
 			_BottomPanel = panel;
