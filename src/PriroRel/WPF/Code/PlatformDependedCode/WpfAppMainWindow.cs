@@ -4,11 +4,9 @@ using UIC.Actions;
 namespace PriroRel.WPF.Code.PlatformDependedCode
 {
 	// The main window on Windows (App.g_UiWindow): topmost, its title after what plays, dragged by a press on
-	// a free area; the Forms view the video goes under.
+	// a free area.
 	class WpfAppMainWindow : UIC.AppWindows.IAppMainWindow
 	{
-		Xamarin.Forms.View _TvParent;
-
 		public override void IAppMainWindow_SetTopmost(bool topmost)
 		{
 			if (App.g_UiWindow != null)
@@ -22,9 +20,9 @@ namespace PriroRel.WPF.Code.PlatformDependedCode
 				App.g_UiWindow.DragMove();
 		}
 
+		// The players draw into their own Forms views in the UI window (no separate TV window): nothing to move.
 		public override void IAppMainWindow_TvParentXamarinFormsView(Xamarin.Forms.View parent)
 		{
-			_TvParent = parent;
 		}
 
 		public override void IAppMainWindow_SetAppCaption(BaseTypes.Channel channel, string fname)
