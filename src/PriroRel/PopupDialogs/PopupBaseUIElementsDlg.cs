@@ -2,6 +2,7 @@ using System;
 using BaseTypes;
 using UIC;
 using UIC.AppWindows;
+using UIC.PlatformDepended;
 using UIC.PopupDialogs;
 using Xamarin.Forms;
 using static CPC.PlatformDepended;

@@ -1,5 +1,6 @@
 using BaseTypes;
 using UIC.AppWindows;
+using UIC.PlatformDepended;
 
 namespace PriroRel.PopupDialogs
 {

@@ -1,6 +1,7 @@
 using System.IO;
 using BaseTypes;
 using UIC.AppWindows;
+using UIC.PlatformDepended;
 using Xamarin.Forms;
 
 namespace PriroRel.PopupDialogs
