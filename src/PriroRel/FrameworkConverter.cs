@@ -1,11 +1,20 @@
 using System;
 using Xamarin.Forms;
 
+// GridAdd as the grids' own method.
+static class FrameworkConverterGridExtensions
+{
+	public static void GridAdd(this Grid grid, View view, int col, int row = 0)
+	{
+		FrameworkConverter.GridAdd(grid, view, col, row);
+	}
+}
+
 // Layout helpers over Xamarin.Forms, as the platforms have them.
 static class FrameworkConverter
 {
 	// Puts view in the grid's cell (col, row).
-	public static void GridAdd(this Grid grid, View view, int col, int row)
+	public static void GridAdd(Grid grid, View view, int col, int row = 0)
 	{
 		Grid.SetColumn(view, col);
 		Grid.SetRow(view, row);

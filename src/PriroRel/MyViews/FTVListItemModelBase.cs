@@ -1,3 +1,5 @@
+using UIC.UIElementModels;
+
 namespace PriroRel.MyViews
 {
 	// The model of an item of the app's Forms lists (MyListView).

@@ -5,6 +5,7 @@ using BaseTypes;
 using UIC.AppWindows;
 using UIC.Epg;
 using UIC.Helpers;
+using UIC.UIElementModels;
 using Xamarin.Forms;
 
 namespace PriroRel.MyViews
@@ -88,6 +89,17 @@ namespace PriroRel.MyViews
 		public AppWindow GetAppWindow()
 		{
 			return _Owner;
+		}
+
+		public void OnItemClickFromItem(ListItemModelBase item)
+		{
+			RaiseItemClick(item, EpgListModel.EClickSource.CLICK);
+		}
+
+		// A long press goes to the click handlers with its source (the context menu's way).
+		public void OnItemLongPress(ListItemModelBase item, EpgListModel.EClickSource eClickSource)
+		{
+			RaiseItemClick(item, eClickSource);
 		}
 
 		// An item's background: the marked one as active, else none.

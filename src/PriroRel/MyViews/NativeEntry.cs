@@ -64,25 +64,5 @@ namespace PriroRel.MyViews
 		{
 			return this;
 		}
-
-		public static void ShowKeyboard(object keyboardObject)
-		{
-			var e = keyboardObject as NativeEntry;
-			if (e != null && !e.bNotShowVirtualKeyboard)
-				e.Focus();
-		}
-
-		public static void HideKeyboard(object keyboardObject)
-		{
-			var e = keyboardObject as NativeEntry;
-			if (e != null)
-				e.Unfocus();
-		}
-
-		// The choice of the keyboard's type (letters, digits…): one type on this platform, so it is OK at once.
-		public static void ShowPopupKeyboardTypeDialog(object model, bool withDigits, EventHandler onOK)
-		{
-			onOK?.Invoke(model, EventArgs.Empty);
-		}
 	}
 }

@@ -119,7 +119,7 @@ namespace PriroRel.OSD.ChannelInfo
             LeftBottomZone.Margin = new Thickness(0, Dimentions.CaptionAndDescriptionMinusDiv, 0, 0);
             _Grid.GridAdd(TimeshiftPanelZone, 0, 3);
             var SmallIndicatorMode = bSmallIndicatorsBottoms;
-            if (bNeedIndicatorsInOsd && InputTypeManager.bTouchPressent && CPC.Customization.Manager.Current.IsHide(Customization.BaseCustom.EHideFlags.CaptionIndicatorButtons) == false)
+            if (bNeedIndicatorsInOsd && InputTypeManager.bTouchPressent && CPC.Customization.Manager.Current.IsHide(CPC.Customization.BaseCustom.EHideFlags.CaptionIndicatorButtons) == false)
             {
                 if (bIndicatorsInBottom)
                 {

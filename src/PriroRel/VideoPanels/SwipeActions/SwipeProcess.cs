@@ -1,5 +1,6 @@
 using UIC.AppWindows;
 using UIC.Actions;
+using Items = UIC.Actions.Items;
 using UIC.Helpers;
 
 namespace PriroRel.VideoPanels.SwipeActions
