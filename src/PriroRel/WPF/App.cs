@@ -26,7 +26,7 @@ namespace PriroRel.WPF
 		protected override void OnStartup(StartupEventArgs e)
 		{
 			base.OnStartup(e);
-			Xamarin.Forms.Forms.Init();
+			Forms.Init();
 			new MainLifeCycle.WPFLoading().Load();
 			AppWindowsManager._m = new AppWindowsManagerForms();
 			g_UiWindow = new UiWindow();

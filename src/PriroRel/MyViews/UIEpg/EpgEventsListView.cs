@@ -20,6 +20,7 @@ using UIC.OptionsElements;
 using UIC.Epg;
 using UIC.DataSourcesHelpers;
 using static UIC.PlatformDepended.API;
+using static UIC.DisplayState;
 
 #pragma warning disable CS0108 // Member hides inherited member; missing new keyword
 
