@@ -4,6 +4,7 @@ using UIC;
 using UIC.AppWindows;
 using UIC.LeftMenuPages;
 using System;
+using UIC.UIElementModels.LongList;
 using ChList;
 using Xamarin.Forms;
 using BaseTypes;
