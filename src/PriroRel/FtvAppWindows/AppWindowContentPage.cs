@@ -6,6 +6,7 @@ using PriroRel.PopupDialogs;
 using Xamarin;
 using PriroRel.Code;
 using UIC.OptionsElements;
+using CPC.Customization;
 using TALSALIA.UIC.LifeCycle;
 using UIC.LifeCycle;
 
