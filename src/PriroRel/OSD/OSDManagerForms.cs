@@ -2,6 +2,7 @@ using System;
 using BaseEngine;
 using BaseTypes;
 using PriroRel.Code;
+using PriroRel.MainForm;
 using PriroRel.MyViews;
 using PriroRel.OSD.ChannelInfo;
 using PriroRel.UIElements.TopPanel;
@@ -66,7 +67,6 @@ namespace PriroRel.OSD
 				return;
 			SetTopPanel(new OSDToolbar(OwnerAppWindow));
 			SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
-			ApplySafeArea();
 		}
 
 		public override void OnDoneParentPanel()
@@ -161,13 +161,12 @@ namespace PriroRel.OSD
 			LeftMenuVisibleChanged?.Invoke(visible);
 		}
 
+		// The OSD's place in the window keeps out of the OS's safe area (as the layout computed it).
 		public override void ApplySafeArea()
 		{
-			if (_TopPlace == null)
-				return;
-			var p = FTVDisplayState.OsdSafeAreaPadding;
-			_TopPlace.Padding = new Xamarin.Forms.Thickness(p.Left, p.Top, p.Right, 0);
-			_BottomPlace.Padding = new Xamarin.Forms.Thickness(p.Left, 0, p.Right, p.Bottom);
+			var pl = OwnerAppWindow.PanelsLayout as PanelsLayoutManagerForms;
+			if (pl != null)
+				pl._OsdParentPanel.Padding = FTVDisplayState.OsdSafeAreaPadding;
 		}
 
 		// The panels are built for the orientation: they are made again.
@@ -178,7 +177,6 @@ namespace PriroRel.OSD
 			SetTopPanel(new OSDToolbar(OwnerAppWindow));
 			if (_BottomPanel is OSDChannelInfo)
 				SetBottomPanel(new OSDChannelInfo(OwnerAppWindow, false));
-			ApplySafeArea();
 		}
 
 		void Main_OnSetChannelOrFile(Channel channel, string fname, ESetChildChannelMode mode)
