@@ -40,20 +40,20 @@ static class FrameworkConverter
 			layout.ForceLayout();
 	}
 
-	// A view without a size yet calls onSized at its first size (true: the caller waits for it); else false.
+	// onSized runs at each size change of the view (once it has a size). True: the view has no size yet, so what
+	// depends on it waits for the first one; false: it had one, onSized ran at once.
 	public static bool SetDelayedSizeChangedIfNeed(View view, Action onSized)
 	{
-		if (view.Width > 0 && view.Height > 0)
-			return false;
-		EventHandler handler = null;
-		handler = (s, e) =>
+		view.SizeChanged += (s, e) =>
 		{
-			if (view.Width <= 0 || view.Height <= 0)
-				return;
-			view.SizeChanged -= handler;
-			onSized();
+			if (view.Width > 0 && view.Height > 0)
+				onSized();
 		};
-		view.SizeChanged += handler;
+		if (view.Width > 0 && view.Height > 0)
+		{
+			onSized();
+			return false;
+		}
 		return true;
 	}
 
