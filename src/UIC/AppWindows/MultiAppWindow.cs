@@ -1,0 +1,20 @@
+namespace UIC.AppWindows
+{
+    // The program's windows, by id: the main window (ID_MAIN, also named First_AppWindow) and a second one.
+    public abstract class MultiAppWindow
+    {
+        public enum EID
+        {
+            ID_MAIN,
+            First_AppWindow = ID_MAIN,
+            Second_AppWindow,
+        }
+
+        public EID ID { get; private set; }
+
+        protected MultiAppWindow(EID id)
+        {
+            ID = id;
+        }
+    }
+}
