@@ -28,8 +28,8 @@ namespace UIC.AppWindows
 
         public VideoPanelManager VideoPanelManager { get; set; }
         public PanelsLayoutManager PanelsLayout { get; set; }
-        public PriroRel.MainForm.LeftMenu.LeftMenuPanelManager LeftMenuPanelManager { get; set; }
-        public UIC.OSD.OSDManager OSD { get; set; }
+        internal PriroRel.MainForm.LeftMenu.LeftMenuPanelManager LeftMenuPanelManager { get; set; }
+        internal UIC.OSD.OSDManager OSD { get; set; }
         public LeftPanelMenuCaptionBase LeftMenuPanelCaptionModel { get; set; }
 
         // Set by the platform (AppWindowsManager.InitWindowBase handlers).

@@ -5,7 +5,7 @@ namespace UIC.AppWindows
 {
     // A stack of views over a gradient background: Root2 is the view put into layouts (a grid holding the
     // background and the stack); Content is the stack's one view, Add adds one more.
-    public class GradientStackLayout2
+    class GradientStackLayout2
     {
         readonly Grid _Root = new Grid() { RowSpacing = 0, ColumnSpacing = 0 };
         readonly NativeGradientBackground _Background = new NativeGradientBackground();

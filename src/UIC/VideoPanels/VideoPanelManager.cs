@@ -41,6 +41,12 @@ namespace UIC.VideoPanels
             return _VideoPanel != null && _VideoPanel.SendSimpleCommand(cmd);
         }
 
+        // The radio panels have no video to seek on: the timeshift goes by its navigation buttons.
+        public bool IsTimeshiftNavigationMode()
+        {
+            return VideoPanelMode == EVideoPanelMode.RadioContentPanel || VideoPanelMode == EVideoPanelMode.RadioTopContentPanel;
+        }
+
         // Destroys the panel shown and creates the one of the mode (none for NoContent).
         protected virtual void CreateAndSetPanel(EVideoPanelMode mode, MenuPanelInitParams imps)
         {
