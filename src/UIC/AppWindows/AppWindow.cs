@@ -29,7 +29,7 @@ namespace UIC.AppWindows
         public VideoPanelManager VideoPanelManager { get; set; }
         public PanelsLayoutManager PanelsLayout { get; set; }
         internal PriroRel.MainForm.LeftMenu.LeftMenuPanelManager LeftMenuPanelManager { get; set; }
-        internal UIC.OSD.OSDManager OSD { get; set; }
+        public UIC.OSD.OSDManager OSD { get; set; }
         public LeftPanelMenuCaptionBase LeftMenuPanelCaptionModel { get; set; }
 
         // Set by the platform (AppWindowsManager.InitWindowBase handlers).
