@@ -21,6 +21,12 @@ namespace UIC.Teletext
 
         protected abstract ITeletextRenderView GetTeletextRenderView();
 
+        // The view is shown: the current page in it.
+        public override void AfterCreatePanel()
+        {
+            SelectPageByTouch(_CurrentPage);
+        }
+
         // Page n, subpage 0: its text into the renderer, redrawn.
         public void SelectPageByTouch(int number)
         {
