@@ -1,7 +1,7 @@
 using UIC.AppWindows;
 using UIC.LeftMenuPages;
 
-namespace UIC.MenuModels.TopMenus
+namespace UIC.MenuModels
 {
     // The menus of the application header: one menu, the main menu (the header shows the app's caption on it).
     public static class RootTopMainMenu
