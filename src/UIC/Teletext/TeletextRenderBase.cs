@@ -26,9 +26,10 @@ namespace UIC.Teletext
             }
         }
 
-        readonly BaseEngine.TeletextApi _API;
+        // The engine's teletext the renderer shows.
+        public readonly BaseEngine.TeletextApi API;
 
-        public int m_CurrentPageNumber = 100;
+        public int m_CurrentPageNumber = BaseEngine.TeletextApi.FirstPage;
         public int m_CurrentSubPageNumber = 0;
         // The page's text as the engine gave it, null if none.
         public string m_LastPage = null;
@@ -48,15 +49,15 @@ namespace UIC.Teletext
 
         public TeletextRenderBase(BaseEngine.TeletextApi api)
         {
-            _API = api;
+            API = api;
         }
 
-        // The page and subpage shown: their text from the engine.
-        public void SetPage(int page, int subPage)
+        // The page and subpage shown, and their text (null: none).
+        public void SetPage(int page, int subPage, string text)
         {
             m_CurrentPageNumber = page;
             m_CurrentSubPageNumber = subPage;
-            m_LastPage = _API != null ? _API.GetPage(page, subPage) : null;
+            m_LastPage = text;
         }
 
         // The page number (100–899) written at the point, else 0.

@@ -2,18 +2,13 @@ using UIC.AppWindows;
 
 namespace UIC.Teletext
 {
-    // The teletext panel of the video area: the engine's teletext (_API), the page shown (100 at the start),
-    // a page chosen by touch. The platform's TeletextVideoPanelForms gives the render view.
+    // The teletext panel of the video area: the engine's teletext (_API, which keeps the page shown: 100 at the
+    // start), a page chosen by touch. The platform's TeletextVideoPanelForms gives the render view.
     public abstract class TeletextVideoPanel : BaseVideoPanel
     {
         public delegate void OnTouchNumberHandler(int number);
 
         protected BaseEngine.TeletextApi _API = new BaseEngine.TeletextApi();
-
-        public const int FirstPage = 100;
-
-        protected int _CurrentPage = FirstPage;
-        protected int _CurrentSubPage = 0;
 
         protected TeletextVideoPanel(AppWindow wnd) : base(wnd)
         {
@@ -24,14 +19,13 @@ namespace UIC.Teletext
         // The view is shown: the current page in it.
         public override void AfterCreatePanel()
         {
-            SelectPageByTouch(_CurrentPage);
+            SelectPageByTouch(_API.Page);
         }
 
         // Page n, subpage 0: its text into the renderer, redrawn.
         public void SelectPageByTouch(int number)
         {
-            _CurrentPage = number;
-            _CurrentSubPage = 0;
+            string text = _API.SelectPage(number, 0);
 
             var view = GetTeletextRenderView();
             if (view == null)
@@ -39,7 +33,7 @@ namespace UIC.Teletext
             var render = view.ITeletextRenderView_GetRenderer();
             if (render != null)
             {
-                render.SetPage(_CurrentPage, _CurrentSubPage);
+                render.SetPage(_API.Page, _API.SubPage, text);
             }
             view.ITeletextRenderView_Invalidate();
         }
