@@ -196,7 +196,7 @@ namespace UIC.AppWindows
 
             AutoHideMenuPanel.OnKeyEvent();
 
-            if (args.Key == MyKeycode.BACK && back.DispatchKeyEvent_IsAnyPopupDialog())
+            if (args.UpdatedKey == MyKeycode.BACK && back.DispatchKeyEvent_IsAnyPopupDialog())
             {
                 if (args.bIsDown)
                 {
