@@ -61,11 +61,6 @@ namespace UIC.AppWindows
             VideoTapMode = new VideoTapMode();
         }
 
-        protected void RaiseOnSkinChange()
-        {
-            if (OnSkinChange != null) { OnSkinChange(); }
-        }
-
         #region Window events
 
         public virtual void OnActive()
@@ -99,7 +94,7 @@ namespace UIC.AppWindows
 
         public virtual void ApplySkinAndTheme()
         {
-            RaiseOnSkinChange();
+            if (OnSkinChange != null) { OnSkinChange(); }
         }
 
         public virtual void BackgroudManager_OnChangeMode(EVideoPanelMode mode)

@@ -41,7 +41,7 @@ namespace UIC.AppWindows
         void FocusToBackButton();
     }
 
-    // Hides the menus after a while without input; every key or touch restarts the wait.
+    // Hides the menus after a while without input: the time of the last key or touch.
     public class AutoHideMenuPanel
     {
         public DateTime LastEventTime { get; private set; } = DateTime.UtcNow;
