@@ -17,6 +17,19 @@ namespace Xamarin.Forms
         }
     }
 
+    // A content view with a border (colour and rounded corners) and, as in Xamarin.Forms, a padding of 20 by default.
+    public class Frame : ContentView
+    {
+        public Frame()
+        {
+            Padding = new Thickness(20);
+        }
+
+        public Color BorderColor { get; set; }
+        public float CornerRadius { get; set; } = -1;
+        public bool HasShadow { get; set; } = true;
+    }
+
     public class ScrollView : Layout
     {
         View _Content;

@@ -16,7 +16,6 @@ using UIC.Managers;
 using PriroRel.FtvAppWindows;
 using JalneRia;
 using UIC.Layouts;
-using AppTools;
 using PriroRel.Code;
 using UIC.MultiChannel;
 

@@ -1,7 +1,6 @@
 using System;
 using UIC.VideoPanels;
 using UIC.AppWindows;
-using AppTools;
 using PriroRel.VideoPanels;
 using PriroRel.UIEpg;
 using PriroRel.UIScheduler;

@@ -22,6 +22,18 @@ namespace PriroRel.MyViews
 		public event Action<bool> MyFocusChange;
 		public event EventHandler<MyExtKeyPressEventArgs> MyKeyPress;
 
+		// A key for the entry; a handler sets Handled when it took it.
+		public class MyExtKeyPressEventArgs : EventArgs
+		{
+			public readonly UICKeyEventArgs UicArgs;
+			public bool Handled;
+
+			public MyExtKeyPressEventArgs(UICKeyEventArgs args)
+			{
+				UicArgs = args;
+			}
+		}
+
 		public NativeEntry(AppWindow o)
 		{
 			OwnerAppWindow = o;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseTypes;
-using CPC.Epg;
 using PriroRel;
 using Tools;
 using UIC.AppWindows;

@@ -1,6 +1,5 @@
 using System;
 using BaseTypes;
-using CPC.Epg;
 using CPC.Scheduler;
 using Tools;
 using UIC;

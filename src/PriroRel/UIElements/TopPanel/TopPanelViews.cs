@@ -15,7 +15,6 @@ using UIC.Actions.Items;
 using UIC.UIElementModels;
 using UIC.Managers;
 using UIC.AppWindows;
-using Constants;
 
 namespace PriroRel.UIElements.TopPanel
 {

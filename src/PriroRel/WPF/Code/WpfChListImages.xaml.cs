@@ -7,7 +7,6 @@ using Tools;
 using ChList;
 using JalneRia;
 using System.Collections.Generic;
-using ProgSharedRes.Logic;
 
 namespace PriroRel.WPF.Code
 {
