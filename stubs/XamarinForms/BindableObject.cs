@@ -155,6 +155,12 @@ namespace Xamarin.Forms
             OnPropertyChanged(property.PropertyName);
         }
 
+        // As the program calls it from its own views: the path of the binding context's property.
+        public void SetBinding(BindableProperty targetProperty, string path)
+        {
+            SetBinding(targetProperty, new Binding(path));
+        }
+
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             var b = (Binding)binding;

@@ -26,6 +26,11 @@ namespace Xamarin.Forms
             }
         }
 
+        internal static List<Element> _LogicalChildrenOf(Element e)
+        {
+            return e._LogicalChildren;
+        }
+
         internal IReadOnlyList<Element> LogicalChildren
         {
             get { return _LogicalChildren; }
@@ -112,7 +117,13 @@ namespace Xamarin.Forms
         public double MinimumHeightRequest { get; set; } = -1;
         public bool InputTransparent { get; set; }
         public double Opacity { get; set; } = 1;
+        public bool IsEnabled { get; set; } = true;
+        public double TranslationX { get; set; }
+        public double TranslationY { get; set; }
         public bool IsFocused { get; private set; }
+
+        public event EventHandler<FocusEventArgs> Focused;
+        public event EventHandler<FocusEventArgs> Unfocused;
 
         public Rectangle Bounds { get; private set; }
         public double X { get { return Bounds.X; } }
@@ -141,8 +152,21 @@ namespace Xamarin.Forms
         // No platform moves the focus here: the element takes it.
         public bool Focus()
         {
-            IsFocused = true;
+            if (!IsFocused)
+            {
+                IsFocused = true;
+                Focused?.Invoke(this, new FocusEventArgs(this, true));
+            }
             return true;
+        }
+
+        public void Unfocus()
+        {
+            if (IsFocused)
+            {
+                IsFocused = false;
+                Unfocused?.Invoke(this, new FocusEventArgs(this, false));
+            }
         }
 
         // The platform gives the element its place; a new size raises PropertyChanged (Width, Height) and reaches
@@ -184,6 +208,18 @@ namespace Xamarin.Forms
         }
     }
 
+    public class FocusEventArgs : EventArgs
+    {
+        public FocusEventArgs(VisualElement visualElement, bool isFocused)
+        {
+            VisualElement = visualElement;
+            IsFocused = isFocused;
+        }
+
+        public VisualElement VisualElement { get; private set; }
+        public bool IsFocused { get; private set; }
+    }
+
     public class View : VisualElement
     {
         public LayoutOptions HorizontalOptions { get; set; } = LayoutOptions.Fill;
@@ -197,6 +233,25 @@ namespace Xamarin.Forms
     public abstract class Layout : View
     {
         public Thickness Padding { get; set; }
+
+        // Lays the children out again: the platform's work; nothing to do without one.
+        public void ForceLayout()
+        {
+        }
+
+        // Puts the child first, under its siblings.
+        public void LowerChild(View view)
+        {
+            if (_LogicalChildrenOf(this).Remove(view))
+            {
+                _LogicalChildrenOf(this).Insert(0, view);
+                OnChildrenReordered();
+            }
+        }
+
+        internal virtual void OnChildrenReordered()
+        {
+        }
 
         public IReadOnlyList<Element> Children
         {
@@ -216,6 +271,12 @@ namespace Xamarin.Forms
         public new IList<T> Children
         {
             get { return _Children; }
+        }
+
+        // Children keeps the order of the logical children.
+        internal override void OnChildrenReordered()
+        {
+            _Children.Reorder(base.Children);
         }
 
         // The children: adding or removing one sets its parent and raises the layout's events.
@@ -245,6 +306,14 @@ namespace Xamarin.Forms
             {
                 RemoveItem(index);
                 InsertItem(index, item);
+            }
+
+            public void Reorder(IReadOnlyList<Element> order)
+            {
+                Items.Clear();
+                foreach (var e in order)
+                    if (e is T t)
+                        Items.Add(t);
             }
 
             protected override void ClearItems()

@@ -20,6 +20,11 @@ namespace Xamarin.Forms
             return new StreamImageSource { Stream = token => Task.Run(stream, token) };
         }
 
+        public static ImageSource FromUri(Uri uri)
+        {
+            return new UriImageSource { Uri = uri };
+        }
+
         public static implicit operator ImageSource(string source)
         {
             return FromFile(source);
@@ -30,6 +35,12 @@ namespace Xamarin.Forms
     public sealed class FileImageSource : ImageSource
     {
         public string File { get; set; }
+    }
+
+    // An image downloaded from an address.
+    public sealed class UriImageSource : ImageSource
+    {
+        public Uri Uri { get; set; }
     }
 
     // An image read from a stream.

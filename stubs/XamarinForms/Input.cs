@@ -52,5 +52,14 @@ namespace Xamarin.Forms
     public class Entry : InputView
     {
         public int CursorPosition { get; set; }
+        public int SelectionLength { get; set; }
+
+        // Enter (or the keyboard's Done): raised by the platform.
+        public event EventHandler Completed;
+
+        public void SendCompleted()
+        {
+            Completed?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

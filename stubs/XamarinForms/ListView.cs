@@ -91,7 +91,22 @@ namespace Xamarin.Forms
         public bool IsGroupingEnabled { get; set; }
         public DataTemplate GroupHeaderTemplate { get; set; }
 
+        public SeparatorVisibility SeparatorVisibility { get; set; }
+
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
+        public event EventHandler<ItemTappedEventArgs> ItemTapped;
+
+        // The platform scrolls the item into view; nothing to scroll without one.
+        public void ScrollTo(object item, ScrollToPosition position, bool animated)
+        {
+        }
+
+        // A tap on an item (the platform's): it becomes the selected item, then ItemTapped.
+        public void SendItemTapped(object item)
+        {
+            SelectedItem = item;
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item, IndexOf(item)));
+        }
 
         protected override void OnPropertyChanged(string propertyName = null)
         {
@@ -126,5 +141,33 @@ namespace Xamarin.Forms
             }
             return -1;
         }
+    }
+
+    public enum SeparatorVisibility
+    {
+        Default,
+        None
+    }
+
+    public enum ScrollToPosition
+    {
+        MakeVisible,
+        Start,
+        Center,
+        End
+    }
+
+    public class ItemTappedEventArgs : EventArgs
+    {
+        public ItemTappedEventArgs(object group, object item, int itemIndex)
+        {
+            Group = group;
+            Item = item;
+            ItemIndex = itemIndex;
+        }
+
+        public object Group { get; private set; }
+        public object Item { get; private set; }
+        public int ItemIndex { get; private set; }
     }
 }
