@@ -9,6 +9,7 @@ using Xamarin.Forms;
 
 using UIC.AppWindows;
 using UIC.MenuModels;
+using UIC.MenuModels.PopupContextMenus;
 using UIC.PlatformDepended;
 using static UIC.PlatformDepended.API;
 

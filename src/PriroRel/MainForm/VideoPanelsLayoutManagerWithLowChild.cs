@@ -10,6 +10,7 @@ using static CPC.PlatformDepended;
 using PriroRel.Code;
 using UIC.AppWindows;
 using UIC.MenuModels;
+using UIC.MenuModels.PopupContextMenus;
 using UIC.MultiChannel;
 using static UIC.PlatformDepended.API;
 using PriroRel.MyViews;

@@ -7,6 +7,8 @@ namespace UIC.AppWindows
     public abstract class IAppMainWindow
     {
         public abstract void IAppMainWindow_SetTopmost(bool topmost);
+        // The window minimized (the header's minimize button).
+        public abstract void IAppMainWindow_Minimize();
         // A touch on a view that drags the window (the equalizer's free area).
         public abstract void IAppMainWindow_DragMove_Action(EMyTouchAction act, object view);
         // The video grid that becomes the TV's parent (the platform puts its native video under it).

@@ -2,6 +2,7 @@ using BaseEngine;
 using CPC.Engines;
 using UIC.AppWindows;
 using UIC.MenuModels;
+using UIC.MenuModels.PopupContextMenus;
 using UIC.PopupDialogs;
 using static UIC.PlatformDepended.API;
 

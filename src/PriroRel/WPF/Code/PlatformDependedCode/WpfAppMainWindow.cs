@@ -13,6 +13,12 @@ namespace PriroRel.WPF.Code.PlatformDependedCode
 				App.g_UiWindow.Topmost = topmost;
 		}
 
+		public override void IAppMainWindow_Minimize()
+		{
+			if (App.g_UiWindow != null)
+				App.g_UiWindow.WindowState = System.Windows.WindowState.Minimized;
+		}
+
 		public override void IAppMainWindow_DragMove_Action(EMyTouchAction act, object view)
 		{
 			if (App.g_UiWindow != null && act == EMyTouchAction.DOWN
