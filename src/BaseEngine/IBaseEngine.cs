@@ -11,6 +11,9 @@ namespace BaseEngine
         // Hands the engine the window its graph's video goes to; null takes it back.
         void Engine_SetVideoWindowController(GraphID id, IVideoWindowController ctl);
 
+        // Pauses the graph's playback, or resumes it when paused.
+        bool Engine_Pause(GraphID id);
+
         void Engine_Stop();
     }
 }

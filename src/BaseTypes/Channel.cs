@@ -30,6 +30,15 @@ namespace BaseTypes
         {
             return url != CHANNEL_DELAYED_URL;
         }
+
+        // Where the channel is received from, as the channel info shows it: a network channel's url
+        // (none while its provider has not given it yet), else the engine's parameters of its transponder.
+        public string GetTransponderText()
+        {
+            if (TunerTypes.IsNet(m_TunerType))
+                return IsReadableUrl(m_Url) ? m_Url : null;
+            return m_RawParams;
+        }
     }
 
     // A channel's streams by language: audio tracks and subtitles.

@@ -18,10 +18,21 @@ namespace CPC.Engines
         public const string MediaPlayerName = "Windows Media Player";
     }
 
-    // The engines' customization of the build: a ratio forced on every video (none by default).
+    // How a build drives the engine (flags).
+    [System.Flags]
+    public enum EEngineCustomMode
+    {
+        None = 0,
+        // The engine's settings are given again each time a graph is initialised.
+        ReinitSettingsEveryInitGraph = 1,
+    }
+
+    // The engines' customization of the build: a ratio forced on every video (none by default), the engine modes.
     public class CpcEnginesCustomManager
     {
         public static CpcEnginesCustomManager Current = new CpcEnginesCustomManager();
+
+        public static EEngineCustomMode EngineModeMask = EEngineCustomMode.None;
 
         public virtual Ratio GetForceRatio()
         {

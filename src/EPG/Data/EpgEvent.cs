@@ -57,10 +57,11 @@ namespace EPG.Data
         }
     }
 
-    // A channel's events by time.
+    // A channel's events by time; whoever reads or changes Events holds lock (csEvents).
     public class EpgEventList
     {
         public List<EpgEvent> Events = new List<EpgEvent>();
+        public readonly object csEvents = new object();
 
         // The index of the event running at a time, or -1 (the list is not locked: the caller's list).
         public int unsafeFindEventForTime(DateTime utc)
@@ -79,6 +80,12 @@ namespace EPG.Data
         public EpgChannel(Channel channel)
         {
             OrigenalChannel = channel;
+        }
+
+        // The events the lists show: the EPG's, among which the archive's (m_bArchive) are the timeline that can be played back.
+        public EpgEventList GetEventsOrArchiveTimeline()
+        {
+            return Events;
         }
     }
 }

@@ -85,7 +85,7 @@ namespace PriroRel.PlaybackEngines
 		{
 			if (this.MediaPlayer != null)
 			{
-				if (CPC.Customization.GlobalCPC.CpcPlatform == CPC.Platforms.CpcPlatform.Sir6071)
+				if (CPC.Customization.GlobalCPC.CpcPlatform == CpcPlatform.Sir6071)
 				{
 					this.MediaPlayer.Scale = p.UiZoom;
 				}

@@ -5,6 +5,7 @@ using CPC.Engines;
 using static CPC.PlatformDepended;
 using UIC;
 using UIC.AppWindows;
+using OptionsElements = UIC.OptionsElements;
 using Xamarin.Forms;
 using Point = Xamarin.Forms.Point;
 

@@ -67,6 +67,13 @@ namespace CPC.Engines.ProgEngine
             GetGraph(id).UIPlayer?.SetVideoWindowController(ctl);
         }
 
+        // Pauses a graph, or resumes it when paused, through the platform's player of the graph.
+        public bool Engine_Pause(GraphID id)
+        {
+            ProgDvbGraph g = GetGraph(id);
+            return g.UIPlayer != null && g.UIPlayer.Engine_Pause(g.ID);
+        }
+
         public void Engine_Stop()
         {
             lock (_Graphs)

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using BaseEngine;
 using BaseEngine.VideoSurface;
 using BaseTypes;
@@ -33,6 +35,12 @@ namespace CPC.Engines.SystemPlayers
         public virtual void Engine_Stop()
         {
             _PlayerImp?.DestroyMediaPlayer("Engine_Stop", false);
+        }
+
+        // Pauses the player, or resumes it when paused; true when it is paused now.
+        public bool Engine_Pause(GraphID id)
+        {
+            return _PlayerImp != null && _PlayerImp.intPause();
         }
 
         public virtual bool Engine_IsEqualizerPossible()
@@ -136,6 +144,36 @@ namespace CPC.Engines.SystemPlayers
             public override MediaProperties GetMediaProperties(bool update)
             {
                 return _Engine._PlayerImp?.intGetMediaInfo();
+            }
+
+            public override List<StreamItem> GetTracks(bool audio, out int current)
+            {
+                current = -1;
+                BaseUIPlayerImplementation imp = _Engine._PlayerImp;
+                return imp == null ? new List<StreamItem>() : imp.intGetTracks(CurrentChannelStore.UI_GetCurrent_Channel(ID), audio, out current);
+            }
+
+            // The player sets audio tracks and subtitles alike.
+            public override void SetTrack(StreamItem item)
+            {
+                _Engine._PlayerImp?.SetSubtitlesTrack(item);
+            }
+
+            public override TimeShiftStatus GetTimeShiftStatus()
+            {
+                BaseUIPlayerImplementation imp = _Engine._PlayerImp;
+                if (imp == null)
+                    return null;
+                var tss = new TimeShiftStatus();
+                imp.intUpdateTimeShiftStatus(ref tss);
+                _TimeShiftGeneration = tss.m_Generation;
+                return tss;
+            }
+
+            public override bool NavChangePosition(TimeSpan fromBeginOrOffset, bool isOffset)
+            {
+                BaseUIPlayerImplementation imp = _Engine._PlayerImp;
+                return imp != null && imp.intNavChangePosition(fromBeginOrOffset, isOffset, _TimeShiftGeneration);
             }
         }
     }

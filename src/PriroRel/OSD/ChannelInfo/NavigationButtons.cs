@@ -1,4 +1,5 @@
 using System;
+using BaseEngine;
 using CPC.Engines;
 using PriroRel.MyViews;
 using UIC.AppWindows;

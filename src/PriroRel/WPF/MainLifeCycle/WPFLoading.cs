@@ -1,6 +1,7 @@
 using System;
 using CommonWin32;
 using CPC.Customization;
+using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using NoPCL;
 using ProgYoutube;
