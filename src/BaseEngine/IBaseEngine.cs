@@ -11,7 +11,7 @@ namespace BaseEngine
         // Hands the engine the window its graph's video goes to; null takes it back.
         void Engine_SetVideoWindowController(GraphID id, IVideoWindowController ctl);
 
-        // Pauses the graph's playback, or resumes it when paused.
+        // Pauses the graph's playback, or resumes it when paused; true when done.
         bool Engine_Pause(GraphID id);
 
         void Engine_Stop();

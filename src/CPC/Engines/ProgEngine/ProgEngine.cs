@@ -67,7 +67,7 @@ namespace CPC.Engines.ProgEngine
             GetGraph(id).UIPlayer?.SetVideoWindowController(ctl);
         }
 
-        // Pauses a graph, or resumes it when paused, through the platform's player of the graph.
+        // Pauses a graph, or resumes it when paused, through the platform's player of the graph (the engine's EnAPI_Graph_Pause).
         public bool Engine_Pause(GraphID id)
         {
             ProgDvbGraph g = GetGraph(id);

@@ -37,10 +37,14 @@ namespace CPC.Engines.SystemPlayers
             _PlayerImp?.DestroyMediaPlayer("Engine_Stop", false);
         }
 
-        // Pauses the player, or resumes it when paused; true when it is paused now.
+        // Pauses the player, or resumes it when paused; true when its state changed.
         public bool Engine_Pause(GraphID id)
         {
-            return _PlayerImp != null && _PlayerImp.intPause();
+            if (_PlayerImp == null)
+                return false;
+            bool paused = _PlayerImp.IsPaused();
+            _PlayerImp.intPause();
+            return _PlayerImp.IsPaused() != paused;
         }
 
         public virtual bool Engine_IsEqualizerPossible()
