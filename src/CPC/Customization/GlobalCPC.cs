@@ -5,10 +5,11 @@ namespace CPC.Customization
     {
         public enum EScreenShotMode
         {
-            // Normal work, no store screenshots: logos shown (one value, three names in the files).
+            // Normal work, no store screenshots: logos shown (one value, two names in the files).
             Off = 0,
             None = Off,
-            NEUTRAL = Off
+            // Screenshots for the stores: neutral pictures, the channels' own logos hidden.
+            NEUTRAL
         }
 
         public enum EExtProvidersMode
