@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BaseTypes;
+using CPC.Engines.ProgEngine;
+using UIC.Actions;
+using UIC.AppWindows;
+using Xamarin.Forms;
+
+namespace Program.Tests.Start
+{
+    // The program built as the WPF start builds it (src/PriroRel/WPF/App.cs OnStartup) without WPF: the platform's
+    // loading (WPFLoading), the windows' manager, the Forms application whose page makes the main window (FirstInit)
+    // before its first size. Where the start would reach WPF, recorders stand in: the platform's UI, application
+    // functions, menus, the images' cache, and the window's and mouse APIs (set by an InitWindowBase handler after
+    // the platform's own). The app header stays off. Reset puts back the statics the start set.
+    static class AppStart
+    {
+        // What the recorders were asked, in order ("SetTopmost False", "OnMainFormInit", "OnApplyTheme", ...).
+        public static readonly List<string> Calls = new List<string>();
+
+        public static global::PriroRel.FtvAppWindows.AppMainWindowContentPage Page { get; private set; }
+        public static global::PriroRel.FtvAppWindows.AppWindowForms Window { get { return Page?.MyAppWindow; } }
+        public static Xamarin.Forms.Application FormsApp { get; private set; }
+
+        // The statics the start sets, kept to be put back by Reset.
+        static readonly Type[] _StaticsOwners =
+        {
+            typeof(CPC.Customization.GlobalCPC), typeof(CPC.Customization.GlobalUI), typeof(CPC.PlatformDepended), typeof(UIC.PlatformDepended.API),
+            typeof(global::PriroRel.FtvPlatformDepended), typeof(AppWindowsManager), typeof(UIC.LifeCycle.MainLifeCycle), typeof(UIC.UIImages),
+            typeof(IEnginePlatformApi), typeof(EnginePlatformApiCPCImp), typeof(CPC.Engines.Main), typeof(Xamarin.Forms.Application),
+            typeof(CPC.Customization.StartUrls), typeof(CPC.Engines.CpcEnginesCustomManager), typeof(UIC.DisplayState), typeof(UIC.Options),
+            typeof(global::JalneRia.MyColors),
+        };
+        static List<KeyValuePair<FieldInfo, object>> _Saved;
+
+        // Starts the program and gives its page the first size (width x height).
+        public static global::PriroRel.FtvAppWindows.AppMainWindowContentPage Start(double width = 1280, double height = 720)
+        {
+            Save();
+            Calls.Clear();
+            UIC.UIImages.OnResetCache = () => Calls.Add("ResetCache");
+            new global::PriroRel.WPF.MainLifeCycle.WPFLoading().Load();
+            global::PriroRel.FtvPlatformDepended.PlatformUI = new PlatformUIRecorder();
+            CPC.PlatformDepended.Application = new ApplicationRecorder();
+            UIC.PlatformDepended.API.Menus = new MenusRecorder();
+            AppWindowsManager.InitWindowBase += SetRecorders;
+            AppWindowsManager._m = new global::PriroRel.FtvAppWindows.AppWindowsManagerForms();
+            FormsApp = new global::PriroRel.WPF.FormsApp();
+            Page = (global::PriroRel.FtvAppWindows.AppMainWindowContentPage)FormsApp.MainPage;
+            Page.Layout(new Rectangle(0, 0, width, height));
+            return Page;
+        }
+
+        public static void Reset()
+        {
+            if (_Saved == null)
+                return;
+            var api = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi?.OsWrapper;
+            if (api != null)
+            {
+                api.EnAPI_Stop();
+                api.EnAPI_UnregistrationBackApi();
+            }
+            global::PriroRel.PopupDialogs.PopupDialogsManager.CloseAll();
+            foreach (var kv in _Saved)
+                kv.Key.SetValue(null, kv.Value);
+            _Saved = null;
+            Page = null;
+            FormsApp = null;
+            Calls.Clear();
+        }
+
+        static void Save()
+        {
+            Reset();
+            _Saved = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (var t in _StaticsOwners)
+                foreach (var type in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic)))
+                    foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            _Saved.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+        }
+
+        static void SetRecorders(AppWindow wnd, object nativeParam)
+        {
+            wnd.PlatformDependedWindowApi = new WindowRecorder();
+            wnd.PlatformDependedMouseApi = new MouseRecorder();
+        }
+
+        class PlatformUIRecorder : global::PriroRel.FtvPlatformDepended.IPlatformUI
+        {
+            public override float GetFontDescentMinusAscent(float fontSize) { return fontSize * 1.2f; }
+
+            // Lines of the label's font size: half of it a character wide, 1.2 of it high.
+            public override double GetTextWidthForFont(Label label, List<string> lines, double maxWidthOrMinus, out double maxheight, out double sumHeights, out double emptyLineHeigth)
+            {
+                double size = label.FontSize > 0 ? label.FontSize : 14;
+                double w = 0;
+                foreach (var line in lines)
+                    w = Math.Max(w, line.Length * size / 2);
+                maxheight = emptyLineHeigth = size * 1.2;
+                sumHeights = maxheight * lines.Count;
+                return maxWidthOrMinus >= 0 ? Math.Min(w, maxWidthOrMinus) : w;
+            }
+
+            public override double ScrollBarWidth() { return 10; }
+
+            public override void OnApplyTheme() { Calls.Add("OnApplyTheme"); }
+        }
+
+        class ApplicationRecorder : CPC.PlatformDepended.IApplicationFunctions
+        {
+            public IntPtr GetMainWinHandleForEngineStart() { return IntPtr.Zero; }
+            public void FinalTerminateApp() { Calls.Add("FinalTerminateApp"); }
+            public void ScreenShot(string fname = null) { Calls.Add("ScreenShot " + fname); }
+        }
+
+        class MenusRecorder : UIC.PlatformDepended.IMenus
+        {
+            public override void ShowContextMenu(UIC.MenuModels.UicMenuItemList uicMenuList, AppWindow wnd, BaseEngine.GraphID graphID, object view, double x, double y) { Calls.Add("ShowContextMenu"); }
+            public override void InitContextMenu(object view, EventHandler onOpening) { }
+            public override void ConvertAndSetContextMenu(UIC.MenuModels.UicMenuItemList list, object view, ChList.Node currentNode, BaseEngine.GraphID graphID) { }
+            public override void OnMainFormInit() { Calls.Add("OnMainFormInit"); }
+        }
+
+        class WindowRecorder : IAppMainWindow
+        {
+            public override void IAppMainWindow_SetTopmost(bool topmost) { Calls.Add("SetTopmost " + topmost); }
+            public override void IAppMainWindow_Minimize() { Calls.Add("Minimize"); }
+            public override void IAppMainWindow_DragMove_Action(EMyTouchAction act, object view) { }
+            public override void IAppMainWindow_TvParentXamarinFormsView(View parent) { }
+            public override void IAppMainWindow_SetAppCaption(Channel channel, string fname) { Calls.Add("SetAppCaption " + channel?.m_Caption + " " + fname); }
+        }
+
+        class MouseRecorder : IAppMouseApi
+        {
+            public override double[] GetMousePosition(View view) { return new double[] { -1, -1 }; }
+            public override void Show() { }
+            public override void Hide() { }
+            public override void SetResizeCursor(bool resize, bool portrait) { }
+        }
+    }
+}
