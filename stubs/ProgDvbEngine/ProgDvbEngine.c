@@ -4,7 +4,7 @@
  * their C signatures (UTF-16 strings, 1-byte bools where marshalled as I1, 4-byte BOOLs elsewhere,
  * returned strings to be freed by CPAPI_FreeString), and keeps only the state that lets the C# side
  * run: the callbacks given by CPAPI_SetBackApi, started/stopped, the graphs with the channel each was
- * given and its pause state, the equalizer's bands; it reads a channel file as plain text. After a channel is set it calls
+ * given and its pause state, the equalizer's bands, the display size; it reads a channel file as plain text. After a channel is set it calls
  * the graph event and video size callbacks.
  * It decodes nothing: the other entry points answer "nothing there" (0, false or NULL).
  */
@@ -236,7 +236,10 @@ EXPORT int CPAPI_GetEngineCodecsCaps(void) { return 0; }
 EXPORT uint8_t CPAPI_Graph_TimeShift_ChangePosition(int graphid, int seconds, int32_t isOffset, int generation) { return 0; }
 EXPORT void *CPAPI_Graph_SetSurfaceOrParentWnd(int graphID, void *surface, void *osDepended) { return NULL; }
 EXPORT void CPAPI_Graph_Video_MoveWindow(int graphID, int x, int y, int w, int h, int32_t needToForeground) { }
-EXPORT void CPAPI_SetDisplaySize(int w, int h) { }
+/* The display size the program gave last (read back by StandIn_GetDisplaySize, the stand-in's own entry point). */
+static int g_DisplaySize[2];
+EXPORT void CPAPI_SetDisplaySize(int w, int h) { g_DisplaySize[0] = w; g_DisplaySize[1] = h; }
+EXPORT void StandIn_GetDisplaySize(int *wh) { wh[0] = g_DisplaySize[0]; wh[1] = g_DisplaySize[1]; }
 EXPORT void CPAPI_MediaPlayerPlusPlayState(int bufferingOrMinusForPlay) { }
 EXPORT wchar16 *CPAPI_ThRecordStart(int graphID, const wchar16 *filename, int32_t isManual, int durationSecondsOrMinus, int finishAction, int32_t useUiReceiver) { return NULL; }
 EXPORT void CPAPI_ThRecordStop(int graphID, int recordID) { }

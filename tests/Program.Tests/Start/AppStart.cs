@@ -31,12 +31,14 @@ namespace Program.Tests.Start
             typeof(global::PriroRel.FtvPlatformDepended), typeof(AppWindowsManager), typeof(UIC.LifeCycle.MainLifeCycle), typeof(UIC.UIImages),
             typeof(IEnginePlatformApi), typeof(EnginePlatformApiCPCImp), typeof(CPC.Engines.Main), typeof(Xamarin.Forms.Application),
             typeof(CPC.Customization.StartUrls), typeof(CPC.Engines.CpcEnginesCustomManager), typeof(UIC.DisplayState), typeof(UIC.Options),
-            typeof(global::JalneRia.MyColors),
+            typeof(global::JalneRia.MyColors), typeof(UIC.Dimentions), typeof(Providers.YouTube.YoutubeManager), typeof(UIC.LifeCycle.AppParamsProcessor),
+            typeof(CPC.Customization.AppMainWindowManager), typeof(global::PriroRel.FtvAppWindows.AppWindowForms),
         };
         static List<KeyValuePair<FieldInfo, object>> _Saved;
 
-        // Starts the program and gives its page the first size (width x height).
-        public static global::PriroRel.FtvAppWindows.AppMainWindowContentPage Start(double width = 1280, double height = 720)
+        // Starts the program and gives its page the first size (width x height); beforeWindow runs after the
+        // platform's loading, before the window is made.
+        public static global::PriroRel.FtvAppWindows.AppMainWindowContentPage Start(double width = 1280, double height = 720, Action beforeWindow = null)
         {
             Save();
             Calls.Clear();
@@ -46,6 +48,7 @@ namespace Program.Tests.Start
             CPC.PlatformDepended.Application = new ApplicationRecorder();
             UIC.PlatformDepended.API.Menus = new MenusRecorder();
             AppWindowsManager.InitWindowBase += SetRecorders;
+            beforeWindow?.Invoke();
             AppWindowsManager._m = new global::PriroRel.FtvAppWindows.AppWindowsManagerForms();
             FormsApp = new global::PriroRel.WPF.FormsApp();
             Page = (global::PriroRel.FtvAppWindows.AppMainWindowContentPage)FormsApp.MainPage;
@@ -64,6 +67,9 @@ namespace Program.Tests.Start
                 api.EnAPI_UnregistrationBackApi();
             }
             global::PriroRel.PopupDialogs.PopupDialogsManager.CloseAll();
+            var multi = UIC.MultiChannel.ProgTVMultiChannelManager._m;
+            foreach (var panel in multi.Panels.ToList())
+                multi.RemovePanel(panel);
             foreach (var kv in _Saved)
                 kv.Key.SetValue(null, kv.Value);
             _Saved = null;
@@ -75,6 +81,8 @@ namespace Program.Tests.Start
         static void Save()
         {
             Reset();
+            // Singletons that listen to the statics kept here listen before they are kept.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(UIC.MultiChannel.ProgTVMultiChannelManager).TypeHandle);
             _Saved = new List<KeyValuePair<FieldInfo, object>>();
             foreach (var t in _StaticsOwners)
                 foreach (var type in new[] { t }.Concat(t.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic)))
