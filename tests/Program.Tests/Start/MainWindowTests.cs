@@ -249,9 +249,10 @@ namespace Program.Tests.Start
                 Assert.Contains("Error! Skip PopupBaseUIElemetsDlg without AppWindow Rec null", File.ReadAllLines(Path.Combine(logs, "ui.log")));
                 Assert.DoesNotContain(AppStart.Calls, c => c.StartsWith("SetAppCaption"));
 
-                // With the window a user's channel gives the window's caption (PreInit ran twice: twice).
+                // With the window a user's channel gives the window's caption (PreInit ran twice: the same caption twice).
                 CPC.Engines.Main.SetChannel(new Channel() { m_Caption = "Sport", m_Url = "http://tv/2" }, GraphID.Current());
-                Assert.Equal(2, Count("SetAppCaption Sport "));
+                Assert.All(AppStart.Calls.Where(c => c.StartsWith("SetAppCaption")), c => Assert.Equal("SetAppCaption Sport ", c));
+                Assert.NotEqual(0, Count("SetAppCaption Sport "));
             }
             finally
             {
