@@ -13,7 +13,7 @@ namespace PriroRel.VideoPanels
 
 		public RightOptionsPanelForms(AppWindow wnd, ELeftPanelMode mode, MenuPanelInitParams imps) : base(wnd)
 		{
-			_Page = new LeftPageForms(imps, mode, wnd);
+			_Page = new LeftPageForms(imps, mode, wnd, true);
 		}
 
 		public override View CreateView(MyBundle state)

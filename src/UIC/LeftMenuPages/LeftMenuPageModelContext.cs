@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using TALSALIA.UIC.UIElementModels.TopButtons;
 using UIC.AppWindows;
 using UIC.UIElementModels;
@@ -43,9 +45,13 @@ namespace UIC.LeftMenuPages
             }
         }
 
+        // The modes' own models, by mode (none here: every mode gets the plain page).
+        public static readonly Dictionary<ELeftPanelMode, Func<CreateParams, LeftMenuPageModelContext>> g_Models = new Dictionary<ELeftPanelMode, Func<CreateParams, LeftMenuPageModelContext>>();
+
         public static LeftMenuPageModelContext Create(CreateParams p)
         {
-            return new LeftMenuPageModelContext(p);
+            Func<CreateParams, LeftMenuPageModelContext> create;
+            return g_Models.TryGetValue(p.Mode, out create) ? create(p) : new LeftMenuPageModelContext(p);
         }
 
         // The page is a list (its view comes from GetViewObjectForListMode): no mode here has such a model.

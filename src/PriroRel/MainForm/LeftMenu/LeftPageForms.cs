@@ -18,9 +18,9 @@ namespace PriroRel.MainForm.LeftMenu
 
         public ViewContainer ViewContainer = null;
 
-        public LeftPageForms(MenuPanelInitParams imps, ELeftPanelMode mode, AppWindow wnd)
+        public LeftPageForms(MenuPanelInitParams imps, ELeftPanelMode mode, AppWindow wnd, bool bRightOptionsMode = false)
         {
-            _UICLeftMenuFormsWrapper = new UICLeftMenuFormsWrapper(imps, mode, false, wnd);
+            _UICLeftMenuFormsWrapper = new UICLeftMenuFormsWrapper(imps, mode, bRightOptionsMode, wnd);
         }
 
         public View CreateView(MyBundle state, IGroup dbgParent)
