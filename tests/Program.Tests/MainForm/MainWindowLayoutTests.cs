@@ -257,7 +257,7 @@ namespace Program.Tests.MainForm
             Assert.Same(Buttons(page)[0].Parent, ((Layout)page.Content).Children.Last());
             Assert.True(w.OSD.LeftMenuVisible_LastValue);
             Assert.Equal("FakeTopButtonForFixHeight,MainMenu", caption());
-            Assert.Equal(40, ((View)pl.LeftTopCaptionLayout.Children[0]).HeightRequest);
+            Assert.Equal(new UIC.UIElementModels.TopButtons.TopButtonsParams(null, false, w)._LocalToolBarButtonSize, ((View)pl.LeftTopCaptionLayout.Children[0]).HeightRequest);
             Assert.Equal(300, pl._LeftPanel.Root2.WidthRequest, 3);
 
             w.IUIMainApi_SwitchMode(ELeftPanelMode.Vod, EVideoPanelMode.Unknown);
