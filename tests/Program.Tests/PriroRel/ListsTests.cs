@@ -1,24 +1,64 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BaseEngine;
 using BaseTypes;
+using ChList;
 using CPC.Scheduler;
 using EPG;
 using EPG.Data;
 using JalneRia;
+using PriroRel.Code;
 using PriroRel.MyViews;
 using PriroRel.MyViews.UIEpg;
+using PriroRel.UIElements;
+using PriroRel.VideoPanels.VODui;
+using UIC;
+using UIC.Actions;
 using UIC.AppWindows;
 using UIC.Epg;
+using UIC.Helpers;
+using UIC.MenuModels;
+using UIC.PlatformDepended;
+using VOD;
 using Xamarin.Forms;
 using Xunit;
 using EpgItem = PriroRel.MyViews.UIEpg.EpgEventsListView.EpgEventItemModel;
 
 namespace Program.Tests.PriroRel
 {
-    // The lists: EPG events, as their panels create and drive them.
+    // The lists (EPG events, the VOD grid) and their context menus, as their panels create and drive them.
     public class ListsTests : IDisposable
     {
+        // The platform's menus: the menu builder of each view, and the items it hands over when a menu opens.
+        class Menus : IMenus
+        {
+            readonly Dictionary<object, EventHandler> _Opening = new Dictionary<object, EventHandler>();
+            UicMenuItemList _Handed;
+
+            public override void ShowContextMenu(UicMenuItemList uicMenuList, AppWindow wnd, GraphID graphID, object view, double x, double y) { }
+            public override void InitContextMenu(object view, EventHandler onOpening) { _Opening[view] = onOpening; }
+            public override void ConvertAndSetContextMenu(UicMenuItemList list, object view, Node currentNode, GraphID graphID) { _Handed = list; }
+            public override void OnMainFormInit() { }
+
+            // Opens the view's menu: the items handed over ("text icon"), or null.
+            public string[] Open(object view)
+            {
+                _Handed = null;
+                _Opening[view](view, EventArgs.Empty);
+                return _Handed?.Select(i => i.Text + " " + FtvPopupMenus.GetImageIDForMenuItem(i)).ToArray();
+            }
+        }
+
+        class FilmsOwner : IVodFilmsCollectionViewOwner
+        {
+            public readonly List<string> Calls = new List<string>();
+            public void IVodFilmsCollectionViewOwner_OnClick(VodNode node, bool repeated) { Calls.Add("click " + node.Caption); }
+            public void IVodFilmsCollectionViewOwner_OnLockPress(VodNode node) { Calls.Add("long " + node.Caption); }
+        }
+
+        readonly IMenus _OldMenus = API.Menus;
+        readonly Menus _Menus = new Menus();
         static DateTime Local(int day, int h, int m) => new DateTime(2026, 5, day, h, m, 0, DateTimeKind.Local).ToUniversalTime();
 
         readonly EpgEvent A = new EpgEvent(Local(3, 21, 0), Local(3, 22, 30), "A", "");
@@ -30,11 +70,17 @@ namespace Program.Tests.PriroRel
         {
             MyColors.OnColorScheme(false, false, false);
             EpgInstance.MainStorage.CurrentEpgChannel = _Epg;
+            API.Menus = _Menus;
+            // The start's sync (lists select on the UI thread from a pool thread); left set: such a thread may still come.
+            if (CPC.PlatformDepended.Sync == null)
+                CPC.PlatformDepended.Sync = new global::PriroRel.PlatformDependedCode.WpfSync();
         }
 
         public void Dispose()
         {
             EpgInstance.MainStorage.CurrentEpgChannel = null;
+            API.Menus = _OldMenus;
+            VodFilmsListViewItemsRawView.g_ColumnsCount = 1;
             foreach (var task in CPCScheduler._m.GetList())
                 CPCScheduler._m.Remove(task);
         }
@@ -102,6 +148,53 @@ namespace Program.Tests.PriroRel
             list.UpdateLanguageID();
             Assert.True(list._ListView.IsGroupingEnabled);
             Assert.Equal(new[] { "Sun, 2026 May 3: 22:30 B", "Mon, 2026 May 4: 00:15 C" }, Rows(list));
+        }
+
+        // The rows of the grid: "[films]" each, or the empty row's caption.
+        static string Rows(VodFilmsOverListView grid)
+        {
+            return string.Concat(grid.ItemsSource.Cast<object>().Select(o => o is VodFilmsListViewItemsRawModel r
+                ? "[" + string.Join(" ", r.Items.Select(f => f._VodNode.Caption)) + "]"
+                : ((MyListView.EmptyListItemModel)o).Caption));
+        }
+
+        [Fact]
+        public void VodGrid_lays_films_in_rows_of_the_width_colours_them_and_passes_long_press_and_menu()
+        {
+            var owner = new FilmsOwner();
+            var w = new AppWindow(MultiAppWindow.EID.ID_MAIN);
+            var grid = new VodFilmsOverListView(new VodCollectionModel(w, owner), new MyGridGroupVert(new Grid()));
+            IVodCollectionModelView view = grid;
+            double f = Dimentions.VodFilmLogoPortretWidth;
+            grid.Layout(new Rectangle(0, 0, 3.5 * f, 600));
+            view.IVodCollectionModelView_ApplyList(true, new List<VodNode>(), 0);
+            Assert.Equal("VOD_Empty", Rows(grid));
+            Assert.False(grid.IMyFocusable_OnMyKeyCode(new UICKeyEventArgs(MyKeycode.DpadDown, 0, true)));
+
+            var films = Enumerable.Range(0, 10).Select(i => new VodNode(i.ToString(), null, null)).ToList();
+            view.IVodCollectionModelView_ApplyList(true, films.Take(7).ToList(), 0);
+            Assert.Equal("[0 1 2][3 4 5][6]", Rows(grid));
+            var last = grid._ItemsModels[2];
+            view.IVodCollectionModelView_ApplyList(false, films, 0);
+            Assert.Equal("[0 1 2][3 4 5][6 7 8][9]", Rows(grid));
+            Assert.Same(last, grid._ItemsModels[2]);
+            grid.Layout(new Rectangle(0, 0, 20 * f, 600));
+            Assert.Equal("[0 1 2 3 4 5 6 7][8 9]", Rows(grid));
+            grid.Layout(new Rectangle(0, 0, f / 2, 600));
+            Assert.Equal("[0][1][2][3][4][5][6][7][8][9]", Rows(grid));
+
+            var row = grid._ItemsModels[1];
+            var colours = new List<Color>();
+            row.PropertyChanged += (s, e) => colours.Add((Color)row.GetType().GetProperty(e.PropertyName).GetValue(row));
+            row.OnMouseEnter(0);
+            row.OnMousePress(0);
+            row.OnMouseRelease(0);
+            row.OnMouseLeave(0);
+            Assert.Equal(new[] { MyColors.MouseOverColor, MyColors.PressedColor, MyColors.MouseOverColor, MyColors.NearTransparentIfNeed }, colours);
+
+            row.OnItemLongPress(0);
+            Assert.Equal(new[] { "long 1" }, owner.Calls);
+            Assert.Equal(new[] { "Back ", "Main menu ", "Channel list " }, _Menus.Open(grid));
         }
     }
 }
