@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BaseEngine;
 using BaseTypes;
@@ -10,6 +11,7 @@ using EPG.Data;
 using JalneRia;
 using PriroRel.Code;
 using PriroRel.MyViews;
+using PriroRel.MyViews.CLOLV;
 using PriroRel.MyViews.UIEpg;
 using PriroRel.UIElements;
 using PriroRel.VideoPanels.VODui;
@@ -19,15 +21,18 @@ using UIC.AppWindows;
 using UIC.Epg;
 using UIC.Helpers;
 using UIC.MenuModels;
+using UIC.MultiChannel;
 using UIC.PlatformDepended;
+using UIC.UIElementModels.LongList;
 using VOD;
 using Xamarin.Forms;
+using Program.Tests.Start;
 using Xunit;
 using EpgItem = PriroRel.MyViews.UIEpg.EpgEventsListView.EpgEventItemModel;
 
 namespace Program.Tests.PriroRel
 {
-    // The lists (EPG events, the VOD grid) and their context menus, as their panels create and drive them.
+    // The lists (channel cells, EPG events, the VOD grid) and their context menus, as their panels create and drive them.
     public class ListsTests : IDisposable
     {
         // The platform's menus: the menu builder of each view, and the items it hands over when a menu opens.
@@ -58,6 +63,7 @@ namespace Program.Tests.PriroRel
         }
 
         readonly IMenus _OldMenus = API.Menus;
+        readonly EpgStorage _OldEpg = EpgInstance.MainStorage;
         readonly Menus _Menus = new Menus();
         static DateTime Local(int day, int h, int m) => new DateTime(2026, 5, day, h, m, 0, DateTimeKind.Local).ToUniversalTime();
 
@@ -78,11 +84,99 @@ namespace Program.Tests.PriroRel
 
         public void Dispose()
         {
+            foreach (var panel in ProgTVMultiChannelManager._m.Panels.ToList())
+                ProgTVMultiChannelManager._m.RemovePanel(panel);
+            AppStart.Reset();
             EpgInstance.MainStorage.CurrentEpgChannel = null;
+            EpgInstance.MainStorage = _OldEpg;
+            ChannelList._m = new ChannelList();
             API.Menus = _OldMenus;
             VodFilmsListViewItemsRawView.g_ColumnsCount = 1;
             foreach (var task in CPCScheduler._m.GetList())
                 CPCScheduler._m.Remove(task);
+        }
+
+        // A file of the engine's channels: BBC One (TV) and Radio 4; the channels read from it.
+        static List<Node> LoadChannels()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "# number, caption, type, url\n1\tBBC One\ttv\thttp://tv/1\n2\tRadio 4\tradio\thttp://radio/4\n");
+            Assert.Equal(2, ChannelList._m.Load(file));
+            File.Delete(file);
+            return new List<Node> { ChannelList._m.TvRoot.Children[0], ChannelList._m.RadioRoot.Children[0] };
+        }
+
+        [Fact]
+        public void ChannelCell_shows_the_node_its_event_and_marks_and_a_click_plays_it_in_the_main_video()
+        {
+            AppStart.Start();
+            var nodes = LoadChannels();
+            Node bbc = nodes[0];
+            Assert.Same(bbc.Channel, ChannelList._m.FindChannel(new ChannelID(new DeviceID(), 1)));
+            bbc.bFavorite = true;
+            var epg = new EpgChannel((Channel)bbc.Channel);
+            epg.Events.Events.Add(new EpgEvent(DateTime.UtcNow.AddMinutes(-40), DateTime.UtcNow.AddMinutes(60), "News", ""));
+            EpgInstance.MainStorage = new EpgStorage();
+            EpgInstance.MainStorage.Add(epg);
+
+            var mode = ChannelItemBaseModel.EMode.SmallLogoWithCaptionAndDescription;
+            var list = new ChannelListOverListView(AppStart.Window, mode);
+            var item = new ChannelItemModel(list, new ChListLayoutCreatorParams(mode), bbc);
+            list.SetItems(new List<object> { item }, -1, true, true);
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
+            cell.BindingContext = item;
+            var grid = (Grid)cell.View;
+            var logo = grid.Children.OfType<Image>().Single();
+            var caption = grid.Children.OfType<CaptionLabel>().First(l => !(l is DescriptionLabel));
+            var description = grid.Children.OfType<DescriptionLabel>().Single();
+            var progress = grid.Children.OfType<MyProgressBar>().Single();
+            Assert.Equal("3x2 0,0 1,0 0,1 1,2", grid.RowDefinitions.Count + "x" + grid.ColumnDefinitions.Count + string.Concat(
+                new View[] { logo, caption, description, progress }.Select(v => " " + Grid.GetColumn(v) + "," + Grid.GetRow(v))));
+            Assert.Equal(new object[] { "BBC One", "News", 40 }, new object[] { caption.Text, description.Text, progress.Value100 });
+            Assert.Equal(Path.Combine(UIImages.UIImageFolder, "list_tv.png"), ((FileImageSource)logo.Source).File);
+            var marks = grid.Children.OfType<StackLayout>().Single().Children.Cast<Image>().ToList();
+            Assert.Equal(Path.Combine(UIImages.UIImageFolder, "list_favorite.png"), ((FileImageSource)marks[0].Source).File);
+            Assert.Null(marks[1].Source);
+            cell.BindingContext = new ChannelItemModel(list, null, nodes[1]);
+            Assert.Equal(Path.Combine(UIImages.UIImageFolder, "list_radio.png"), ((FileImageSource)logo.Source).File);
+            bbc.CustomLogoID = "";
+            cell.BindingContext = item;
+            Assert.Null(logo.Source);
+
+            var small = (Grid)((ViewCell)new ChannelListOverListView(AppStart.Window, ChannelItemBaseModel.EMode.SmallLogoWithCaption).ItemTemplate.CreateContent()).View;
+            Assert.Single(small.RowDefinitions);
+            Assert.Empty(small.Children.OfType<DescriptionLabel>());
+
+            list.SendItemTapped(item);
+            Assert.Same(bbc.Channel, CPC.Engines.CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current()));
+            Assert.Equal(((Channel)bbc.Channel).m_RawParams, CPC.Engines.ProgEngine.IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Graph_GetChannel(GraphID.Current()));
+            Assert.True(ProgTVMultiChannelManager._m.IsTvPlayback);
+        }
+
+        [Fact]
+        public void Menus_of_the_channel_list_and_the_videos_hand_their_items_with_icons_but_not_over_the_vod_page()
+        {
+            AppStart.Start();
+            API.Menus = _Menus;
+            var wnd = AppStart.Window;
+            Node bbc = LoadChannels()[0];
+            // The engine's graph set last is the current one: the first becomes a PiP.
+            GraphID pip = CPC.Engines.Main.SetChannel(new CPC.Engines.SetChannelParams(bbc, false));
+            CPC.Engines.Main.SetChannel(new CPC.Engines.SetChannelParams(bbc, true));
+
+            var list = new ChannelListOverListView(wnd, ChannelItemBaseModel.EMode.SmallLogoWithCaption);
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
+            cell.BindingContext = new ChannelItemModel(list, null, bbc);
+            FtvPopupMenus.SetChannelListContextMenu(list, (FtvPopupMenus.IChannelListContextMenuOwner)cell.View, wnd);
+            Assert.Equal(new[] { "Play list_tv", "Play in new window ", "Favorite view_check_unchecked_enabled", "Record toolbar_record" }, _Menus.Open(list));
+
+            object main = new object(), pipView = new object();
+            FtvPopupMenus.SetVideoContextMenu(main, GraphID.Current(), wnd);
+            FtvPopupMenus.SetVideoContextMenu(pipView, pip, wnd);
+            Assert.Equal(new[] { "Audio ", "Subtitles ", "Zoom ", "Aspect ratio ", "Mute view_check_unchecked_enabled", "Record toolbar_record" }, _Menus.Open(main));
+            Assert.Equal(new[] { "Main video ", "Record toolbar_record", "Stop " }, _Menus.Open(pipView));
+            wnd.IUIMainApi_SwitchMode(ELeftPanelMode.Vod, EVideoPanelMode.Unknown);
+            Assert.Null(_Menus.Open(main));
         }
 
         // As EpgListPanel makes it.

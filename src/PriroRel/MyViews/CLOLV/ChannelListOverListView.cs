@@ -6,6 +6,7 @@ namespace PriroRel.MyViews.CLOLV
 {
 	// The channel list over the app's list: its cells (ChannelCellView) are made in the list's mode
 	// (_CreatingMode, read by each cell as it is made); rows grow with their text unless FIXED_ROW_HIEGHT.
+	// A click on a channel plays it in the main video.
 	class ChannelListOverListView : MyListView
 	{
 		public static ChannelItemBaseModel.EMode _CreatingMode;
@@ -17,6 +18,7 @@ namespace PriroRel.MyViews.CLOLV
 			_CreatingMode = mode;
 			HasUnevenRows = !FIXED_ROW_HIEGHT;
 			ItemTemplate = new DataTemplate(typeof(ChannelCellView));
+			OnItemClick += item => CPC.Engines.Main.SetChannel(new CPC.Engines.SetChannelParams(((ChannelItemBaseModel)item).Node, false));
 		}
 	}
 }
