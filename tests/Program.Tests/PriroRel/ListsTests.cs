@@ -90,6 +90,7 @@ namespace Program.Tests.PriroRel
             EpgInstance.MainStorage.CurrentEpgChannel = null;
             EpgInstance.MainStorage = _OldEpg;
             ChannelList._m = new ChannelList();
+            ChannelListOverListView._CreatingMode = ChannelItemBaseModel.EMode.SmallLogoWithCaptionAndDescription;
             API.Menus = _OldMenus;
             VodFilmsListViewItemsRawView.g_ColumnsCount = 1;
             foreach (var task in CPCScheduler._m.GetList())
