@@ -29,6 +29,7 @@ namespace Program.Tests.VideoPanels
     public class VideoPanelsTests : IDisposable
     {
         readonly Color _SecondColor = MyColors.SecondColor, _ScannerMark2 = MyColors.ScannerMark2;
+        readonly int _Volume = CPC.Engines.Audio._m.Volume100, _OptionsVolume = CPC.Engines.Settings.CpcEnginesOptions.Volume100;
 
         public void Dispose()
         {
@@ -38,6 +39,8 @@ namespace Program.Tests.VideoPanels
             InputTypeManager.bRcPressent = false;
             VideoColorsController.GetBrightnessColorParameter().SetValue(VideoColorsController.DefaultValue);
             AppStart.Reset();
+            CPC.Engines.Audio._m.Volume100 = _Volume;
+            CPC.Engines.Settings.CpcEnginesOptions.Volume100 = _OptionsVolume;
             MyColors.SecondColor = _SecondColor;
             MyColors.ScannerMark2 = _ScannerMark2;
         }
@@ -63,6 +66,12 @@ namespace Program.Tests.VideoPanels
             foreach (var k in kids.ToList())
                 foreach (var d in Tree(k))
                     yield return d;
+        }
+
+        static void Touch(SkiaSharp.Views.Forms.SKCanvasView view, SkiaSharp.Views.Forms.SKTouchAction action, float y)
+        {
+            ((SkiaSharp.Views.Forms.ISKCanvasViewController)view).OnTouch(new SkiaSharp.Views.Forms.SKTouchEventArgs(1, action,
+                SkiaSharp.Views.Forms.SKMouseButton.Left, SkiaSharp.Views.Forms.SKTouchDeviceType.Mouse, new SkiaSharp.SKPoint(20, y), true));
         }
 
         static UICKeyEventArgs Key(MyKeycode key) => new UICKeyEventArgs(key, 0, true);
@@ -165,6 +174,167 @@ namespace Program.Tests.VideoPanels
             Assert.True(radio.OnBackPressed(EBackType.UIC_Back, true));
             Assert.Equal("0/0", rows());
             Assert.False(radio.OnBackPressed(EBackType.UIC_Back, true));
+        }
+
+        [Fact]
+        public void Equalizer_over_the_video_takes_band_keys_and_drags_and_a_preset_from_its_list()
+        {
+            var w = Start();
+            InputTypeManager.bRcPressent = true;
+            Switch(w, EVideoPanelMode.Video);
+            var panel = new EqualizerPanel(w, EqualizerPanel.EEqLayoutMode.OsdVideo);
+            var view = panel.CreateView4(0.6);
+            panel.AfterCreate();
+            var bands = Tree(view).OfType<EqBandView>().ToList();
+            var presetText = Tree(view).OfType<CaptionLabel>().Single();
+            bool possible;
+            var engineEq = CPC.Engines.Main.GetEqualizer(false, out possible);
+            Assert.Equal(10, bands.Count);
+
+            bands[0].IMyFocusable_OnMyKeyCode(Key(MyKeycode.DPAD_UP));
+            Assert.Equal(1, Options.UserPresetValues[0]);
+            Assert.Equal(CPC.Loc.g.GetString("Eq_UserPreset"), presetText.Text);
+            short min, max;
+            Assert.Equal(1, engineEq.GetBandsValues(out min, out max)[0]);
+            for (int i = 0; i < 21; i++)
+                bands[0].IMyFocusable_OnMyKeyCode(Key(MyKeycode.DPAD_UP));
+            Assert.Equal(20, Options.UserPresetValues[0]);
+            bands[0].IMyFocusable_OnMyKeyCode(Key(MyKeycode.DPAD_DOWN));
+            Assert.Equal(19, Options.UserPresetValues[0]);
+
+            bands[1].Layout(new Rectangle(0, 0, 40, 200));
+            Touch(bands[1], SkiaSharp.Views.Forms.SKTouchAction.Moved, 30);
+            Touch(bands[1], SkiaSharp.Views.Forms.SKTouchAction.Released, 30);
+            Assert.InRange(Options.UserPresetValues[1], 10, 19);
+            Assert.Equal(Options.UserPresetValues[1], engineEq.GetBandsValues(out min, out max)[1]);
+
+            presetText._FormsMyControlHelper.CallClick2();
+            var list = PopupDialogsManager.IsAnyDialogOpened();
+            var items = Tree(list).OfType<TextButtonView>().ToList();
+            Assert.Equal("• " + CPC.Loc.g.GetString("Eq_UserPreset"), items[1].Text);
+            items[0]._FormsMyControlHelper.CallClick2();
+            Assert.Equal(0, Options.EqualizerPreset);
+            Assert.True(engineEq.IsEqualizerNone());
+            Assert.Equal(0, engineEq.GetBandsValues(out min, out max)[0]);
+            Assert.Equal(CPC.Loc.g.GetString("equalizer_off"), presetText.Text);
+            panel.OnDestroy();
+        }
+
+        // The WPF renderer's part the panel uses: its renderer base, and the redraws asked for.
+        class TeletextRenderer : TeletextView.INativeTeletextRenderer
+        {
+            public UIC.Teletext.TeletextRenderBase Base;
+            public int Invalidated;
+            public void MyInvalidate() { Invalidated++; }
+            public UIC.Teletext.TeletextRenderBase GetBaseRender() { return Base; }
+        }
+
+        [Fact]
+        public void Teletext_click_on_a_page_number_selects_that_page()
+        {
+            var w = Start();
+            Switch(w, EVideoPanelMode.TeleText);
+            var view = (Grid)w.FtvPanelsLayout._OsdParentPanel.Content;
+            var teletext = Tree(view).OfType<TeletextView>().Single();
+            var renderer = new TeletextRenderer { Base = new UIC.Teletext.TeletextRenderBase(teletext.API) };
+            teletext.Renderer = renderer;
+            view.Layout(new Rectangle(0, 0, 400, 500));
+            view.Layout(new Rectangle(0, 0, 400, 600));
+            Assert.Equal(1, renderer.Invalidated);
+            Assert.Equal(100, renderer.Base.m_CurrentPageNumber);
+
+            var b = renderer.Base;
+            b.CharWidthDp = 10;
+            b.CharHeightDp = 20;
+            b.LeftBorderDp = 0;
+            b.TopBorderDp = 0;
+            for (int c = 0; c < UIC.Teletext.TeletextRenderBase.Columns; c++)
+                b.m_TextCopyOfPage[2, c] = ' ';
+            b.m_TextCopyOfPage[2, 5] = '1';
+            b.m_TextCopyOfPage[2, 6] = '2';
+            b.m_TextCopyOfPage[2, 7] = '3';
+            Assert.Equal(0, b.GetNumberByClick(85, 45));
+            int number = b.GetNumberByClick(65, 45);
+            Assert.Equal(123, number);
+
+            b.m_LastPage = "old";
+            teletext.OnSelectPageByTouch(number);
+            Assert.Equal(123, b.m_CurrentPageNumber);
+            Assert.Equal(0, b.m_CurrentSubPageNumber);
+            Assert.Null(b.m_LastPage);
+            Assert.Equal(2, renderer.Invalidated);
+        }
+
+        [Fact]
+        public void Vertical_swipes_set_volume_zoom_and_brightness_and_a_cancel_restores_them()
+        {
+            var w = Start(800, 800);
+            Switch(w, EVideoPanelMode.TvContentPanel);
+            var osd = (global::PriroRel.OSD.OSDManagerForms)w.OSD;
+            UIC.Actions.Items.VolumeDown.SetVolume(50);
+            osd.ShowVolume();
+            var video = w.CreatePlaybackPanel(false);
+            video.Create(BaseEngine.GraphID.Current(), 0);
+
+            var volume = new VolumeSwipe(0, 400, true);
+            volume.OnMove(0, 300);
+            Assert.Equal(75, CPC.Engines.Audio._m.Volume100);
+            volume.OnMove(0, 100);
+            Assert.Equal(100, CPC.Engines.Audio._m.Volume100);
+            volume.OnCancel();
+            Assert.Equal(50, CPC.Engines.Audio._m.Volume100);
+            Assert.NotNull(osd.InfoButtonPanelOrNull);
+
+            var zoom = new ZoomSwipe(0, 400, true);
+            zoom.OnMove(0, 300);
+            Assert.Equal(125, UIC.Actions.Items.ZoomIn.GetZoom());
+            zoom.OnMove(0, 0);
+            Assert.Equal(UIC.Actions.Items.ZoomIn.ZoomMax, UIC.Actions.Items.ZoomIn.GetZoom());
+            zoom.OnCancel();
+            Assert.Equal(100, UIC.Actions.Items.ZoomIn.GetZoom());
+
+            var brightness = VideoColorsController.GetBrightnessColorParameter();
+            var swipe = new BrightnessSwipe(0, 400, true);
+            swipe.OnMove(0, 300);
+            Assert.Equal(75, brightness.GetValue());
+            swipe.OnCancel();
+            Assert.Equal(50, brightness.GetValue());
+            video.Destroy();
+        }
+
+        // The engine with a time-shift window of 1000 s, viewed at its middle; it keeps the seeks asked.
+        class TimeshiftEngine : global::EngineWrapper.ProgEngine.DirectEngineAPI
+        {
+            public static readonly DateTime Begin = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            public readonly List<int> Seeks = new List<int>();
+
+            public TimeshiftEngine() : base(CPC.Engines.DirectEngineApiBackApi.Owner, "", 0) { }
+
+            public override BaseEngine.TimeShiftStatus GetTimeShiftState() => new BaseEngine.TimeShiftStatus
+            {
+                m_UtcBeginTime = Begin, m_UtcEndTime = Begin.AddSeconds(1000), m_UtcViewTime = Begin.AddSeconds(500)
+            };
+
+            public override bool EnAPI_Graph_ChangePosition(BaseEngine.GraphID graphID, int seconds, bool isOffset, int generation)
+            {
+                Seeks.Add(seconds);
+                return true;
+            }
+        }
+
+        [Fact]
+        public void Timeshift_swipe_moves_by_its_share_of_the_width_from_the_touch_down_and_seeks_at_the_end()
+        {
+            var w = Start(800, 800);
+            var engine = new TimeshiftEngine();
+            CPC.Engines.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi = new CPC.Engines.ProgEngine.EnginePlatformApiCPCImp(engine);
+
+            var swipe = new TimeshiftSwipe(400, 300, false);
+            swipe.OnMove(440, 300);
+            Assert.Equal(TimeshiftEngine.Begin.AddSeconds(550), w.OSD.TimeShiftTimeWindow.GetTimes().UtcCurrentTime);
+            swipe.OnFinish();
+            Assert.Equal(new[] { 550 }, engine.Seeks);
+            Assert.False(w.OSD.TimeShiftTimeWindow.IsTrakingMode);
         }
 
         [Fact]
