@@ -337,6 +337,68 @@ namespace Program.Tests.VideoPanels
             Assert.False(w.OSD.TimeShiftTimeWindow.IsTrakingMode);
         }
 
+        static SchedulerItem Task(EType type, int day, int hour, int minutes, int result) => new SchedulerItem
+        {
+            m_Type = type, m_LastExecuteResult = result, m_Duration = TimeSpan.FromMinutes(minutes),
+            m_UtcStartTime = new DateTime(2026, 3, day, hour, 30, 0, DateTimeKind.Local).ToUniversalTime(),
+        };
+
+        [Fact]
+        public void Scheduler_list_groups_the_tasks_by_day_and_a_tap_opens_the_task()
+        {
+            var w = Start();
+            CPCScheduler._m.Add(Task(EType.Reminder, 11, 8, 10, 0));
+            CPCScheduler._m.Add(Task(EType.Record, 10, 20, 90, 0));
+            var panel = Switch(w, EVideoPanelMode.SchedulerTaskListPanel);
+            var view = w.FtvPanelsLayout._OsdParentPanel.Content;
+            var list = Tree(view).OfType<MyListView>().Single();
+            view.Layout(new Rectangle(0, 0, 600, 400));
+
+            CPCScheduler._m.Add(Task(EType.LocalFile, 10, 22, 45, -1));
+            var days = ((List<object>)list.ItemsSource).Cast<global::PriroRel.MyViews.UIEpg.BaseDaysGroupedListView.EpgEventDayModel>().ToList();
+            Assert.Equal(new[] { 10, 11 }, days.Select(d => d.Day.Day));
+            var tasks = days[0].Cast<SchedulerListView.SchedulerItemModel>().ToList();
+            string unknown = CPC.Loc.g.GetString("Unknown");
+            Assert.Equal(new[] { "20:30:00 1:30:00 " + unknown, "22:30:00 0:45:00 " + unknown + " - " + CPC.Loc.g.GetString("Task execution error") },
+                tasks.Select(t => t.Time + " " + t.Duration + " " + t.Caption));
+
+            list.RaiseItemClick(tasks[1], UIC.Epg.EpgListModel.EClickSource.CLICK);
+            var dialog = (PopupBaseUIElementsDlg)PopupDialogsManager.IsAnyDialogOpened();
+            Assert.Equal(UIC.PopupDialogs.EUIElementsDialogID.SchedulerEdit_Local, dialog.DialogID);
+            dialog.Close();
+
+            foreach (var item in CPCScheduler._m.GetList())
+                CPCScheduler._m.Remove(item);
+            var empty = (MyListView.EmptyListItemModel)((IEnumerable<object>)list.ItemsSource).Single();
+            Assert.Equal(CPC.Loc.g.GetString("No tasks"), empty.Caption);
+
+            var update = (EventHandler)SchedulerListeners();
+            Switch(w, EVideoPanelMode.NoContent);
+            CPCScheduler._m.Add(Task(EType.Record, 12, 9, 60, 0));
+            update(null, EventArgs.Empty);
+            Assert.Single((IEnumerable<object>)list.ItemsSource);
+        }
+
+        [Fact]
+        public void Radio_buttons_row_gets_the_channel_info_buttons_at_its_first_size()
+        {
+            AppStart.Start(480, 800, () => CPC.Customization.GlobalUI.bOsdButtonsInBottom = true);
+            var w = AppStart.Window;
+            UIC.PlatformDepended.API.DisplayPlatformApi = null;
+            Switch(w, EVideoPanelMode.RadioTopContentPanel);
+            var buttons = w.FtvPanelsLayout._ButtonsPanelForRadio;
+            w.OSD.IOSDPanelOwner_Close();
+            buttons.RootLayout.Layout(new Rectangle(0, 0, 480, 60));
+            Assert.Empty(buttons.ButtonsLayout.Children);
+
+            w.OSD.ShowTimeshift(true);
+            buttons.RootLayout.Layout(new Rectangle(0, 0, 400, 60));
+            var unzap = (ImageButtonView)buttons.ButtonsLayout.Children.Single();
+            Assert.True(unzap.IsVisible);
+            unzap._FormsMyControlHelper.CallClick2();
+            Assert.IsType<TvContentPanel>(((VideoPanelManagerForms)w.VideoPanelManager).VideoPanel);
+        }
+
         [Fact]
         public void Scanner_level_shows_its_value_and_the_state_lights_its_marks()
         {
