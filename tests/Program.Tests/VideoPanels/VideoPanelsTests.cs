@@ -114,7 +114,7 @@ namespace Program.Tests.VideoPanels
             Assert.Equal(3, root.Children.Count);
             Assert.Equal(LayoutOptions.Start, root.Children[1].VerticalOptions);
             Assert.Equal(LayoutOptions.End, root.Children[2].VerticalOptions);
-            Assert.NotEmpty(Tree(root.Children[1]).OfType<VolumeView>());
+            Assert.NotEmpty(Tree(root.Children[1]).OfType<ImageButtonView>());
             Assert.NotEmpty(Tree(root.Children[2]).OfType<CaptionLabel>());
 
             CPC.Engines.Main.CreatePlaybackEngine(BaseEngine.GraphID.Current(), CPC.Engines.EPlaybackEngineType.ChromecastProgTV);
