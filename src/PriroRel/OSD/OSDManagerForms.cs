@@ -78,14 +78,19 @@ namespace PriroRel.OSD
 			_BottomPlace = null;
 		}
 
+		// A shown volume or zoom OSD stays (its keys and focus with it) and shows the new value.
 		public override void ShowVolume()
 		{
-			SetBottomPanel(new OSDVolume(OwnerAppWindow));
+			if (!(_BottomPanel is OSDVolume))
+				SetBottomPanel(new OSDVolume(OwnerAppWindow));
 		}
 
 		public override void ShowZoom()
 		{
-			SetBottomPanel(new OSDZoom(OwnerAppWindow));
+			if (_BottomPanel is OSDZoom)
+				_BottomPanel.UpdateInformation();
+			else
+				SetBottomPanel(new OSDZoom(OwnerAppWindow));
 		}
 
 		// The equalizer over the video (its OK or BACK closes it).

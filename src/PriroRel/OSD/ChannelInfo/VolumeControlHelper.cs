@@ -73,7 +73,7 @@ namespace PriroRel.OSD.ChannelInfo
         }
         void OnVolumeChanging(double value, bool up)
         {
-            OwnerAppWindow.OSD.DoClockViewSetPercent(up ? -1 : (int)(value * 100));
+            OwnerAppWindow.OSD.DoClockViewSetPercent(up ? -1 : (int)Math.Round(value * 100));
             if (Audio._m.bSpdifOverPcmMode)
             {
                 return;
