@@ -193,6 +193,7 @@ namespace PriroRel.OSD
                     if (args.bIsDown)
                     {
                         ZoomIn.SetZoom(100);
+                        UpdateValue();
                     }
                     return true;
             }
@@ -202,6 +203,7 @@ namespace PriroRel.OSD
         private void zoom100_Click()
         {
             ZoomIn.SetZoom(100);
+            UpdateValue();
         }
     }
 }

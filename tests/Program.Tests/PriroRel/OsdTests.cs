@@ -31,6 +31,7 @@ namespace Program.Tests.PriroRel
             Audio._m.bSpdifOverPcmMode = false;
             MobileFullscreenMode.bFullscreen = false;
             Main.g_IVideoWindow = null;
+            UIC.Managers.InputTypeManager.bTouchPressent = false;
         }
 
         class Owner : OSDManagerForms.IOSDManagerOwner
@@ -115,6 +116,50 @@ namespace Program.Tests.PriroRel
 
             Assert.True(Key(MyKeycode.BACK));
             Assert.True(Osd.IsNoneOrSubtitles);
+            Assert.Null(_Bottom.Content);
+        }
+
+        // The video window's zoom as the playback keeps it; the zooms set, in order.
+        class VideoWindow : IVideoWindow
+        {
+            public int Zoom = 100;
+            public List<int> Sets = new List<int>();
+            public void IVideoWindow_SetZoom(int percent) { Sets.Add(Zoom = percent); }
+            public int IVideoWindow_GetZoom() { return Zoom; }
+            public void IVideoWindow_SetRatioManual(BaseTypes.Ratio ratio) { }
+            public void IVideoWindow_LetterBox(BaseTypes.ELetterBox lb) { }
+            public BaseTypes.Ratio IVideoWindow_GetRatio() { return null; }
+        }
+
+        [Fact]
+        public void Zoom_osd_by_key_slider_and_100_button()
+        {
+            var video = new VideoWindow();
+            Main.g_IVideoWindow = video;
+            UIC.Managers.InputTypeManager.bTouchPressent = true;
+            Show();
+
+            ActionsManager._m.Execute(EAction.osd_up3);
+            var slider = Find<ZoomCustomView>(_Bottom);
+            var label = Find<DescriptionLabel>(_Bottom);
+            Assert.Equal("105%", label.Text);
+            Touch(slider, SKTouchAction.Moved, 50);
+            Touch(slider, SKTouchAction.Moved, 50);
+            Assert.Equal(new[] { 105, 125 }, video.Sets);
+            Assert.Equal("125%", label.Text);
+            Touch(slider, SKTouchAction.Moved, 0);
+            Assert.Equal("50%", label.Text);
+            Touch(slider, SKTouchAction.Moved, 100);
+            Assert.Equal("200%", label.Text);
+
+            Key(MyKeycode.ENTER);
+            Assert.Equal("100%", label.Text);
+            Touch(slider, SKTouchAction.Moved, 50);
+            var button = All(_Bottom.Content).OfType<TextButtonView>().Single(b => b.Text == "100%");
+            button._FormsMyControlHelper.CallClick2();
+            Assert.Equal(100, video.Zoom);
+            Assert.Equal("100%", label.Text);
+            Assert.True(Key(MyKeycode.BACK));
             Assert.Null(_Bottom.Content);
         }
 
