@@ -4,7 +4,7 @@
  * their C signatures (UTF-16 strings, 1-byte bools where marshalled as I1, 4-byte BOOLs elsewhere,
  * returned strings to be freed by CPAPI_FreeString), and keeps only the state that lets the C# side
  * run: the callbacks given by CPAPI_SetBackApi, started/stopped, the graphs with the channel each was
- * given and its pause state, the equalizer's bands, the display size; it reads a channel file as plain text. After a channel is set it calls
+ * given and its pause state, the equalizer's bands, the display size, the file of the recording started last; it reads a channel file as plain text. After a channel is set it calls
  * the graph event and video size callbacks.
  * It decodes nothing: the other entry points answer "nothing there" (0, false or NULL).
  */
@@ -241,8 +241,23 @@ static int g_DisplaySize[2];
 EXPORT void CPAPI_SetDisplaySize(int w, int h) { g_DisplaySize[0] = w; g_DisplaySize[1] = h; }
 EXPORT void StandIn_GetDisplaySize(int *wh) { wh[0] = g_DisplaySize[0]; wh[1] = g_DisplaySize[1]; }
 EXPORT void CPAPI_MediaPlayerPlusPlayState(int bufferingOrMinusForPlay) { }
-EXPORT wchar16 *CPAPI_ThRecordStart(int graphID, const wchar16 *filename, int32_t isManual, int durationSecondsOrMinus, int finishAction, int32_t useUiReceiver) { return NULL; }
-EXPORT void CPAPI_ThRecordStop(int graphID, int recordID) { }
+/* The file of the recording started last (record id 1, reported by the record state callback); its state gives it back. */
+static wchar16 *g_RecordFile;
+typedef void (*RecordStateCb)(int graphID, int recordID);
+EXPORT wchar16 *CPAPI_ThRecordStart(int graphID, const wchar16 *filename, int32_t isManual, int durationSecondsOrMinus, int finishAction, int32_t useUiReceiver)
+{
+    if (!find(graphID)) return NULL;
+    free(g_RecordFile);
+    g_RecordFile = u16dup(filename);
+    if (g_Callbacks[9]) ((RecordStateCb)g_Callbacks[9])(graph_id(graphID), 1);
+    return u16from("1");
+}
+EXPORT void CPAPI_ThRecordStop(int graphID, int recordID)
+{
+    free(g_RecordFile);
+    g_RecordFile = NULL;
+    if (g_Callbacks[9] && find(graphID)) ((RecordStateCb)g_Callbacks[9])(graph_id(graphID), 0);
+}
 EXPORT wchar16 *CPAPI_GetRecordPossibility(int graphID) { return NULL; }
 EXPORT wchar16 *CPAPI_GetModulesList(int listType) { return NULL; }
 EXPORT uint8_t CPAPI_EnableModules(int listType, const wchar16 *devices) { return 0; }
@@ -259,7 +274,20 @@ EXPORT void CPAPI_ApSetSettings(int32_t enabled, int32_t equalizerEnabled, int a
 EXPORT int CPAPI_ApIsPressent(void) { return 0; }
 EXPORT uint8_t CPAPI_ApSpecterEnable(int32_t en) { return 0; }
 EXPORT wchar16 *CPAPI_ApSpecterGetValues(int count, int max) { return NULL; }
-EXPORT wchar16 *CPAPI_GetRecordState(int graphID, int recordID) { return NULL; }
+EXPORT wchar16 *CPAPI_GetRecordState(int graphID, int recordID)
+{
+    wchar16 *head, *r;
+    size_t n, m;
+    if (!g_RecordFile || recordID != 1) return NULL;
+    head = u16from("m_FileName=");
+    n = u16len(head);
+    m = u16len(g_RecordFile);
+    r = malloc((n + m + 1) * sizeof(wchar16));
+    memcpy(r, head, n * sizeof(wchar16));
+    memcpy(r + n, g_RecordFile, (m + 1) * sizeof(wchar16));
+    free(head);
+    return r;
+}
 EXPORT uint8_t CPAPI_Record_SetClipParameters(int recordID, const wchar16 *fname, int64_t endTime, int finishAction) { return 0; }
 EXPORT wchar16 *CPAPI_ThGetAllState(void) { return NULL; }
 EXPORT uint8_t CPAPI_GetAllState2(void *info) { return 0; }

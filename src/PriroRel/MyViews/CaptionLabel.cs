@@ -9,7 +9,18 @@ namespace PriroRel.MyViews
 	{
 		public FormsMyControlHelper _FormsMyControlHelper;
 
-		public bool bForceHide;
+		bool _bForceHide;
+
+		// Hides the label at once (the channel info's error state); off, a text shows again.
+		public bool bForceHide
+		{
+			get { return _bForceHide; }
+			set
+			{
+				_bForceHide = value;
+				IsVisible = !value && !string.IsNullOrEmpty(Text);
+			}
+		}
 
 		public CaptionLabel()
 		{

@@ -1,7 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BaseEngine;
+using BaseTypes;
 using CPC.Engines;
+using CPC.Engines.ProgEngine;
+using EPG;
+using EPG.Data;
+using JalneRia;
 using PriroRel.MyViews;
 using PriroRel.OSD;
 using Program.Tests.Start;
@@ -23,11 +29,18 @@ namespace Program.Tests.PriroRel
         readonly SimpleGradientSingleLayout _Bottom = new SimpleGradientSingleLayout(true, false);
         readonly SimpleGradientSingleLayout _Top = new SimpleGradientSingleLayout(true, false);
 
+        readonly EpgStorage _Epg = EpgInstance.MainStorage;
+
         public void Dispose()
         {
+            EpgInstance.MainStorage = _Epg;
+            GraphStatus.LastError = null;
+            GraphPlaybackInfo.LastValue = null;
             Osd?.OnDoneParentPanel();
+            Main.Engines.ProgEngine.Engine_Stop();
             AppStart.Reset();
-            Audio._m.OnStart(100, false, 5);
+            Audio._m.Volume100 = 100;
+            Audio._m.bMute = false;
             Audio._m.bSpdifOverPcmMode = false;
             MobileFullscreenMode.bFullscreen = false;
             Main.g_IVideoWindow = null;
@@ -162,6 +175,102 @@ namespace Program.Tests.PriroRel
             Assert.True(Key(MyKeycode.BACK));
             Assert.Null(_Bottom.Content);
         }
+
+        Label Text(string text) => All(_Bottom.Content).OfType<Label>().SingleOrDefault(l => l.Text == text && l.IsVisible);
+
+        static Channel News() => new Channel { m_ID = new ChannelID(default(DeviceID), 7), m_Caption = "News 24", m_Url = "http://tv/news", m_RawParams = "11766 H 27500", ChannelType = EChannelType.TV };
+
+        // The channel's EPG: an event begun 12 of its 30 minutes ago, the next, the one after.
+        static void Epg(Channel ch)
+        {
+            DateTime now = DateTime.UtcNow, begin = now.AddMinutes(-12);
+            var ec = new EpgChannel(ch);
+            ec.Events.Events.Add(new EpgEvent(begin, begin.AddMinutes(30), "Weather", "Rain later"));
+            ec.Events.Events.Add(new EpgEvent(begin.AddMinutes(30), begin.AddMinutes(60), "Sport", ""));
+            ec.Events.Events.Add(new EpgEvent(begin.AddMinutes(60), begin.AddMinutes(90), "Film", ""));
+            EpgInstance.MainStorage.Add(ec);
+        }
+
+        [Fact]
+        public void Channel_info_shows_the_channel_its_epg_format_and_record()
+        {
+            UIC.Managers.InputTypeManager.bTouchPressent = true;
+            MobileFullscreenMode.bFullscreen = true;
+            Show();
+            var ch = News();
+            Epg(ch);
+            Main.SetChannel(ch, GraphID.Current());
+            Graph g = Main.GetCurrentGraph();
+            DirectEngineApiBackApi.OnMediaProperties(g.ID.UnsafeID, "m_Width=1920;m_Height=1080;m_FrameRate=25;m_AudioStreams=2;m_IsSubtitlesPresent=1");
+            var info = Osd.InfoButtonPanelOrNull;
+            info.UpdateInformation();
+
+            Assert.NotNull(Text("News 24"));
+            Assert.Equal(MyColors.SecondColor, Text("1920x1080 25 fps").TextColor);
+            Assert.NotNull(Text("http://tv/news"));
+            Assert.NotNull(Text("Weather"));
+            Assert.NotNull(Text("Rain later"));
+            Assert.Equal(40, Find<MyProgressBar>(_Bottom).Value100);
+            Assert.NotNull(Text("18 min"));
+            string at(int min) => DateTime.UtcNow.AddMinutes(min).ToLocalTime().ToString("HH:mm");
+            Assert.NotNull(Text(at(18) + " Sport"));
+            Assert.NotNull(Text(at(48) + " Film"));
+            Assert.False(Key(MyKeycode.INFO));
+
+            // The traffic graph once, after the transponder; its touch puts the middle speed on the clock.
+            info.UpdateInformation();
+            var graph = All(_Bottom.Content).OfType<TrafficGraphView>().Single();
+            Assert.Equal(2, ((Layout)graph.Parent).Children.ToList().IndexOf(graph));
+            GraphPlaybackInfo.LastValue = new GraphPlaybackInfo { Signal = { m_TrafficSpeedMiddle = 4200 } };
+            graph.OnTouch(false);
+            Assert.Equal("4200", Find<ClockView>(_Top).Text);
+            graph.OnTouch(true);
+            Assert.NotEqual("4200", Find<ClockView>(_Top).Text);
+
+            // Audio and subtitle indicators, hidden in a narrow zone.
+            Assert.Equal(2, Shown<ImageButtonView>().Count());
+            _Bottom.Content.Layout(new Rectangle(0, 0, 30, 200));
+            Assert.Empty(Shown<ImageButtonView>());
+
+            // A recording: its file in the record row; a tap on its image, the record's dialog.
+            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStart(g.ID, "/rec/News 24.ts", true, -1, 0, false);
+            Osd.OnTimer();
+            Assert.Single(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
+            var image = All(_Bottom.Content).OfType<ImageButtonView>().Single(b => b.GestureRecognizers.Any());
+            ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image);
+            Assert.Equal(UIC.PopupDialogs.EUIElementsDialogID.RecordProcessInfo, ((global::PriroRel.PopupDialogs.PopupBaseUIElementsDlg)global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened()).DialogID);
+            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStop(g.ID, 1);
+            Osd.OnTimer();
+            Assert.DoesNotContain(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
+        }
+
+        [Fact]
+        public void Channel_info_in_error_offers_to_try_again_and_hides_the_next_epg_until_it_is_gone()
+        {
+            Show();
+            var ch = News();
+            Epg(ch);
+            Main.SetChannel(ch, GraphID.Current());
+            string next = DateTime.UtcNow.AddMinutes(18).ToLocalTime().ToString("HH:mm") + " Sport";
+            Assert.NotNull(Text(next));
+
+            GraphStatus.SetError(new TextErrorMsg("No signal"));
+            Assert.Equal(MyColors.ErrorColor, Text("No signal").TextColor);
+            Assert.Null(Text(next));
+            Assert.Null(Text("Weather"));
+            var again = All(_Bottom.Content).OfType<TextButtonView>().Single(b => b.IsVisible);
+            var tries = new List<string>();
+            Main.OnSetChannelOrFile += (c, f, m) => tries.Add(c.m_Caption);
+            Assert.True(Key(MyKeycode.INFO));
+            again._FormsMyControlHelper.CallClick2();
+            Assert.Equal(new[] { "News 24", "News 24" }, tries);
+
+            GraphStatus.SetStatus(ENetworkConnectionStatus.Ok);
+            Assert.NotNull(Text(next));
+            Assert.NotNull(Text("Weather"));
+        }
+
+        IEnumerable<T> Shown<T>() where T : View => All(_Bottom.Content).OfType<T>().Where(v => { for (Element e = v; e != _Bottom.Content; e = e.Parent) if (!((View)e).IsVisible) return false; return true; });
 
         [Fact]
         public void Volume_keys_are_the_left_menus_while_it_is_open()

@@ -37,6 +37,7 @@ namespace UIC.OSD.ChannelInfo
         {
             _View = v;
             _OwnerAppWindow = w;
+            GraphStatus.OnPlaybackStatusChanged += OnPlaybackStatusChanged;
         }
 
         // The phone style of the indicators: a row of their own under the info (mobile portrait).
@@ -54,6 +55,7 @@ namespace UIC.OSD.ChannelInfo
         public virtual void OnDestroy()
         {
             _bWorking = false;
+            GraphStatus.OnPlaybackStatusChanged -= OnPlaybackStatusChanged;
         }
 
         public virtual void OnTimer()
@@ -79,13 +81,7 @@ namespace UIC.OSD.ChannelInfo
             LogoModel_OnSetChannel();
 
             Graph g = Main.GetCurrentGraph();
-            string error = GraphStatus.LastError == null ? null : GraphStatus.LastError.Text;
-            bool errorState = !string.IsNullOrEmpty(error);
-
-            _View.SetChFormatOrErrorColor(errorState);
-            _View.SetChFormatOrErrorText(errorState ? error : GetFormatText(g));
-            _View.SetChFormatOrErrorVisible(true);
-            SetErrorState(errorState);
+            UpdateErrorState(g);
 
             string transponder = ch == null ? null : ch.GetTransponderText();
             _View.SetTransponderInfoText(transponder);
@@ -116,6 +112,28 @@ namespace UIC.OSD.ChannelInfo
             if (!string.IsNullOrEmpty(mp.m_FrameRate))
                 s += " " + mp.m_FrameRate + " fps";
             return s;
+        }
+
+        // The format line, or the playback's error (in the error colour) while there is one.
+        void UpdateErrorState(Graph g)
+        {
+            string error = GraphStatus.LastError == null ? null : GraphStatus.LastError.Text;
+            bool errorState = !string.IsNullOrEmpty(error);
+
+            _View.SetChFormatOrErrorColor(errorState);
+            _View.SetChFormatOrErrorText(errorState ? error : GetFormatText(g));
+            _View.SetChFormatOrErrorVisible(true);
+            SetErrorState(errorState);
+        }
+
+        // The playback's error comes or goes after the channel was set: the info follows.
+        void OnPlaybackStatusChanged(ENetworkConnectionStatus status)
+        {
+            CPC.PlatformDepended.Sync.UIRunAsync(() =>
+            {
+                if (_bWorking)
+                    UpdateErrorState(Main.GetCurrentGraph());
+            });
         }
 
         void SetErrorState(bool errorState)
