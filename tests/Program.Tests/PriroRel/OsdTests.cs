@@ -43,6 +43,7 @@ namespace Program.Tests.PriroRel
             Audio._m.bMute = false;
             Audio._m.bSpdifOverPcmMode = false;
             MobileFullscreenMode.bFullscreen = false;
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_bPresent = false;
             Main.g_IVideoWindow = null;
             UIC.Managers.InputTypeManager.bTouchPressent = false;
         }
@@ -271,6 +272,36 @@ namespace Program.Tests.PriroRel
         }
 
         IEnumerable<T> Shown<T>() where T : View => All(_Bottom.Content).OfType<T>().Where(v => { for (Element e = v; e != _Bottom.Content; e = e.Parent) if (!((View)e).IsVisible) return false; return true; });
+
+        [Fact]
+        public void Toolbar_items_show_in_order_while_the_width_lasts()
+        {
+            MobileFullscreenMode.bFullscreen = true;
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_bPresent = true;
+            Show();
+            var bar = (Grid)_Top.Content;
+            var buttons = All(bar).OfType<ImageButtonView>().ToDictionary(b => ImageOf(b));
+            Assert.Equal(new[] { "toolbar_back", "toolbar_mute_off", "toolbar_search", "toolbar_unlock", "toolbar_right_description_on", "toolbar_menu", "toolbar_minimize", "toolbar_close" }, buttons.Keys);
+            var volume = (View)Find<VolumeView>(_Top).Parent;
+            var left = (View)bar.Children[0];
+            double sp = bar.ColumnSpacing, size = buttons["toolbar_menu"].WidthRequest;
+            // The rest after 3 spacings and the left panel takes, in order: the menu, minimize, close, search
+            // buttons, the volume, the battery, the clock, each with a spacing; the lock is last.
+            double need = 3 * sp + left.Width + left.Margin.HorizontalThickness + 4 * (size + sp)
+                + global::PriroRel.UIElements.TopPanel.TopPanelVolumeView.MinWidthConst + sp + size + sp + UIC.Dimentions.TextBoxWidth + sp + size;
+            int all = (int)Math.Floor(need) + 1;
+
+            bar.Layout(new Rectangle(0, 0, 3000, 60));
+            Assert.Equal(global::PriroRel.UIElements.TopPanel.TopPanelVolumeView.MaxWidthConst, volume.WidthRequest);
+            var items = new View[] { buttons["toolbar_menu"], buttons["toolbar_minimize"], buttons["toolbar_close"], buttons["toolbar_search"], volume, Find<BattaryLevelView>(_Top), Find<ClockView>(_Top) };
+            bar.Layout(new Rectangle(0, 0, all, 60));
+            Assert.All(items, v => Assert.True(v.IsVisible));
+            Assert.True(buttons["toolbar_unlock"].IsVisible);
+            Assert.True(volume.WidthRequest < global::PriroRel.UIElements.TopPanel.TopPanelVolumeView.MaxWidthConst);
+            bar.Layout(new Rectangle(0, 0, all - 1, 60));
+            Assert.All(items, v => Assert.True(v.IsVisible));
+            Assert.False(buttons["toolbar_unlock"].IsVisible);
+        }
 
         [Fact]
         public void Volume_keys_are_the_left_menus_while_it_is_open()
