@@ -44,6 +44,7 @@ namespace Program.Tests.PriroRel
             Audio._m.bSpdifOverPcmMode = false;
             MobileFullscreenMode.bFullscreen = false;
             global::PriroRel.FtvPlatformDepended.BatteryLevel.g_bPresent = false;
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_Level = 1f;
             Main.g_IVideoWindow = null;
             UIC.Managers.InputTypeManager.bTouchPressent = false;
         }
@@ -301,6 +302,44 @@ namespace Program.Tests.PriroRel
             bar.Layout(new Rectangle(0, 0, all - 1, 60));
             Assert.All(items, v => Assert.True(v.IsVisible));
             Assert.False(buttons["toolbar_unlock"].IsVisible);
+
+            // The volume only while the rest exceeds its least width.
+            double beforeVolume = need - (sp + size + sp + UIC.Dimentions.TextBoxWidth + sp + size);
+            bar.Layout(new Rectangle(0, 0, Math.Floor(beforeVolume) + 1, 60));
+            Assert.True(volume.IsVisible);
+            bar.Layout(new Rectangle(0, 0, Math.Floor(beforeVolume), 60));
+            Assert.False(volume.IsVisible);
+        }
+
+        [Fact]
+        public void Clock_tap_and_battery_touch()
+        {
+            MobileFullscreenMode.bFullscreen = true;
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_bPresent = true;
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_Level = 0.5f;
+            Show();
+            var clock = Find<ClockView>(_Top);
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Equal(EVideoPanelMode.Unknown, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
+            var ch = News();
+            Epg(ch);
+            Main.SetChannel(ch, GraphID.Current());
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Equal(EVideoPanelMode.EpgListPanel, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
+            CPC.Customization.GlobalCPC.ScreenShortMode = (CPC.Customization.GlobalCPC.EScreenShotMode)1;
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Contains("ScreenShot ", AppStart.Calls);
+
+            // The battery's level changes by 0.02 at least; a touch puts it on the clock, the finger up takes it away.
+            Osd.OnTimer();
+            global::PriroRel.FtvPlatformDepended.BatteryLevel.g_Level = 0.51f;
+            Osd.OnTimer();
+            var battery = Find<BattaryLevelView>(_Top);
+            var touch = ((Layout)battery.Parent).Children.OfType<NativeTouchReceiverView>().Single();
+            touch._FormsMyControlHelper.MyTouchDip(5, 5, UIC.Actions.EMyTouchAction.Motion);
+            Assert.Equal("50%", clock.Text);
+            touch._FormsMyControlHelper.MyTouchDip(5, 5, UIC.Actions.EMyTouchAction.End);
+            Assert.DoesNotContain("%", clock.Text);
         }
 
         [Fact]
