@@ -200,12 +200,14 @@ namespace UIC.AppWindows
                 return true;
             }
 
+            // A text box keeps LEFT/RIGHT for its cursor (it moves the focus itself at its ends).
+            bool textInFocus = back.DispatchKeyEvent_IsTextInFocus();
             if (back.MyKeyProcessor2(args))
             {
                 return true;
             }
 
-            if (!args.bIsDown || back.DispatchKeyEvent_IsTextInFocus() || back.DispatchKeyEvent_NotFocused())
+            if (!args.bIsDown || textInFocus || back.DispatchKeyEvent_NotFocused())
             {
                 return false;
             }

@@ -31,9 +31,15 @@ namespace Program.Tests.PriroRel
 
         readonly EpgStorage _Epg = EpgInstance.MainStorage;
 
+        public OsdTests()
+        {
+            EpgInstance.MainStorage = new EpgStorage();
+        }
+
         public void Dispose()
         {
             EpgInstance.MainStorage = _Epg;
+            CurrentChannelStore.Set(GraphID.Current(), null);
             GraphStatus.LastError = null;
             GraphPlaybackInfo.LastValue = null;
             Osd?.OnDoneParentPanel();
@@ -41,6 +47,7 @@ namespace Program.Tests.PriroRel
             AppStart.Reset();
             Audio._m.Volume100 = 100;
             Audio._m.bMute = false;
+            Audio.ControlType = Audio.EControlType.Software;
             Audio._m.bSpdifOverPcmMode = false;
             MobileFullscreenMode.bFullscreen = false;
             global::PriroRel.FtvPlatformDepended.BatteryLevel.g_bPresent = false;
@@ -340,6 +347,76 @@ namespace Program.Tests.PriroRel
             Assert.Equal("50%", clock.Text);
             touch._FormsMyControlHelper.MyTouchDip(5, 5, UIC.Actions.EMyTouchAction.End);
             Assert.DoesNotContain("%", clock.Text);
+        }
+
+        class Sounds : UIC.PlatformDepended.IUiSounds
+        {
+            public int Clicks;
+            public override void PlayClick() { Clicks++; }
+            public override void PlayError() { }
+        }
+
+        [Fact]
+        public void Search_box_keys_and_text_go_to_the_search()
+        {
+            var sounds = new Sounds();
+            var searches = new List<string>();
+            Show();
+            UiSounds = sounds;
+            var tv = new StackLayout();
+            tv.Children.Add(_Top.Root2);
+            AppStart.Window.FtvPanelsLayout._OsdParentPanel.Content = tv;
+            var bar = (Grid)_Top.Content;
+            bar.Layout(new Rectangle(0, 0, 1280, 60));
+            var entry = Find<NativeEntry>(_Top);
+            var search = All(bar).OfType<ImageButtonView>().Single(b => ImageOf(b) == "toolbar_search");
+            var lockButton = All(bar).OfType<ImageButtonView>().Single(b => ImageOf(b) == "toolbar_unlock");
+            search.Layout(new Rectangle(450, 0, 40, 40));
+            entry.Layout(new Rectangle(500, 0, 100, 40));
+            lockButton.Layout(new Rectangle(650, 0, 40, 40));
+            var focus = AppStart.Window.FocusManager;
+            bool Press(MyKeycode k) => AppStart.Window.DispatchKeyEvent(new UICKeyEventArgs(k, 0, true));
+            global::UIC.Helpers.SearchEpgPanelHelper.Search += searches.Add;
+            try
+            {
+                // Outside the search mode the box takes no key.
+                focus.DoRequestFocus(entry);
+                Press(MyKeycode.ENTER);
+                Press(MyKeycode.MENU);
+                Assert.Empty(searches);
+
+                search._FormsMyControlHelper.CallClick2();
+                Assert.Same(entry, focus.CurrentFocusRO);
+                entry.Text = "news";
+                entry.CursorPosition = 4;
+                Press(MyKeycode.DPAD_RIGHT);
+                Assert.Same(lockButton, focus.CurrentFocusRO);
+                focus.DoRequestFocus(entry);
+                entry.CursorPosition = 0;
+                Press(MyKeycode.DPAD_LEFT);
+                Assert.Same(search, focus.CurrentFocusRO);
+                Assert.Equal(2, sounds.Clicks);
+
+                focus.DoRequestFocus(entry);
+                Press(MyKeycode.ENTER);
+                foreach (var act in new[] { EImeAction.Done, EImeAction.Next, EImeAction.Search })
+                    entry.OnEditAction(act, true);
+                entry.IsReadOnly = true;
+                entry.Text = "a message";
+                Press(MyKeycode.MENU);
+                Assert.Equal(new[] { "news", "news", "news", "news", "news" }, searches.Take(5));
+                Assert.Equal("", searches.Last());
+                Assert.DoesNotContain("a message", searches);
+                Assert.False(((View)entry.Parent).IsVisible);
+                search._FormsMyControlHelper.CallClick2();
+                Assert.True(((View)entry.Parent).IsVisible);
+                Press(MyKeycode.BACK);
+                Assert.False(((View)entry.Parent).IsVisible);
+            }
+            finally
+            {
+                global::UIC.Helpers.SearchEpgPanelHelper.Search -= searches.Add;
+            }
         }
 
         [Fact]
