@@ -65,9 +65,9 @@ namespace Program.Tests.PriroRel
         static OSDManagerForms Osd => AppStart.Window?.OSD as OSDManagerForms;
 
         // The program started; its OSD in the places of a TV panel.
-        void Show(double width = 1280)
+        void Show()
         {
-            AppStart.Start(width);
+            AppStart.Start();
             Osd.OnInitParentPanel(new Owner(), _Bottom, _Top);
         }
 
@@ -247,7 +247,10 @@ namespace Program.Tests.PriroRel
             Assert.Single(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
             var image = All(_Bottom.Content).OfType<ImageButtonView>().Single(b => b.GestureRecognizers.Any());
             ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image);
-            Assert.Equal(UIC.PopupDialogs.EUIElementsDialogID.RecordProcessInfo, ((global::PriroRel.PopupDialogs.PopupBaseUIElementsDlg)global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened()).DialogID);
+            var dialog = (global::PriroRel.PopupDialogs.PopupBaseUIElementsDlg)global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened();
+            Assert.Equal(UIC.PopupDialogs.EUIElementsDialogID.RecordProcessInfo, dialog.DialogID);
+            var tag = ((UIC.PopupDialogs.DialogParams)dialog.GetType().GetField("_Params", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog)).Tag;
+            Assert.Equal(1, ((RecordProcessID)tag).GetID());
             IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStop(g.ID, 1);
             Osd.OnTimer();
             Assert.DoesNotContain(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
@@ -380,9 +383,8 @@ namespace Program.Tests.PriroRel
             try
             {
                 // Outside the search mode the box takes no key.
-                focus.DoRequestFocus(entry);
-                Press(MyKeycode.ENTER);
-                Press(MyKeycode.MENU);
+                Assert.False(entry._FormsMyControlHelper.CallKeyPress(new UICKeyEventArgs(MyKeycode.ENTER, 0, true)));
+                Assert.False(entry._FormsMyControlHelper.CallKeyPress(new UICKeyEventArgs(MyKeycode.MENU, 0, true)));
                 Assert.Empty(searches);
 
                 search._FormsMyControlHelper.CallClick2();
