@@ -94,6 +94,7 @@ namespace PriroRel.PlaybackEngines
 				}
 				else
 				{
+					_bTerminated = false;
 					if (_VideoWindowController != null)
 					{
 						_VideoWindowController.IVideoWindowController_RequestRecreateOfSurface();

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using BaseEngine;
+using BaseEngine.VideoSurface;
+using BaseTypes;
+using CPC.Engines;
+using CPC.Engines.Settings;
+using PriroRel.PlaybackEngines;
+using PriroRel.PlatformDependedCode;
+using ProgDVBPlatformDependedCode;
+using Xunit;
+
+namespace Program.Tests.PlaybackEngines
+{
+    // The LibVLC engine as the platform's engine chooser makes it and the program drives its player, on files the tests write.
+    public class LibVLCEngineTests : IDisposable
+    {
+        readonly string _Dir = Path.Combine(Path.GetTempPath(), "progtv-vlc-" + Guid.NewGuid().ToString("N"));
+        readonly List<ENetworkConnectionStatus> _States = new List<ENetworkConnectionStatus>();
+        LibVLCEngine _Engine;
+
+        public LibVLCEngineTests()
+        {
+            Directory.CreateDirectory(_Dir);
+            CPC.PlatformDepended.Sync = new WpfSync();
+            CPC.PlatformDepended.EnginesCreator = new Win32PlaybackEnginesCreator();
+            GraphStatus.OnPlaybackStatusChanged += OnState;
+        }
+
+        public void Dispose()
+        {
+            GraphStatus.OnPlaybackStatusChanged -= OnState;
+            _Engine?.Engine_Stop();
+            CPC.PlatformDepended.EnginesCreator = null;
+            CPC.PlatformDepended.Sync = null;
+            EnginesSettings.LibVlc.AudioDevice = "";
+            Directory.Delete(_Dir, true);
+        }
+
+        void OnState(ENetworkConnectionStatus s)
+        {
+            lock (_States) _States.Add(s);
+        }
+
+        LibVLCPlayerImp Player { get { return _Engine.Player; } }
+
+        static bool WaitFor(Func<bool> cond, int ms = 5000)
+        {
+            for (int i = 0; i < ms / 20 && !cond(); i++)
+                Thread.Sleep(20);
+            return cond();
+        }
+
+        // A 64x64 y4m of 25 frames a second.
+        string WriteY4m(string name, int frames)
+        {
+            string path = Path.Combine(_Dir, name);
+            var frame = new byte[64 * 64 * 3 / 2];
+            using (var f = File.Create(path))
+            {
+                var header = Encoding.ASCII.GetBytes("YUV4MPEG2 W64 H64 F25:1 A1:1 C420jpeg\n");
+                f.Write(header, 0, header.Length);
+                var fh = Encoding.ASCII.GetBytes("FRAME\n");
+                for (int i = 0; i < frames; i++)
+                {
+                    f.Write(fh, 0, fh.Length);
+                    f.Write(frame, 0, frame.Length);
+                }
+            }
+            return path;
+        }
+
+        // A 4-s mono WAV with a same-name .srt beside it.
+        string WriteWavAndSrt()
+        {
+            string path = Path.Combine(_Dir, "a.wav");
+            int data = 8000 * 2 * 4;
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + data); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+                w.Write(Encoding.ASCII.GetBytes("data")); w.Write(data); w.Write(new byte[data]);
+            }
+            File.WriteAllText(Path.Combine(_Dir, "a.srt"), "1\n00:00:00,000 --> 00:00:04,000\nHello\n");
+            return path;
+        }
+
+        LibVLCEngine Create(GraphID g)
+        {
+            _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(g, EPlaybackEngineType.LIBVLC);
+            return _Engine;
+        }
+
+        void PlayAndWaitReady(string url, TimeSpan from = default(TimeSpan), string ua = null)
+        {
+            Assert.True(Player.Play(new PlayParams(null, url) { FileStartPosition = from, UserAgent = ua }));
+            Assert.True(WaitFor(() => { lock (_States) return _States.Contains(ENetworkConnectionStatus.Ready); }));
+            Assert.True(WaitFor(() => Player.MediaPlayer.Time > 0));
+        }
+
+        [Fact]
+        public void PlaysAFileFromASecondToItsEnd()
+        {
+            var sizes = new List<string>();
+            var inited = new ManualResetEventSlim();
+            var finished = new ManualResetEventSlim();
+            Action<GraphID, int, int, Ratio, bool> onSize = (g, w, h, r, b) => { lock (sizes) sizes.Add($"{g.IsMediaPlayer}:{w}x{h}"); };
+            Action<GraphID> onInit = g => { if (g.IsMediaPlayer) inited.Set(); };
+            Action<GraphID> onEnd = g => { if (g.IsMediaPlayer) finished.Set(); };
+            EngineEvents.VideoSizeChanged += onSize;
+            EngineEvents.InitRender += onInit;
+            StaticEngineEvents.PlaybackFinished += onEnd;
+            try
+            {
+                Create(new GraphID(5));
+                Assert.True(Player.Play(new PlayParams(null, WriteY4m("v.y4m", 100)) { FileStartPosition = TimeSpan.FromSeconds(1) }));
+                Assert.True(inited.Wait(5000));
+                Assert.True(WaitFor(() => { lock (sizes) return sizes.Contains("True:64x64"); }), string.Join(",", sizes));
+                Assert.True(Player.MediaPlayer.Time >= 1000);
+                Assert.True(finished.Wait(10000));
+                lock (_States)
+                {
+                    Assert.Equal(ENetworkConnectionStatus.Preparing, _States[0]);
+                    Assert.Contains(ENetworkConnectionStatus.Ready, _States);
+                }
+            }
+            finally
+            {
+                EngineEvents.VideoSizeChanged -= onSize;
+                EngineEvents.InitRender -= onInit;
+                StaticEngineEvents.PlaybackFinished -= onEnd;
+            }
+        }
+
+        [Fact]
+        public void PlaysOverHttpWithTheUserAgentAndAMissingFileFails()
+        {
+            string y4m = WriteY4m("v.y4m", 100);
+            int port = new Random().Next(20000, 60000);
+            string agent = null;
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            listener.BeginGetContext(ar =>
+            {
+                try
+                {
+                    var ctx = listener.EndGetContext(ar);
+                    agent = ctx.Request.UserAgent;
+                    var bytes = File.ReadAllBytes(y4m);
+                    ctx.Response.ContentLength64 = bytes.Length;
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+                catch (Exception) { }
+            }, null);
+            try
+            {
+                Create(GraphID.Current());
+                string url = $"http://127.0.0.1:{port}/v.y4m";
+                PlayAndWaitReady(url, ua: "Test UA");
+                Assert.Equal("Test UA", agent);
+                RecordPossibility rp = _Engine.GetRecordPossibility();
+                Assert.Equal(url, rp.m_ClipUrl);
+                Assert.Equal(".y4m", rp.m_ClipExt);
+            }
+            finally
+            {
+                listener.Close();
+            }
+
+            lock (_States) _States.Clear();
+            Assert.True(Player.Play(new PlayParams(null, Path.Combine(_Dir, "none.y4m"))));
+            Assert.True(WaitFor(() => { lock (_States) return _States.Contains(ENetworkConnectionStatus.FastError); }));
+        }
+
+        [Fact]
+        public void VolumeAndMuteReachThePlayer()
+        {
+            Create(GraphID.Current());
+            Player.SetVolume(0.3f, 0.5f);
+            PlayAndWaitReady(WriteWavAndSrt());
+            Assert.True(WaitFor(() => Player.MediaPlayer.Volume == 50));
+            Player.DoMute(true);
+            Assert.True(WaitFor(() => Player.MediaPlayer.Volume == 0));
+            Player.DoMute(false);
+            Assert.True(WaitFor(() => Player.MediaPlayer.Volume == 50));
+
+            // a volume libvlc rounds is set once, not again at each change it reports
+            int changes = 0;
+            Player.MediaPlayer.VolumeChanged += (s, e) => Interlocked.Increment(ref changes);
+            Player.SetVolume(0.555f, 0.555f);
+            Thread.Sleep(1000);
+            Assert.Equal(55, Player.MediaPlayer.Volume);
+            Assert.True(changes < 10, changes + " volume changes");
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using BaseEngine;
+using BaseTypes;
+using CPC.Engines;
+using CPC.Engines.ProgEngine;
+using PriroRel.PlaybackEngines;
+using PriroRel.PlaybackUI;
+using Program.Tests.Start;
+using UIC.MultiChannel;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Program.Tests.PlaybackUI
+{
+    // The playback panels of the main window (the TV panel, PiP tiles) over the engine stand-in and LibVLC.
+    public class PlaybackPanelTests : IDisposable
+    {
+        readonly string _Dir = Path.Combine(Path.GetTempPath(), "progtv-panel-" + Guid.NewGuid().ToString("N"));
+        LibVLCEngine _Engine;
+
+        public PlaybackPanelTests()
+        {
+            Directory.CreateDirectory(_Dir);
+            AppStart.Start();
+            Assert.True(Main.StartProgEngine());
+        }
+
+        public void Dispose()
+        {
+            foreach (var p in new System.Collections.Generic.List<ProgTVMultiChannelManager.IPlaybackPanelBase>(ProgTVMultiChannelManager._m.Panels))
+                ProgTVMultiChannelManager._m.RemovePanel(p);
+            _Engine?.Engine_Stop();
+            Main.Engines.ProgEngine.Engine_Stop();
+            ((IDictionary)Get(Main.Engines, "_SystemEngines")).Clear();
+            ((IDictionary)typeof(Main).GetField("_VideoPanels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            AppStart.Reset();
+            Directory.Delete(_Dir, true);
+        }
+
+        // A private field of the program's object (or of its bases).
+        static object Get(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null)
+                    return f.GetValue(o);
+            }
+            return null;
+        }
+
+        static bool WaitFor(Func<bool> cond, int ms = 5000)
+        {
+            for (int i = 0; i < ms / 20 && !cond(); i++)
+                Thread.Sleep(20);
+            return cond();
+        }
+
+        // What WPF would do: the view and all inside it get the size.
+        static void Place(View v, double x, double y, double w, double h)
+        {
+            v.Layout(new Rectangle(x, y, w, h));
+            if (v is Layout l)
+                foreach (Element c in l.Children)
+                    if (c is View cv)
+                        Place(cv, 0, 0, w, h);
+        }
+
+        static Channel NewChannel(int n, string raw, int zoom = 0)
+        {
+            return new Channel { m_ID = new ChannelID(default(DeviceID), n), m_RawParams = raw, m_Zoom = zoom };
+        }
+
+        static string Text(Ratio r) { return r.X + ":" + r.Y; }
+        static string Text(Thickness t) { return $"{t.Left},{t.Top},{t.Right},{t.Bottom}"; }
+
+        static VideoWindowGeo Geo(object panel) { return (VideoWindowGeo)Get(Get(panel, "_VideoWindowController"), "_VideoWindowGeo"); }
+
+        string WriteY4m(int frames)
+        {
+            string path = Path.Combine(_Dir, "v.y4m");
+            var frame = new byte[64 * 64 * 3 / 2];
+            using (var f = File.Create(path))
+            {
+                var header = Encoding.ASCII.GetBytes("YUV4MPEG2 W64 H64 F25:1 A1:1 C420jpeg\n");
+                f.Write(header, 0, header.Length);
+                var fh = Encoding.ASCII.GetBytes("FRAME\n");
+                for (int i = 0; i < frames; i++)
+                {
+                    f.Write(fh, 0, fh.Length);
+                    f.Write(frame, 0, frame.Length);
+                }
+            }
+            return path;
+        }
+
+        [Fact]
+        public void DvbGraphInTheWindowKeepsRatioZoomAndCover()
+        {
+            var ch = NewChannel(1, "ch=1");
+            GraphID g = Main.SetChannel(ch, GraphID.Current());
+            var panel = (TvPlaybackPanel)AppStart.Window.CreatePlaybackPanel(false);
+            panel.Create(g, 0);
+            var geo = (VideoWindowGeo)Main.g_IVideoWindow;
+            Assert.Same(Geo(panel), geo);
+            Assert.Equal(g, geo.GraphID);
+
+            geo.IVideoWindow_SetZoom(150);
+            Main.SetChannel(ch, g);
+            Assert.Equal("4:3", Text(geo.IVideoWindow_GetRatio()));
+            Assert.Equal(100, geo.IVideoWindow_GetZoom());
+            geo.IVideoWindow_SetZoom(150);
+            Assert.NotEqual(g, Main.SetChannel(NewChannel(2, "ch=2"), GraphID.Invalid()));
+            Assert.Equal(150, geo.IVideoWindow_GetZoom());
+
+            var cover = (HidePrevChannelPictureManager)Get(panel, "_HidePrevChannelPictureManager");
+            Assert.False(cover.IsCoverVisible);
+            panel.IBaseMultiChannelVideoWindow_OnSetChannel(NewChannel(3, "ch=3", 120), false);
+            Assert.Equal(120, geo.IVideoWindow_GetZoom());
+            Assert.True(cover.IsCoverVisible);
+            cover.OnInitPlayer();
+            geo.IVideoWindow_SetZoom(150);
+            panel.IBaseMultiChannelVideoWindow_OnSetChannel(NewChannel(3, "ch=3", 120), false);
+            Assert.Equal(150, geo.IVideoWindow_GetZoom());
+            Assert.False(cover.IsCoverVisible);
+            panel.IBaseMultiChannelVideoWindow_OnSetChannel(NewChannel(4, "ch=4", 1000), false);
+            Assert.Equal(100, geo.IVideoWindow_GetZoom());
+            panel.Destroy();
+        }
+
+        // The main TV panel (made by the first channel set) shows the LibVLC engine's 64x64 1:1 video in a 1280x720 place.
+        [Fact]
+        public void LibVlcVideoFitsTheMainPanelAndATile()
+        {
+            Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
+            var main = (TvPlaybackPanel)ProgTVMultiChannelManager._m.Panels[0];
+            _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(GraphID.Current(), EPlaybackEngineType.LIBVLC);
+            Place((View)Get(main, "_Frame"), 0, 0, 1280, 720);
+            var view = (LibVLCVideoView)Get(Get(main, "_VideoWindowController"), "_VideoView");
+            Assert.Null(view.MediaPlayer);
+
+            Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100))));
+            Assert.True(WaitFor(() => view.MediaPlayer != null && view.MediaPlayer.Scale == 11.25f), "" + view.MediaPlayer?.Scale);
+            Assert.Same(view, Get(Get(main, "_VideoWindowController"), "_VideoView"));
+            Assert.Same(_Engine.Player.MediaPlayer, view.MediaPlayer);
+            Assert.Equal("280,0,280,0", Text(main.SubtitlesView.Margin));
+
+            var geo = (VideoWindowGeo)Main.g_IVideoWindow;
+            geo.IVideoWindow_SetZoom(150);
+            Assert.Equal(16.875f, view.MediaPlayer.Scale);
+            Assert.Equal("100,-180,100,-180", Text(main.SubtitlesView.Margin));
+            geo.IVideoWindow_SetZoom(100);
+            geo.IVideoWindow_SetRatioManual(new Ratio(2, 1));
+            Assert.Equal("0,40,0,40", Text(main.SubtitlesView.Margin));
+
+            // a tile takes the engine's window; the next play sizes its video (a second play reports the size too)
+            Main.Engine_SetVideoPanelOfPlayer(GraphID.Current(), null);
+            var tile = (TvPlaybackPanel)ProgTVMultiChannelManager._m.AddPipPanel(AppStart.Window, GraphID.MediaPlayerGraphID());
+            Place((View)Get(tile, "_Frame"), 900, 500, 320, 180);
+            Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100))));
+            var tileView = (LibVLCVideoView)Get(Get(tile, "_VideoWindowController"), "_VideoView");
+            Assert.True(WaitFor(() => tileView.MediaPlayer != null && tileView.MediaPlayer.Scale == 2.8125f), "" + tileView.MediaPlayer?.Scale);
+            Assert.Equal("70,0,70,0", Text(tile.SubtitlesView.Margin));
+            Geo(tile).IVideoWindow_SetZoom(150);
+            Assert.Equal(2.8125f, tileView.MediaPlayer.Scale);
+        }
+    }
+}
