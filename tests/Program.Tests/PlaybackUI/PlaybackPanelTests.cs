@@ -169,5 +169,38 @@ namespace Program.Tests.PlaybackUI
             Geo(tile).IVideoWindow_SetZoom(150);
             Assert.Equal(2.8125f, tileView.MediaPlayer.Scale);
         }
+
+        [Fact]
+        public void PipTileSelectsItsGraphOrStopsIt()
+        {
+            var api = IEnginePlatformApi.g_EnginePlatformApi;
+            GraphID g1 = Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
+            GraphID g2 = Main.SetChannel(NewChannel(2, "ch=2"), GraphID.Invalid());
+            var main = ProgTVMultiChannelManager._m.Panels[0];
+            var tile = ProgTVMultiChannelManager._m.AddPipPanel(AppStart.Window, g2);
+            var frame = (View)Get(tile, "_Frame");
+            Place(frame, 900, 500, 320, 180);
+
+            Assert.True(api.EnAPI_Graph_Select(g1));
+            ((TapGestureRecognizer)frame.GestureRecognizers[0]).Command.Execute(null);
+            Assert.Equal("ch=2", api.EnAPI_Graph_GetChannel(GraphID.Current()));
+            Assert.True(api.EnAPI_Graph_Select(g1));
+            Assert.True(ProgTVMultiChannelManager._m.TryPipWindowClick(1000, 600, false));
+            Assert.Equal("ch=2", api.EnAPI_Graph_GetChannel(GraphID.Current()));
+            Assert.False(ProgTVMultiChannelManager._m.TryPipWindowClick(100, 100, false));
+            Assert.False(main.TryPipWindowClick(1000, 600, false));
+
+            // with context menus the long click is theirs
+            Assert.True(tile.TryPipWindowClick(1000, 600, true));
+            Assert.Null(global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened());
+            CPC.Customization.GlobalUI.bPossibleContextMenu = false;
+            Assert.True(tile.TryPipWindowClick(1000, 600, true));
+            var dlg = global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened();
+            var stop = (global::PriroRel.MyViews.TextButtonView)((Layout)Get(dlg, "_Frame")).Children[0];
+            Assert.Equal("Stop", stop.Text);
+            stop._FormsMyControlHelper.CallClick2();
+            Assert.Null(api.EnAPI_Graph_GetChannel(g2));
+            Assert.Equal("ch=1", api.EnAPI_Graph_GetChannel(g1));
+        }
     }
 }
