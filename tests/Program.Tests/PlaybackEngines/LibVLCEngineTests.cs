@@ -103,40 +103,6 @@ namespace Program.Tests.PlaybackEngines
         }
 
         [Fact]
-        public void PlaysAFileFromASecondToItsEnd()
-        {
-            var sizes = new List<string>();
-            var inited = new ManualResetEventSlim();
-            var finished = new ManualResetEventSlim();
-            Action<GraphID, int, int, Ratio, bool> onSize = (g, w, h, r, b) => { lock (sizes) sizes.Add($"{g.IsMediaPlayer}:{w}x{h}"); };
-            Action<GraphID> onInit = g => { if (g.IsMediaPlayer) inited.Set(); };
-            Action<GraphID> onEnd = g => { if (g.IsMediaPlayer) finished.Set(); };
-            EngineEvents.VideoSizeChanged += onSize;
-            EngineEvents.InitRender += onInit;
-            StaticEngineEvents.PlaybackFinished += onEnd;
-            try
-            {
-                Create(new GraphID(5));
-                Assert.True(Player.Play(new PlayParams(null, WriteY4m("v.y4m", 100)) { FileStartPosition = TimeSpan.FromSeconds(1) }));
-                Assert.True(inited.Wait(5000));
-                Assert.True(WaitFor(() => { lock (sizes) return sizes.Contains("True:64x64"); }), string.Join(",", sizes));
-                Assert.True(Player.MediaPlayer.Time >= 1000);
-                Assert.True(finished.Wait(10000));
-                lock (_States)
-                {
-                    Assert.Equal(ENetworkConnectionStatus.Preparing, _States[0]);
-                    Assert.Contains(ENetworkConnectionStatus.Ready, _States);
-                }
-            }
-            finally
-            {
-                EngineEvents.VideoSizeChanged -= onSize;
-                EngineEvents.InitRender -= onInit;
-                StaticEngineEvents.PlaybackFinished -= onEnd;
-            }
-        }
-
-        [Fact]
         public void PlaysOverHttpWithTheUserAgentAndAMissingFileFails()
         {
             string y4m = WriteY4m("v.y4m", 100);
@@ -145,19 +111,22 @@ namespace Program.Tests.PlaybackEngines
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
-            listener.BeginGetContext(ar =>
+            var bytes = File.ReadAllBytes(y4m);
+            new Thread(() =>
             {
                 try
                 {
-                    var ctx = listener.EndGetContext(ar);
-                    agent = ctx.Request.UserAgent;
-                    var bytes = File.ReadAllBytes(y4m);
-                    ctx.Response.ContentLength64 = bytes.Length;
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
+                    while (true)
+                    {
+                        var ctx = listener.GetContext();
+                        agent = ctx.Request.UserAgent;
+                        ctx.Response.ContentLength64 = bytes.Length;
+                        try { ctx.Response.OutputStream.Write(bytes, 0, bytes.Length); ctx.Response.Close(); }
+                        catch (Exception) { }
+                    }
                 }
                 catch (Exception) { }
-            }, null);
+            }) { IsBackground = true }.Start();
             try
             {
                 Create(GraphID.Current());
@@ -197,6 +166,85 @@ namespace Program.Tests.PlaybackEngines
             Thread.Sleep(1000);
             Assert.Equal(55, Player.MediaPlayer.Volume);
             Assert.True(changes < 10, changes + " volume changes");
+        }
+
+        [Fact]
+        public void PausesAndSeeksAndTellsTheTimeShift()
+        {
+            Create(GraphID.Current());
+            Graph graph = Main.GetGraph(GraphID.MediaPlayerGraphID());
+            Player.DoPause();
+            Assert.False(Player.IsPaused());
+            Assert.False(graph.NavChangePosition(TimeSpan.FromSeconds(30), false));
+
+            PlayAndWaitReady(WriteY4m("long.y4m", 61 * 25));
+            Assert.True(WaitFor(() => graph.GetTimeShiftStatus().m_Type == EPlaybackType.Seek));
+            TimeShiftStatus tss = graph.GetTimeShiftStatus();
+            Assert.Equal(TimeSpan.FromSeconds(61), tss.m_UtcEndTime - tss.m_UtcBeginTime);
+            Assert.True(graph.NavChangePosition(TimeSpan.FromSeconds(30), false));
+            Assert.True(WaitFor(() => Math.Abs(Player.MediaPlayer.Time - 30000) < 1500), "" + Player.MediaPlayer.Time);
+            Assert.True(graph.NavChangePosition(TimeSpan.FromSeconds(10), true));
+            Assert.True(WaitFor(() => Math.Abs(Player.MediaPlayer.Time - 40000) < 1500), "" + Player.MediaPlayer.Time);
+
+            Player.DoPause();
+            Assert.True(Player.IsPaused());
+            Assert.True(WaitFor(() => Player.MediaPlayer.State == LibVLCSharp.Shared.VLCState.Paused));
+            Player.DoPause();
+            Assert.True(Player.IsPaused());
+            Player.DoPlay();
+            Assert.False(Player.IsPaused());
+            Assert.True(WaitFor(() => Player.MediaPlayer.State == LibVLCSharp.Shared.VLCState.Playing));
+
+            PlayAndWaitReady(WriteY4m("short.y4m", 100));
+            Assert.Equal(EPlaybackType.Live, graph.GetTimeShiftStatus().m_Type);
+        }
+
+        [Fact]
+        public void TracksSubtitlesInfoAndSnapshot()
+        {
+            Create(GraphID.Current());
+            Graph graph = Main.GetGraph(GraphID.MediaPlayerGraphID());
+            int current;
+            Assert.Empty(graph.GetTracks(true, out current));
+            Assert.Equal(-1, current);
+            Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
+
+            PlayAndWaitReady(WriteWavAndSrt());
+            Assert.True(WaitFor(() => graph.GetMediaProperties(true).m_AudioStreams == 1 && graph.GetTracks(false, out current).Count == 1));
+            Assert.Single(graph.GetTracks(true, out current));
+            Assert.Equal(0, current);
+            Assert.True(Player.MediaPlayer.Spu >= 0);
+            graph.SetTrack(null);
+            Assert.Equal(-1, Player.MediaPlayer.Spu);
+
+            PlayAndWaitReady(WriteY4m("v.y4m", 100));
+            MediaProperties mp = graph.GetMediaProperties(true);
+            Assert.Equal("64x64 25", $"{mp.m_Width}x{mp.m_Height} {mp.m_FrameRate}");
+            Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
+        }
+
+        [Fact]
+        public void TheAudioDeviceChosenIsTheOutput()
+        {
+            var devices = new global::CommonAllPlayers.LibVlcPlayer.LibVlcPlatformDepended().LibVlc_GetAudioDevices();
+            Assert.NotEmpty(devices);
+            EnginesSettings.LibVlc.AudioDevice = new List<string>(devices.Keys)[devices.Count - 1];
+            Create(GraphID.Current());
+            PlayAndWaitReady(WriteY4m("v.y4m", 100));
+            Assert.Equal(EnginesSettings.LibVlc.AudioDevice, Player.MediaPlayer.OutputDevice);
+        }
+
+        [Fact]
+        public void TheChooserMakesTheEngineOfAType()
+        {
+            var creator = new Win32PlaybackEnginesCreator();
+            string error = null;
+            _Engine = (LibVLCEngine)creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.LIBVLC, ref error);
+            Assert.True(_Engine.Engine_GraphID.IsMediaPlayer);
+            Assert.Null(creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.DirectShow, ref error));
+            Assert.Null(creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.ChromecastProgTV, ref error));
+            // WPF's media element
+            Assert.Throws<TypeLoadException>(() => creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.MS_MediaPlayer, ref error));
         }
     }
 }

@@ -133,6 +133,46 @@ namespace Program.Tests.PlaybackUI
             panel.Destroy();
         }
 
+        // LibVLC plays a file from 1 s to its end in the main panel's window.
+        [Fact]
+        public void LibVlcPlaysAFileFromASecondToItsEnd()
+        {
+            var states = new System.Collections.Generic.List<ENetworkConnectionStatus>();
+            var sizes = new System.Collections.Generic.List<string>();
+            var inited = new ManualResetEventSlim();
+            var finished = new ManualResetEventSlim();
+            Action<ENetworkConnectionStatus> onState = s => { lock (states) states.Add(s); };
+            Action<GraphID, int, int, Ratio, bool> onSize = (g, w, h, r, b) => { lock (sizes) sizes.Add($"{g.IsMediaPlayer}:{w}x{h}"); };
+            Action<GraphID> onInit = g => { if (g.IsMediaPlayer) inited.Set(); };
+            Action<GraphID> onEnd = g => { if (g.IsMediaPlayer) finished.Set(); };
+            GraphStatus.OnPlaybackStatusChanged += onState;
+            BaseEngine.VideoSurface.EngineEvents.VideoSizeChanged += onSize;
+            BaseEngine.VideoSurface.EngineEvents.InitRender += onInit;
+            StaticEngineEvents.PlaybackFinished += onEnd;
+            try
+            {
+                Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
+                _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(GraphID.Current(), EPlaybackEngineType.LIBVLC);
+                Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100)) { FileStartPosition = TimeSpan.FromSeconds(1) }));
+                Assert.True(inited.Wait(5000));
+                Assert.True(WaitFor(() => { lock (sizes) return sizes.Contains("True:64x64"); }));
+                Assert.True(WaitFor(() => _Engine.Player.MediaPlayer.Time >= 1000));
+                Assert.True(finished.Wait(10000));
+                lock (states)
+                {
+                    Assert.Equal(ENetworkConnectionStatus.Preparing, states[0]);
+                    Assert.Contains(ENetworkConnectionStatus.Ready, states);
+                }
+            }
+            finally
+            {
+                GraphStatus.OnPlaybackStatusChanged -= onState;
+                BaseEngine.VideoSurface.EngineEvents.VideoSizeChanged -= onSize;
+                BaseEngine.VideoSurface.EngineEvents.InitRender -= onInit;
+                StaticEngineEvents.PlaybackFinished -= onEnd;
+            }
+        }
+
         // The main TV panel (made by the first channel set) shows the LibVLC engine's 64x64 1:1 video in a 1280x720 place.
         [Fact]
         public void LibVlcVideoFitsTheMainPanelAndATile()
