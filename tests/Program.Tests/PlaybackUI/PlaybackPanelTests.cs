@@ -211,6 +211,27 @@ namespace Program.Tests.PlaybackUI
         }
 
         [Fact]
+        public void EngineSubtitlesReachTheTvPanelAndTheDvbPlayerPauses()
+        {
+            GraphID g = Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
+            var main = (TvPlaybackPanel)ProgTVMultiChannelManager._m.Panels[0];
+            DirectEngineApiBackApi.OnTextSubtitles(g.UnsafeID, "Hello");
+            Assert.Equal("Hello", Get(main.SubtitlesView, "_Lines"));
+            DirectEngineApiBackApi.OnTextSubtitles(g.UnsafeID, "");
+            Assert.Equal("", Get(main.SubtitlesView, "_Lines"));
+
+            // the DVB graph's player (Win32PlaybackEnginesCreator's)
+            var api = IEnginePlatformApi.g_EnginePlatformApi;
+            Assert.True(Main.Engines.ProgEngine.Engine_Pause(g));
+            Assert.True(api.EnAPI_Graph_IsPaused(g));
+            Assert.True(Main.Engines.ProgEngine.Engine_Pause(g));
+            Assert.False(api.EnAPI_Graph_IsPaused(g));
+            bool possible;
+            Assert.NotNull(Main.GetEqualizer(false, out possible));
+            Assert.False(possible);
+        }
+
+        [Fact]
         public void PipTileSelectsItsGraphOrStopsIt()
         {
             var api = IEnginePlatformApi.g_EnginePlatformApi;
