@@ -228,7 +228,7 @@ namespace Program.Tests.PlaybackEngines
         {
             var devices = new global::CommonAllPlayers.LibVlcPlayer.LibVlcPlatformDepended().LibVlc_GetAudioDevices();
             Assert.NotEmpty(devices);
-            EnginesSettings.LibVlc.AudioDevice = new List<string>(devices.Keys)[devices.Count - 1];
+            EnginesSettings.LibVlc.AudioDevice = new List<string>(devices.Keys).Find(d => d != "default");
             Create(GraphID.Current());
             PlayAndWaitReady(WriteY4m("v.y4m", 100));
             Assert.Equal(EnginesSettings.LibVlc.AudioDevice, Player.MediaPlayer.OutputDevice);

@@ -21,12 +21,17 @@ namespace Program.Tests.PlaybackUI
     public class PlaybackPanelTests : IDisposable
     {
         readonly string _Dir = Path.Combine(Path.GetTempPath(), "progtv-panel-" + Guid.NewGuid().ToString("N"));
+        readonly ProgTVMultiChannelManager _SavedManager = ProgTVMultiChannelManager._m;
         LibVLCEngine _Engine;
 
         public PlaybackPanelTests()
         {
             Directory.CreateDirectory(_Dir);
             AppStart.Start();
+            // the panels' manager listens to Main (a start's Reset drops what began listening after it)
+            var listeners = (Delegate)typeof(Main).GetField("OnSetChannelOrFile", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if (listeners == null || Array.TrueForAll(listeners.GetInvocationList(), d => d.Target != _SavedManager))
+                ProgTVMultiChannelManager._m = new ProgTVMultiChannelManager();
             Assert.True(Main.StartProgEngine());
         }
 
@@ -38,6 +43,7 @@ namespace Program.Tests.PlaybackUI
             Main.Engines.ProgEngine.Engine_Stop();
             ((IDictionary)Get(Main.Engines, "_SystemEngines")).Clear();
             ((IDictionary)typeof(Main).GetField("_VideoPanels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            ProgTVMultiChannelManager._m = _SavedManager;
             AppStart.Reset();
             Directory.Delete(_Dir, true);
         }
@@ -81,9 +87,9 @@ namespace Program.Tests.PlaybackUI
 
         static VideoWindowGeo Geo(object panel) { return (VideoWindowGeo)Get(Get(panel, "_VideoWindowController"), "_VideoWindowGeo"); }
 
-        string WriteY4m(int frames)
+        string WriteY4m(int frames, string name = "v.y4m")
         {
-            string path = Path.Combine(_Dir, "v.y4m");
+            string path = Path.Combine(_Dir, name);
             var frame = new byte[64 * 64 * 3 / 2];
             using (var f = File.Create(path))
             {
@@ -202,7 +208,7 @@ namespace Program.Tests.PlaybackUI
             Main.Engine_SetVideoPanelOfPlayer(GraphID.Current(), null);
             var tile = (TvPlaybackPanel)ProgTVMultiChannelManager._m.AddPipPanel(AppStart.Window, GraphID.MediaPlayerGraphID());
             Place((View)Get(tile, "_Frame"), 900, 500, 320, 180);
-            Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100))));
+            Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100, "w.y4m"))));
             var tileView = (LibVLCVideoView)Get(Get(tile, "_VideoWindowController"), "_VideoView");
             Assert.True(WaitFor(() => tileView.MediaPlayer != null && tileView.MediaPlayer.Scale == 2.8125f), "" + tileView.MediaPlayer?.Scale);
             Assert.Equal("70,0,70,0", Text(tile.SubtitlesView.Margin));
