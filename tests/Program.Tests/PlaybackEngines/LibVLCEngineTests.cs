@@ -48,7 +48,7 @@ namespace Program.Tests.PlaybackEngines
 
         LibVLCPlayerImp Player { get { return _Engine.Player; } }
 
-        static bool WaitFor(Func<bool> cond, int ms = 5000)
+        internal static bool WaitFor(Func<bool> cond, int ms = 5000)
         {
             for (int i = 0; i < ms / 20 && !cond(); i++)
                 Thread.Sleep(20);
@@ -56,9 +56,9 @@ namespace Program.Tests.PlaybackEngines
         }
 
         // A 64x64 y4m of 25 frames a second.
-        string WriteY4m(string name, int frames)
+        internal static string WriteY4m(string dir, string name, int frames)
         {
-            string path = Path.Combine(_Dir, name);
+            string path = Path.Combine(dir, name);
             var frame = new byte[64 * 64 * 3 / 2];
             using (var f = File.Create(path))
             {
@@ -105,7 +105,7 @@ namespace Program.Tests.PlaybackEngines
         [Fact]
         public void PlaysOverHttpWithTheUserAgentAndAMissingFileFails()
         {
-            string y4m = WriteY4m("v.y4m", 100);
+            string y4m = WriteY4m(_Dir, "v.y4m", 100);
             int port = new Random().Next(20000, 60000);
             string agent = null;
             var listener = new HttpListener();
@@ -177,7 +177,7 @@ namespace Program.Tests.PlaybackEngines
             Assert.False(Player.IsPaused());
             Assert.False(graph.NavChangePosition(TimeSpan.FromSeconds(30), false));
 
-            PlayAndWaitReady(WriteY4m("long.y4m", 61 * 25));
+            PlayAndWaitReady(WriteY4m(_Dir, "long.y4m", 61 * 25));
             Assert.True(WaitFor(() => graph.GetTimeShiftStatus().m_Type == EPlaybackType.Seek));
             TimeShiftStatus tss = graph.GetTimeShiftStatus();
             Assert.Equal(TimeSpan.FromSeconds(61), tss.m_UtcEndTime - tss.m_UtcBeginTime);
@@ -195,7 +195,7 @@ namespace Program.Tests.PlaybackEngines
             Assert.False(Player.IsPaused());
             Assert.True(WaitFor(() => Player.MediaPlayer.State == LibVLCSharp.Shared.VLCState.Playing));
 
-            PlayAndWaitReady(WriteY4m("short.y4m", 100));
+            PlayAndWaitReady(WriteY4m(_Dir, "short.y4m", 100));
             Assert.Equal(EPlaybackType.Live, graph.GetTimeShiftStatus().m_Type);
         }
 
@@ -217,7 +217,7 @@ namespace Program.Tests.PlaybackEngines
             graph.SetTrack(null);
             Assert.Equal(-1, Player.MediaPlayer.Spu);
 
-            PlayAndWaitReady(WriteY4m("v.y4m", 100));
+            PlayAndWaitReady(WriteY4m(_Dir, "v.y4m", 100));
             MediaProperties mp = graph.GetMediaProperties(true);
             Assert.Equal("64x64 25", $"{mp.m_Width}x{mp.m_Height} {mp.m_FrameRate}");
             Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
@@ -230,7 +230,7 @@ namespace Program.Tests.PlaybackEngines
             Assert.NotEmpty(devices);
             EnginesSettings.LibVlc.AudioDevice = new List<string>(devices.Keys).Find(d => d != "default");
             Create(GraphID.Current());
-            PlayAndWaitReady(WriteY4m("v.y4m", 100));
+            PlayAndWaitReady(WriteY4m(_Dir, "v.y4m", 100));
             Assert.Equal(EnginesSettings.LibVlc.AudioDevice, Player.MediaPlayer.OutputDevice);
         }
 

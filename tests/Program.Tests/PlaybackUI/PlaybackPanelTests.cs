@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using BaseEngine;
 using BaseTypes;
@@ -10,6 +9,7 @@ using CPC.Engines;
 using CPC.Engines.ProgEngine;
 using PriroRel.PlaybackEngines;
 using PriroRel.PlaybackUI;
+using Program.Tests.PlaybackEngines;
 using Program.Tests.Start;
 using UIC.MultiChannel;
 using Xamarin.Forms;
@@ -60,13 +60,6 @@ namespace Program.Tests.PlaybackUI
             return null;
         }
 
-        static bool WaitFor(Func<bool> cond, int ms = 5000)
-        {
-            for (int i = 0; i < ms / 20 && !cond(); i++)
-                Thread.Sleep(20);
-            return cond();
-        }
-
         // What WPF would do: the view and all inside it get the size.
         static void Place(View v, double x, double y, double w, double h)
         {
@@ -89,20 +82,7 @@ namespace Program.Tests.PlaybackUI
 
         string WriteY4m(int frames, string name = "v.y4m")
         {
-            string path = Path.Combine(_Dir, name);
-            var frame = new byte[64 * 64 * 3 / 2];
-            using (var f = File.Create(path))
-            {
-                var header = Encoding.ASCII.GetBytes("YUV4MPEG2 W64 H64 F25:1 A1:1 C420jpeg\n");
-                f.Write(header, 0, header.Length);
-                var fh = Encoding.ASCII.GetBytes("FRAME\n");
-                for (int i = 0; i < frames; i++)
-                {
-                    f.Write(fh, 0, fh.Length);
-                    f.Write(frame, 0, frame.Length);
-                }
-            }
-            return path;
+            return LibVLCEngineTests.WriteY4m(_Dir, name, frames);
         }
 
         [Fact]
@@ -161,8 +141,8 @@ namespace Program.Tests.PlaybackUI
                 _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(GraphID.Current(), EPlaybackEngineType.LIBVLC);
                 Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100)) { FileStartPosition = TimeSpan.FromSeconds(1) }));
                 Assert.True(inited.Wait(5000));
-                Assert.True(WaitFor(() => { lock (sizes) return sizes.Contains("True:64x64"); }));
-                Assert.True(WaitFor(() => _Engine.Player.MediaPlayer.Time >= 1000));
+                Assert.True(LibVLCEngineTests.WaitFor(() => { lock (sizes) return sizes.Contains("True:64x64"); }));
+                Assert.True(LibVLCEngineTests.WaitFor(() => _Engine.Player.MediaPlayer.Time >= 1000));
                 Assert.True(finished.Wait(10000));
                 lock (states)
                 {
@@ -191,7 +171,7 @@ namespace Program.Tests.PlaybackUI
             Assert.Null(view.MediaPlayer);
 
             Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100))));
-            Assert.True(WaitFor(() => view.MediaPlayer != null && view.MediaPlayer.Scale == 11.25f), "" + view.MediaPlayer?.Scale);
+            Assert.True(LibVLCEngineTests.WaitFor(() => view.MediaPlayer != null && view.MediaPlayer.Scale == 11.25f), "" + view.MediaPlayer?.Scale);
             Assert.Same(view, Get(Get(main, "_VideoWindowController"), "_VideoView"));
             Assert.Same(_Engine.Player.MediaPlayer, view.MediaPlayer);
             Assert.Equal("280,0,280,0", Text(main.SubtitlesView.Margin));
@@ -210,7 +190,7 @@ namespace Program.Tests.PlaybackUI
             Place((View)Get(tile, "_Frame"), 900, 500, 320, 180);
             Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100, "w.y4m"))));
             var tileView = (LibVLCVideoView)Get(Get(tile, "_VideoWindowController"), "_VideoView");
-            Assert.True(WaitFor(() => tileView.MediaPlayer != null && tileView.MediaPlayer.Scale == 2.8125f), "" + tileView.MediaPlayer?.Scale);
+            Assert.True(LibVLCEngineTests.WaitFor(() => tileView.MediaPlayer != null && tileView.MediaPlayer.Scale == 2.8125f), "" + tileView.MediaPlayer?.Scale);
             Assert.Equal("70,0,70,0", Text(tile.SubtitlesView.Margin));
             Geo(tile).IVideoWindow_SetZoom(150);
             Assert.Equal(2.8125f, tileView.MediaPlayer.Scale);
@@ -235,6 +215,37 @@ namespace Program.Tests.PlaybackUI
             bool possible;
             Assert.NotNull(Main.GetEqualizer(false, out possible));
             Assert.False(possible);
+        }
+
+        // The channel info's timeshift bar over the LibVLC engine playing a 61-s file; a 400x40 bar (padding 12).
+        [Fact]
+        public void TimeShiftBarFollowsAndSeeksTheLibVlcEngine()
+        {
+            _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(GraphID.Current(), EPlaybackEngineType.LIBVLC);
+            Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(61 * 25))));
+            Graph graph = Main.GetCurrentGraph();
+            Assert.True(LibVLCEngineTests.WaitFor(() => graph.GetTimeShiftStatus().m_Type == EPlaybackType.Seek && _Engine.Player.MediaPlayer.Time > 3000, 8000), "" + _Engine.Player.MediaPlayer.Time);
+
+            var bar = new global::PriroRel.MyViews.BaseTimeShiftTrackBarView(AppStart.Window, true);
+            SkiaSharp.SKBitmap shot = null;
+            bar.PaintSurface += (s, e) => shot = SkiaSharp.SKBitmap.FromImage(e.Surface.Snapshot());
+            TimeShiftStatus tss = graph.GetTimeShiftStatus();
+            bar.Layout(new Rectangle(0, 0, 400, 40));
+            // the frame's lines over the buffer's fill, nothing outside
+            byte fill = shot.GetPixel(200, 20).Alpha;
+            Assert.InRange(fill, 1, 254);
+            Assert.Equal(0, shot.GetPixel(5, 20).Alpha + shot.GetPixel(395, 20).Alpha + shot.GetPixel(200, 5).Alpha + shot.GetPixel(200, 35).Alpha);
+            Assert.All(new[] { shot.GetPixel(12, 20), shot.GetPixel(387, 20), shot.GetPixel(200, 10), shot.GetPixel(200, 30) }, c => Assert.True(c.Alpha > fill));
+            int cursor = (int)(12 + 375 * (tss.m_UtcViewTime - tss.m_UtcBeginTime).TotalSeconds / 61);
+            var cursorColor = global::PriroRel.MyViews.Skia.MySkia.ToSkColor(global::JalneRia.MyColors.TsCursorNormalColor);
+            Assert.Equal(cursorColor, shot.GetPixel(cursor, 20));
+            Assert.NotEqual(cursorColor, shot.GetPixel(cursor + 10, 20));
+
+            // a touch released at the middle seeks there (then the WPF tooltip)
+            var up = new SkiaSharp.Views.Forms.SKTouchEventArgs(1, SkiaSharp.Views.Forms.SKTouchAction.Released, SkiaSharp.Views.Forms.SKMouseButton.Left,
+                SkiaSharp.Views.Forms.SKTouchDeviceType.Mouse, new SkiaSharp.SKPoint(12 + 375 / 2f, 20), false);
+            Assert.ThrowsAny<Exception>(() => ((SkiaSharp.Views.Forms.ISKCanvasViewController)bar).OnTouch(up));
+            Assert.True(LibVLCEngineTests.WaitFor(() => Math.Abs(_Engine.Player.MediaPlayer.Time - 30500) < 1500), "" + _Engine.Player.MediaPlayer.Time);
         }
 
         [Fact]
