@@ -95,9 +95,9 @@ namespace Program.Tests.PlaybackEngines
             return _Engine;
         }
 
-        void PlayAndWaitReady(string url, TimeSpan from = default(TimeSpan), string ua = null)
+        void PlayAndWaitReady(string url, string ua = null)
         {
-            Assert.True(Player.Play(new PlayParams(null, url) { FileStartPosition = from, UserAgent = ua }));
+            Assert.True(Player.Play(new PlayParams(null, url) { UserAgent = ua }));
             Assert.True(WaitFor(() => { lock (_States) return _States.Contains(ENetworkConnectionStatus.Ready); }));
             Assert.True(WaitFor(() => Player.MediaPlayer.Time > 0));
         }
@@ -131,7 +131,7 @@ namespace Program.Tests.PlaybackEngines
             {
                 Create(GraphID.Current());
                 string url = $"http://127.0.0.1:{port}/v.y4m";
-                PlayAndWaitReady(url, ua: "Test UA");
+                PlayAndWaitReady(url, "Test UA");
                 Assert.Equal("Test UA", agent);
                 RecordPossibility rp = _Engine.GetRecordPossibility();
                 Assert.Equal(url, rp.m_ClipUrl);
