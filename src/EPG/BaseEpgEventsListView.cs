@@ -35,7 +35,9 @@ namespace EPG
         }
 
         protected EpgListModel _Model;
-        protected SchedulerTimeIntervals _RecordInterval = new SchedulerTimeIntervals();
+        public SchedulerTimeIntervals _RecordInterval = new SchedulerTimeIntervals();
+        // Asked to give the focus to the toolbar (the list's back key).
+        public PriroRel.SimpleEventHandler _OnSwichToToolBar;
 
         // No events: the list shows the one "No EPG events" row.
         protected bool _bNoEventsMode;

@@ -15,6 +15,8 @@ namespace PriroRel.Code
     {
         readonly AppWindowForms _Owner;
         View _Focused;
+        // Held by the platform while it checks the focus.
+        public readonly object csCurrentFocus = new object();
 
         public FocusManagerForms(AppWindowForms owner)
         {

@@ -29,6 +29,9 @@ namespace PriroRel.MyViews
 
 		public INativeGradientBackground Renderer = null;
 
+		// The colour of the None background.
+		public Color _MyBackColor = JalneRia.MyColors.Transparent;
+
 		EBackgroundType _MyBackgroundType = EBackgroundType.NoBackgroundSpecified;
 
 		public EBackgroundType MyBackgroundType { get { return _MyBackgroundType; } }

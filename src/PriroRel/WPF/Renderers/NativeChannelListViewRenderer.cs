@@ -3,7 +3,6 @@ using Xamarin.Forms.Platform.WPF;
 using Xamarin.Forms;
 using PriroRel.MyViews;
 using PriroRel.WPF.Renderers.Helpers;
-using UIC.Settings;
 using UIC.AppWindows;
 using PriroRel.WPF.Code;
 using PriroRel.WPF.Renderers.NativeChannelList;

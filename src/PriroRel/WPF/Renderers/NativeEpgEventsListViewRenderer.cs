@@ -1,4 +1,4 @@
-using PriroRel.MyViews.UIEPG;
+using PriroRel.MyViews.UIEpg;
 using PriroRel.WPF.Renderers.Helpers;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,7 +6,7 @@ using System.Windows.Shapes;
 using Xamarin.Forms.Platform.WPF;
 using static PriroRel.MyViews.NativeGradientBackground;
 using WFBackgroudManager = PriroRel.Code.WpfBackgroudManager;
-using WfColor = ProgSharedRes.MyColors;
+using WfColor = JalneRia.MyColors;
 
 namespace PriroRel.WPF.Renderers
 {

@@ -1,15 +1,12 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.WPF;
 using PriroRel.WPF.Renderers.Helpers;
-using Xamarin.Forms.Internals;
 using PriroRel.MyViews;
 using UIC;
 using PriroRel.WPF.Code;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
-using UIC.MyImages;
-using UIC.MyLayout;
 
 namespace PriroRel.WPF.Renderers
 {

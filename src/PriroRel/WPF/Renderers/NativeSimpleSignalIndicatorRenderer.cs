@@ -3,7 +3,6 @@ using Xamarin.Forms.Platform.WPF;
 using Xamarin.Forms;
 using System.Windows.Controls;
 using System.Windows.Media;
-using PriroRel.MyViews.NativeSimpleSignalIndicator;
 using System.Windows.Shapes;
 using System.Windows;
 using JalneRia;

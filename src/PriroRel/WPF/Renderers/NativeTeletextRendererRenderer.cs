@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
-using UIC.SDK;
 using JalneRia;
 using UIC;
 using UIC.Teletext;

@@ -10,7 +10,6 @@ using UIC.AppWindows;
 using UIC.Epg;
 using UIC.Helpers;
 using UIC.Managers;
-using DisplayST = UIC.AppWindows.DisplayState;
 using FormsFrameworkElement = Xamarin.Forms.View;
 using FtvControlNavigationHelper = PriroRel.MyViews.Helpers.FormsMyControlHelper;
 using FtvNativeFocusAPI = PriroRel.MyViews.Helpers.INativeFocusAPI;

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using System.Windows.Media;
 using WFBackgroudManager = PriroRel.Code.WpfBackgroudManager;
-using WfColor = ProgSharedRes.MyColors;
+using WfColor = JalneRia.MyColors;
 using Xamarin.Forms.Platform.WPF;
 using JalneRia;
 using PriroRel.WPF.Code;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using UIC;
-using UIC.BackgroundFactories;
 using UIC.UIElementModels;
 using UIC.UIElementModels.LongList;
 

@@ -1,4 +1,3 @@
-using ProgSharedRes.Logic;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using EPG.Data;
 using PriroRel.MyViews;
-using PriroRel.MyViews.UIEPG;
+using PriroRel.MyViews.UIEpg;
 using UIC;
 using UIC.Actions;
 using UIC.Epg;
