@@ -201,8 +201,14 @@ namespace CPC.Engines
             if (api == null)
                 return null;
             GraphPlaybackInfo.LastValue = api.EnAPI_ThGetAllState2(ref criticalMessage);
+            // The traffic graph's archive: the speed, below 0 when traffic was dropped since the last poll.
+            var s = GraphPlaybackInfo.LastValue.Signal;
+            Tools.SpeedArchive.AddSpeed(s.m_DroppedTraffic > g_LastDroppedTraffic ? -s.m_TrafficSpeedCurrent : s.m_TrafficSpeedCurrent);
+            g_LastDroppedTraffic = s.m_DroppedTraffic;
             return GraphPlaybackInfo.LastValue;
         }
+
+        static long g_LastDroppedTraffic;
 
         // Audio's volume (0..1) and mute, handed to every engine.
         internal static void ApplyVolume(float volumeLine, bool mute)

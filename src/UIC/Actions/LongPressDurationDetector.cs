@@ -5,7 +5,7 @@ namespace UIC.Actions
     // Tells a long press from a click by the time between the press (OnDown) and the release (OnUp).
     public class LongPressDurationDetector
     {
-        public static TimeSpan LongPressDuration = TimeSpan.FromMilliseconds(700);
+        public static TimeSpan LongPressDuration = TimeSpan.FromMilliseconds(500);
 
         DateTime _DownTime = DateTime.MinValue;
 

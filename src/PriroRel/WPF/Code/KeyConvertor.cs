@@ -8,11 +8,11 @@ namespace PriroRel.WPF.Code
 	{
 		public static MyKeycode ToCPC(KeyEventArgs e)
 		{
-			return ToCPC(e.Key == Key.System ? e.SystemKey : e.Key);
+			return KeyToCPC(e.Key == Key.System ? e.SystemKey : e.Key);
 		}
 
 		// The Key→MyKeycode table; a key not in it is None.
-		public static MyKeycode ToCPC(Key k)
+		public static MyKeycode KeyToCPC(Key k)
 		{
 			switch (k)
 			{

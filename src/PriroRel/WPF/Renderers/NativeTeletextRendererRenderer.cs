@@ -192,12 +192,10 @@ namespace PriroRel.WPF.Renderers
                         if (drawLikePicture)
                             dc.DrawRectangle(Brushes.Black, null, new Rect(_CommonRender.LeftBorderDp, _CommonRender.TopBorderDp,
                                                                             char_width, _CommonRender.CharHeightDp * 25));
-                        return;
                     }
                     else
                     {
                         int Position = 0;
-                        int Length = PageString.Length;
                         double X = _CommonRender.LeftBorderDp, Y = _CommonRender.TopBorderDp;
                         double yShift = (_CommonRender.CharHeightDp - font_size) / 2;
                         string page_number = _CommonRender.m_CurrentPageNumber.ToString();
@@ -207,6 +205,7 @@ namespace PriroRel.WPF.Renderers
 
                         while (PageString.Length < 1000)
                             PageString += "                                                     ";
+                        int Length = PageString.Length;
 
                         for (int row = 0; row < 25; ++row)
                         {

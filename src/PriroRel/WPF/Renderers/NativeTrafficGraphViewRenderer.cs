@@ -142,12 +142,11 @@ namespace PriroRel.WPF.Renderers
                                     int value = data[n];
                                     bool bIsError = value < 0;
                                     int h1 = (int)(Math.Abs(value) * hh);
-                                    Pen pen2 = pen;
+                                    Pen pen2 = bIsError ? errpen : pen;
 
                                     if (bErrPen != bIsError)
                                     {
                                         bErrPen = bIsError;
-                                        pen2 = bIsError ? errpen : pen;
                                     }
                                     dc.DrawRectangle(pen2.Brush, pen2, new Rect(X + X1 * delta_x, H - h1, delta_x - 1, h1));
                                 }
