@@ -5,9 +5,7 @@ using PriroRel.MyViews;
 using System.Windows.Media;
 using JalneRia;
 using System.Windows;
-using PriroRel.DAL;
 using UIC;
-using PleerVM.Roku;
 using System.Windows.Controls;
 using PriroRel.WPF.Code;
 using Image = System.Windows.Controls.Image;
@@ -144,12 +142,11 @@ namespace PriroRel.WPF.Renderers
                                     int value = data[n];
                                     bool bIsError = value < 0;
                                     int h1 = (int)(Math.Abs(value) * hh);
-                                    Pen pen2 = pen;
+                                    Pen pen2 = bIsError ? errpen : pen;
 
                                     if (bErrPen != bIsError)
                                     {
                                         bErrPen = bIsError;
-                                        pen2 = bIsError ? errpen : pen;
                                     }
                                     dc.DrawRectangle(pen2.Brush, pen2, new Rect(X + X1 * delta_x, H - h1, delta_x - 1, h1));
                                 }
