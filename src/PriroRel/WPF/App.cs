@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Interop;
 using PriroRel.FtvAppWindows;
@@ -9,19 +8,14 @@ namespace PriroRel.WPF
 {
 	// The Windows program: a WPF application whose window (g_UiWindow) shows the Forms UI. At start:
 	// Forms, the platform's loading (globals, services, engine API), the windows' manager, then the window
-	// with the Forms application whose page makes the main AppWindow before its first size.
-	class App : System.Windows.Application
+	// with the Forms application whose page makes the main AppWindow before its first size. App.xaml holds its resources;
+	// its build makes Main (new App, InitializeComponent, Run).
+	partial class App : System.Windows.Application
 	{
 		public static UiWindow g_UiWindow;
 
 		// A window of its own for the native video under the UI, when there is one (none: the UI window's).
 		public static Window g_TvWindowOrNull;
-
-		[STAThread]
-		public static void Main()
-		{
-			new App().Run();
-		}
 
 		protected override void OnStartup(StartupEventArgs e)
 		{
