@@ -45,7 +45,7 @@ namespace Program.Tests.CommonAllPlayers
             File.Delete(logFile);
 
             var libVLC = LibVlcApiManager.GetLib();
-            using (var media = new Media(libVLC, "file:///no/such/film.ts", FromType.FromLocation))
+            using (var media = new Media(libVLC, $"file:///no/such/film{logLevel}.ts", FromType.FromLocation))
             using (var player = new MediaPlayer(media))
             using (var failed = new ManualResetEventSlim())
             {
@@ -58,19 +58,22 @@ namespace Program.Tests.CommonAllPlayers
             for (int i = 0; awaited != null && i < 100 && !(File.Exists(logFile) && File.ReadAllText(logFile).Contains(awaited)); i++)
                 Thread.Sleep(50);
             LibVlcApiManager.Free();
+            CpcEnginesOptions.LogEnabled = ELogLevel.Off;
             return File.Exists(logFile) ? File.ReadAllText(logFile) : "";
         }
 
         [Fact]
         public void LogWritesLibVlcMessagesFromNormal()
         {
-            Assert.Contains("no/such/film.ts", PlayMissingFileAndReadLog(ELogLevel.Normal, "no/such/film.ts"));
+            string film = $"no/such/film{ELogLevel.Normal}.ts";
+            Assert.Contains(film, PlayMissingFileAndReadLog(ELogLevel.Normal, film));
         }
 
         [Fact]
         public void LogStaysEmptyBelowNormal()
         {
-            Assert.Equal("", PlayMissingFileAndReadLog(ELogLevel.Off));
+            // (a line of an earlier libvlc may still come)
+            Assert.DoesNotContain($"film{ELogLevel.Off}.ts", PlayMissingFileAndReadLog(ELogLevel.Off));
         }
     }
 }

@@ -34,7 +34,9 @@ namespace Program.Tests.PlaybackEngines
         public void Dispose()
         {
             GraphStatus.OnPlaybackStatusChanged -= OnState;
-            _Engine?.Engine_Stop();
+            if (!Main.Engines.SystemEngines().Contains(_Engine))
+                _Engine?.Engine_Stop();
+            Start.AppStart.StopEngines();
             CPC.PlatformDepended.EnginesCreator = null;
             CPC.PlatformDepended.Sync = null;
             EnginesSettings.LibVlc.AudioDevice = "";

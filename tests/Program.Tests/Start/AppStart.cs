@@ -66,6 +66,7 @@ namespace Program.Tests.Start
                 api.EnAPI_Stop();
                 api.EnAPI_UnregistrationBackApi();
             }
+            StopEngines();
             global::PriroRel.PopupDialogs.PopupDialogsManager.CloseAll();
             var multi = UIC.MultiChannel.ProgTVMultiChannelManager._m;
             foreach (var panel in multi.Panels.ToList())
@@ -76,6 +77,16 @@ namespace Program.Tests.Start
             Page = null;
             FormsApp = null;
             Calls.Clear();
+        }
+
+        // The engines the tests made stop; the program forgets them, the DVB engine's graphs and the video windows.
+        public static void StopEngines()
+        {
+            foreach (var engine in CPC.Engines.Main.Engines.SystemEngines())
+                engine.Engine_Stop();
+            ((System.Collections.IDictionary)typeof(CPC.Engines.PlaybackEngines).GetField("_SystemEngines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CPC.Engines.Main.Engines)).Clear();
+            ((System.Collections.IDictionary)typeof(CPC.Engines.Main).GetField("_VideoPanels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            CPC.Engines.Main.Engines.ProgEngine.Engine_Stop();
         }
 
         static void Save()
