@@ -168,6 +168,7 @@ namespace PriroRel.PlaybackEngines
 		public override void DestroyMediaPlayer(string debugSource, bool forRecreate)
 		{
 			Log.WriteLine("VLC.DestroyMediaPlayer - " + debugSource);
+			MPStop(); // not under the lock: libvlc's stop waits for the event handlers, and OnPrepared takes it
 			lock (this)
 			{
 				if (forRecreate && _MediaPlayer == null)

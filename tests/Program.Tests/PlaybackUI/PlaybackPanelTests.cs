@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -39,10 +38,7 @@ namespace Program.Tests.PlaybackUI
         {
             foreach (var p in new System.Collections.Generic.List<ProgTVMultiChannelManager.IPlaybackPanelBase>(ProgTVMultiChannelManager._m.Panels))
                 ProgTVMultiChannelManager._m.RemovePanel(p);
-            _Engine?.Engine_Stop();
-            Main.Engines.ProgEngine.Engine_Stop();
-            ((IDictionary)Get(Main.Engines, "_SystemEngines")).Clear();
-            ((IDictionary)typeof(Main).GetField("_VideoPanels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            AppStart.StopEngines();
             ProgTVMultiChannelManager._m = _SavedManager;
             AppStart.Reset();
             Directory.Delete(_Dir, true);

@@ -82,6 +82,8 @@ namespace Program.Tests.Start
         // The engines the tests made stop; the program forgets them, the DVB engine's graphs and the video windows.
         public static void StopEngines()
         {
+            // first the status listeners go (a libvlc event that reaches a window's info while its player stops blocks the stop)
+            typeof(BaseEngine.GraphStatus).GetField("OnPlaybackStatusChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             foreach (var engine in CPC.Engines.Main.Engines.SystemEngines())
                 engine.Engine_Stop();
             ((System.Collections.IDictionary)typeof(CPC.Engines.PlaybackEngines).GetField("_SystemEngines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CPC.Engines.Main.Engines)).Clear();
