@@ -228,11 +228,17 @@ namespace UIC.OSD.ChannelInfo
         // A tap on the record size: the record's information dialog.
         public void RecordSize_Click()
         {
+            ShowRecordProcessInfo(OwnerAppWindow);
+        }
+
+        // The information dialog of the current graph's recording, if it records.
+        public static void ShowRecordProcessInfo(AppWindow wnd)
+        {
             Graph g = Main.GetCurrentGraph();
             RecordProcessID id = g == null ? null : g.IsAnyRecordingInGraph();
             if (id == null)
                 return;
-            var dialogParams = new DialogParams(OwnerAppWindow);
+            var dialogParams = new DialogParams(wnd);
             dialogParams.Tag = id;
             PlatformDialogs.PopupBaseUIElemetsDlg(EUIElementsDialogID.RecordProcessInfo, dialogParams);
         }

@@ -3,7 +3,6 @@ using CPC.Engines;
 using UIC.AppWindows;
 using UIC.MenuModels;
 using UIC.MenuModels.PopupContextMenus;
-using UIC.PopupDialogs;
 using static UIC.PlatformDepended.API;
 
 namespace UIC.UIElementModels.TopButtons
@@ -124,13 +123,7 @@ namespace UIC.UIElementModels.TopButtons
         // The recording's information dialog.
         public override void OnClick()
         {
-            Graph g = Main.GetCurrentGraph();
-            RecordProcessID id = g == null ? null : g.IsAnyRecordingInGraph();
-            if (id == null)
-                return;
-            var dialogParams = new DialogParams(OwnerAppWindow);
-            dialogParams.Tag = id;
-            PlatformDialogs.PopupBaseUIElemetsDlg(EUIElementsDialogID.RecordProcessInfo, dialogParams);
+            UIC.OSD.ChannelInfo.UICChannelInfoModel.ShowRecordProcessInfo(OwnerAppWindow);
         }
     }
 
