@@ -75,12 +75,16 @@ namespace UIC.AppWindows
             }
         }
 
-        // The window got a new size: the panels layout picks its mode for it.
+        // The window got a new size: the panels layout picks its mode for it. The main window's first size shows the TV panel.
         public virtual void OnResize(double width, double height)
         {
             if (PanelsLayout != null)
             {
                 PanelsLayout.OnWindowSize(width, height);
+            }
+            if (OSD != null && VideoPanelManager != null && VideoPanelManager.VideoPanelMode == EVideoPanelMode.Unknown)
+            {
+                VideoPanelManager.IUIMainApi_SwitchMode(EVideoPanelMode.TvContentPanel, null);
             }
         }
 

@@ -61,6 +61,10 @@ namespace UIC.MultiChannel
             _bMainIsRadio = isRadio;
             _Panels.Insert(0, panel);
             panel.Create(GraphID.Current(), 0);
+            var panelMode = !isRadio ? UIC.AppWindows.EVideoPanelMode.TvContentPanel
+                : wnd.DisplayState.IsPortrait ? UIC.AppWindows.EVideoPanelMode.RadioTopContentPanel : UIC.AppWindows.EVideoPanelMode.RadioContentPanel;
+            if (wnd.IUIMainApi_VideoPanel_GetMode() != panelMode)
+                wnd.IUIMainApi_SwitchMode(UIC.AppWindows.ELeftPanelMode.Unknown, panelMode);
         }
 
         // A PiP tile for a graph, after the panels there are.

@@ -329,17 +329,6 @@ namespace Program.Tests.PriroRel
             global::PriroRel.FtvPlatformDepended.BatteryLevel.g_Level = 0.5f;
             Show();
             var clock = Find<ClockView>(_Top);
-            clock._FormsMyControlHelper.CallClick2();
-            Assert.Equal(EVideoPanelMode.Unknown, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
-            var ch = News();
-            Epg(ch);
-            Main.SetChannel(ch, GraphID.Current());
-            clock._FormsMyControlHelper.CallClick2();
-            Assert.Equal(EVideoPanelMode.EpgListPanel, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
-            CPC.Customization.GlobalCPC.ScreenShortMode = (CPC.Customization.GlobalCPC.EScreenShotMode)1;
-            clock._FormsMyControlHelper.CallClick2();
-            Assert.Contains("ScreenShot ", AppStart.Calls);
-
             // The battery's level changes by 0.02 at least; a touch puts it on the clock, the finger up takes it away.
             Osd.OnTimer();
             global::PriroRel.FtvPlatformDepended.BatteryLevel.g_Level = 0.51f;
@@ -350,6 +339,17 @@ namespace Program.Tests.PriroRel
             Assert.Equal("50%", clock.Text);
             touch._FormsMyControlHelper.MyTouchDip(5, 5, UIC.Actions.EMyTouchAction.End);
             Assert.DoesNotContain("%", clock.Text);
+
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Equal(EVideoPanelMode.TvContentPanel, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
+            var ch = News();
+            Epg(ch);
+            Main.SetChannel(ch, GraphID.Current());
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Equal(EVideoPanelMode.EpgListPanel, AppStart.Window.IUIMainApi_VideoPanel_GetMode());
+            CPC.Customization.GlobalCPC.ScreenShortMode = (CPC.Customization.GlobalCPC.EScreenShotMode)1;
+            clock._FormsMyControlHelper.CallClick2();
+            Assert.Contains("ScreenShot ", AppStart.Calls);
         }
 
         class Sounds : UIC.PlatformDepended.IUiSounds

@@ -13,7 +13,7 @@ namespace Program.Tests.Start
     // The program built as the WPF start builds it (src/PriroRel/WPF/App.cs OnStartup) without WPF: the platform's
     // loading (WPFLoading), the windows' manager, the Forms application whose page makes the main window (FirstInit)
     // before its first size. Where the start would reach WPF, recorders stand in: the platform's UI, application
-    // functions, menus, the images' cache, and the window's and mouse APIs (set by an InitWindowBase handler after
+    // functions, keep-screen-on, menus, the images' cache, and the window's and mouse APIs (set by an InitWindowBase handler after
     // the platform's own). The app header stays off. Reset puts back the statics the start set.
     static class AppStart
     {
@@ -47,6 +47,7 @@ namespace Program.Tests.Start
             global::PriroRel.FtvPlatformDepended.PlatformUI = new PlatformUIRecorder();
             CPC.PlatformDepended.Application = new ApplicationRecorder();
             UIC.PlatformDepended.API.Menus = new MenusRecorder();
+            UIC.PlatformDepended.API.DisplayPlatformApi = new DisplayRecorder();
             AppWindowsManager.InitWindowBase += SetRecorders;
             beforeWindow?.Invoke();
             AppWindowsManager._m = new global::PriroRel.FtvAppWindows.AppWindowsManagerForms();
@@ -136,6 +137,11 @@ namespace Program.Tests.Start
             public IntPtr GetMainWinHandleForEngineStart() { return IntPtr.Zero; }
             public void FinalTerminateApp() { Calls.Add("FinalTerminateApp"); }
             public void ScreenShot(string fname = null) { Calls.Add("ScreenShot " + fname); }
+        }
+
+        class DisplayRecorder : global::PriroRel.PlatformDependedCode.FtvDisplayPlatformApi
+        {
+            public override void KeepScreenOn(bool on) { Calls.Add("KeepScreenOn " + on); }
         }
 
         class MenusRecorder : UIC.PlatformDepended.IMenus
