@@ -105,6 +105,34 @@ namespace Program.Tests.VideoPanels
             Assert.Equal(EVideoPanelMode.NoContent, w.VideoPanelManager.VideoPanelMode);
         }
 
+        static BaseTypes.Channel Channel(int n, string caption, BaseTypes.EChannelType type) =>
+            new BaseTypes.Channel { m_ID = new BaseTypes.ChannelID(default(BaseTypes.DeviceID), n), m_Caption = caption, m_RawParams = "freq=" + n, ChannelType = type };
+
+        // The video area follows the playback: the TV panel from the start, kept for TV channels; the radio panel for a radio channel.
+        [Fact]
+        public void Video_area_shows_the_tv_panel_from_the_start_and_the_radio_panel_for_a_radio_channel()
+        {
+            var w = Start();
+            var panels = (VideoPanelManagerForms)w.VideoPanelManager;
+            var tv = Assert.IsType<TvContentPanel>(panels.VideoPanel);
+
+            CPC.Engines.Main.SetChannel(Channel(1, "News 24", BaseTypes.EChannelType.TV), BaseEngine.GraphID.Current());
+            Assert.Same(tv, panels.VideoPanel);
+            Assert.Contains(Tree(w.FtvPanelsLayout._OsdParentPanel.Content).OfType<Label>(), l => l.Text == "News 24" && l.IsVisible);
+            CPC.Engines.Main.SetChannel(Channel(2, "Sport", BaseTypes.EChannelType.TV), BaseEngine.GraphID.Current());
+            Assert.Same(tv, panels.VideoPanel);
+
+            CPC.Engines.Main.SetChannel(Channel(3, "Jazz FM", BaseTypes.EChannelType.TYPE_RADIO), BaseEngine.GraphID.Current());
+            Assert.IsType<RadioContentPanel>(panels.VideoPanel);
+            Assert.Equal(EVideoPanelMode.RadioContentPanel, w.VideoPanelManager.VideoPanelMode);
+            w.IUIMainApi_SendSimpleCommand(EUICSimpleCommands.ShowEqualizer);
+            Assert.Equal(10, Tree(w.FtvPanelsLayout._OsdParentPanel.Content).OfType<EqBandView>().Count());
+
+            CPC.Engines.Main.SetChannel(Channel(1, "News 24", BaseTypes.EChannelType.TV), BaseEngine.GraphID.Current());
+            Assert.IsType<TvContentPanel>(panels.VideoPanel);
+            Assert.NotSame(tv, panels.VideoPanel);
+        }
+
         [Fact]
         public void Tv_panel_holds_the_osd_panels_and_fades_the_digit_tooltip_in_and_out()
         {
