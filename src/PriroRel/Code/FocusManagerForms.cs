@@ -9,7 +9,7 @@ using Xamarin.Forms;
 namespace PriroRel.Code
 {
     // The keyboard focus among a window's Forms views: the focused view gets the keys (through its
-    // _FormsMyControlHelper), left/right move the focus to the nearest focusable view on that side
+    // _FormsMyControlHelper, or as an IMyFocusable), a native list's renderer is told it gained or lost it, left/right move the focus to the nearest focusable view on that side
     // (positions in the window by AppWindowForms.GetWindowPositionOrView).
     class FocusManagerForms
     {
@@ -37,9 +37,18 @@ namespace PriroRel.Code
         {
             if (_Focused == view)
                 return;
-            GetHelper(_Focused)?.OnFocused3(false);
+            OnFocus(_Focused, false);
             _Focused = view;
-            GetHelper(_Focused)?.OnFocused3(true);
+            OnFocus(_Focused, true);
+        }
+
+        static void OnFocus(View view, bool hasFocus)
+        {
+            if (view is IMyFocusable)
+                ((IMyFocusable)view).IMyFocusable_OnFocus(hasFocus);
+            else
+                GetHelper(view)?.OnFocused3(hasFocus);
+            ((view as NativeChannelListView)?.NavRenderer ?? (view as NativeEpgEventsListView)?.NavRenderer)?.INativeFocusAPI_OnFocusChanged(hasFocus);
         }
 
         public void DoAsyncRequestFocus(View view)
@@ -51,6 +60,8 @@ namespace PriroRel.Code
         {
             if (view == null || !view.IsVisible || !view.IsEnabled)
                 return false;
+            if (view is IMyFocusable)
+                return ((IMyFocusable)view).IMyFocusable_IsFocusable();
             var h = GetHelper(view);
             return h != null && h.IsFocusable;
         }
@@ -71,6 +82,8 @@ namespace PriroRel.Code
             bNeedTextRedraw = false;
             if (!IsReallyFocused())
                 return false;
+            if (_Focused is IMyFocusable)
+                return ((IMyFocusable)_Focused).IMyFocusable_OnMyKeyCode(args);
             var h = GetHelper(_Focused);
             return h != null && h.CallKeyPress(args);
         }

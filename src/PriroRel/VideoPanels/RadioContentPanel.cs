@@ -28,6 +28,7 @@ namespace PriroRel.VideoPanels
 		public RadioContentPanel(AppWindow wnd)
 			: base(wnd)
 		{
+			KeyPress += RadioPanel_KeyPress;
         }
         public override View CreateView(MyBundle state)
 		{

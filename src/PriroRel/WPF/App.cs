@@ -29,7 +29,8 @@ namespace PriroRel.WPF
 		}
 	}
 
-	// The UI window: its handle (for the engine and the menus) once it exists, and the WPF top menu.
+	// The UI window: its handle (for the engine and the menus) once it exists, and the WPF top menu; its keys (bubbling:
+	// the focused native controls get them first) go to the current window's dispatch.
 	class UiWindow : FormsApplicationPage
 	{
 		public HwndSource _UiHwndSource;
@@ -39,6 +40,8 @@ namespace PriroRel.WPF
 		{
 			Title = "ProgTV";
 			SourceInitialized += (s, e) => _UiHwndSource = HwndSource.FromHwnd(new WindowInteropHelper(this).Handle);
+			KeyDown += (s, e) => e.Handled = AppWindowsManager.CurrentWindow != null && AppWindowsManager.CurrentWindow.DispatchKeyEvent(
+				new UIC.Helpers.UICKeyEventArgs(Code.KeyConvertor.ToCPC(e), e.IsRepeat ? 1 : 0, true));
 		}
 	}
 

@@ -42,10 +42,10 @@ namespace UIC.Actions
                     ShowZoom();
                     break;
                 case EAction.RadioUp:
-                    StepRadioChannel(1);
+                    StepRadioChannel(-1);
                     break;
                 case EAction.RadioDown:
-                    StepRadioChannel(-1);
+                    StepRadioChannel(1);
                     break;
                 case EAction.Exit:
                     if (AppWindowsManager.MainWindow != null)

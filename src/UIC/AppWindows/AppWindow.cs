@@ -184,7 +184,8 @@ namespace UIC.AppWindows
         #region Keys
 
         // A key from the platform's window: BACK closes the top popup dialog; otherwise the focused view gets the
-        // key, and LEFT/RIGHT it leaves unhandled move the focus to the neighbour view. True if consumed.
+        // key, then the OSD, MENU and BACK the open left page or else the video panel, then the video panel's keys;
+        // LEFT/RIGHT left unhandled move the focus to the neighbour view. True if consumed.
         public bool DispatchKeyEvent(UICKeyEventArgs args)
         {
             var back = DispatchKeyEventBack;
@@ -207,6 +208,39 @@ namespace UIC.AppWindows
             // A text box keeps LEFT/RIGHT for its cursor (it moves the focus itself at its ends).
             bool textInFocus = back.DispatchKeyEvent_IsTextInFocus();
             if (back.MyKeyProcessor2(args))
+            {
+                return true;
+            }
+
+            bool processByGui = false;
+            if (!textInFocus && OSD != null && OSD.OsdOnKeypress(args, ref processByGui))
+            {
+                return true;
+            }
+            UicBaseLeftPage page = LeftMenuPanelManager != null ? LeftMenuPanelManager._MenuPanel : null;
+            if (args.bIsDown && args.UpdatedKey == MyKeycode.MENU)
+            {
+                if ((page != null && page.OnMenuButton()) || (VideoPanelManager != null && VideoPanelManager.OnMenuButton(false)))
+                {
+                    return true;
+                }
+            }
+            if (args.bIsDown && args.UpdatedKey == MyKeycode.BACK)
+            {
+                if (page != null)
+                {
+                    if (!page.OnBackPressed(true))
+                    {
+                        IUIMainApi_Back(EBackType.UIC_Back, EMenuPanelDialogButton.BACK);
+                    }
+                    return true;
+                }
+                if (VideoPanelManager != null && VideoPanelManager.OnBackPressed(EBackType.UIC_Back, true))
+                {
+                    return true;
+                }
+            }
+            if (VideoPanelManager != null && VideoPanelManager.OnKeyPress(args))
             {
                 return true;
             }

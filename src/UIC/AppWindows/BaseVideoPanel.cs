@@ -6,6 +6,9 @@ namespace UIC.AppWindows
     {
         public AppWindow OwnerAppWindow { get; private set; }
 
+        // The keys the panel takes (after the OSD and the menu keys); true if handled.
+        public System.Func<object, UIC.Helpers.UICKeyEventArgs, bool> KeyPress;
+
         public BaseVideoPanel(AppWindow wnd)
         {
             OwnerAppWindow = wnd;

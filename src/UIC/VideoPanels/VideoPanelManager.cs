@@ -41,6 +41,22 @@ namespace UIC.VideoPanels
             return _VideoPanel != null && _VideoPanel.SendSimpleCommand(cmd);
         }
 
+        // The keys to the panel; true if handled.
+        public bool OnMenuButton(bool fromBindedKey)
+        {
+            return _VideoPanel != null && _VideoPanel.OnMenuButton(fromBindedKey);
+        }
+
+        public bool OnBackPressed(EBackType bt, bool isHardwareKey)
+        {
+            return _VideoPanel != null && _VideoPanel.OnBackPressed(bt, isHardwareKey);
+        }
+
+        public bool OnKeyPress(UIC.Helpers.UICKeyEventArgs args)
+        {
+            return _VideoPanel != null && _VideoPanel.KeyPress != null && _VideoPanel.KeyPress(_VideoPanel, args);
+        }
+
         // The radio panels have no video to seek on: the timeshift goes by its navigation buttons.
         public bool IsTimeshiftNavigationMode()
         {

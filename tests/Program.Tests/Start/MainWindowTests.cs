@@ -188,6 +188,7 @@ namespace Program.Tests.Start
             a.Layout(new Rectangle(5000, 10, 50, 20));
             b.Layout(new Rectangle(5100, 10, 50, 20));
             wnd.FocusManager.DoRequestFocus(a);
+            wnd.OSD.IOSDPanelOwner_Close(); // (the channel info's RIGHT is the volume's)
 
             Assert.True(wnd.DispatchKeyEvent(right));
             Assert.Same(b, wnd.FocusManager.CurrentFocusRO);

@@ -26,8 +26,11 @@ namespace PriroRel.MainForm.LeftMenu
 
 		public EMenuMode MenuSubMode { get; private set; } = EMenuMode.NONE;
 
+		// Unknown with a menu's sub-mode (the TV panel's MENU: the main or the channel menu) opens the menu page in it.
 		public void IUIMainApi_SwitchMode(ELeftPanelMode mode, MenuPanelInitParams imps)
 		{
+			if (mode == ELeftPanelMode.Unknown && imps != null && imps.MenuMode != EMenuMode.NONE)
+				mode = ELeftPanelMode.MainMenu;
 			if (mode == ELeftPanelMode.Unknown)
 				return;
 			if (mode == _LeftPanelMode && _MenuPanel != null && imps != null && imps.MenuMode == MenuSubMode)
