@@ -45,7 +45,7 @@ namespace UIC.LeftMenuPages
             }
         }
 
-        // The modes' own models, by mode (none here: every mode gets the plain page).
+        // The modes' own models, by mode (the left menu registers the channel list's; other modes get the plain page).
         public static readonly Dictionary<ELeftPanelMode, Func<CreateParams, LeftMenuPageModelContext>> g_Models = new Dictionary<ELeftPanelMode, Func<CreateParams, LeftMenuPageModelContext>>();
 
         public static LeftMenuPageModelContext Create(CreateParams p)
@@ -54,10 +54,10 @@ namespace UIC.LeftMenuPages
             return g_Models.TryGetValue(p.Mode, out create) ? create(p) : new LeftMenuPageModelContext(p);
         }
 
-        // The page is a list (its view comes from GetViewObjectForListMode): no mode here has such a model.
+        // The page is a list (its view comes from GetViewObjectForListMode): the channel list.
         public static bool IsListModeDialog(ELeftPanelMode mode)
         {
-            return false;
+            return mode == ELeftPanelMode.ChannelListMode;
         }
 
         // A new page takes the focus.

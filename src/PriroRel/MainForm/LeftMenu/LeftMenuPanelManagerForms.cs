@@ -33,6 +33,7 @@ namespace PriroRel.MainForm.LeftMenu
             this._FtvAppWindow = a;
             this._CustomElementsPlaceStackLayout = a.FtvPanelsLayout._LeftPanelMenuPlace;
             this._LeftPanelMenuPlace = new MyGridGroupVert(this._CustomElementsPlaceStackLayout);            
+            LeftMenuPageModelContext.g_Models[ELeftPanelMode.ChannelListMode] = p => new ChannelListPageModel(p);
             
         }
 

@@ -3,7 +3,7 @@ using CPC.Engines.ProgEngine;
 
 namespace TALSALIA.UIC.LifeCycle
 {
-    // The program's life cycle with the DVB engine: OnStart starts the engine once; OnResume marks the program running again.
+    // The program's life cycle with the DVB engine: OnStart starts the engine once and reads the channels (channels.txt in the data folder); OnResume marks the program running again.
     public class TalsaliaMainLifeCycle : global::UIC.LifeCycle.MainLifeCycle
     {
         private bool _bEngineStarted;
@@ -22,6 +22,7 @@ namespace TALSALIA.UIC.LifeCycle
             string configPath = CPC.PlatformDepended.FileSystem?.GetDefaultAppDataFolder()?.GetPath() ?? "";
             api.EnAPI_Preinit(true, configPath, false, false, false, 0, "", true, false);
             api.EnAPI_Start(false);
+            ChList.ChannelList._m.Load(System.IO.Path.Combine(configPath, "channels.txt"));
         }
 
         public virtual void OnResume()
