@@ -92,11 +92,11 @@ namespace Program.Tests.Start
         [Fact]
         public void Radio_panel_down_plays_the_next_radio_channel_and_up_the_previous()
         {
-            AppStart.Start();
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "1\tNews 24\ttv\tfreq=1\n2\tJazz FM\tradio\tfreq=2\n3\tRock FM\tradio\tfreq=3\n");
-            ChannelList._m.Load(file);
-            File.Delete(file);
+            string data = Path.Combine(Path.GetTempPath(), "progtv-keys-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "channels.txt"), "1\tNews 24\ttv\tfreq=1\n2\tJazz FM\tradio\tfreq=2\n3\tRock FM\tradio\tfreq=3\n");
+            AppStart.Start(beforeWindow: () => UIC.LifeCycle.AppParamsProcessor._m = new UIC.LifeCycle.AppParamsProcessor { ForceDataFolder = data });
+            Directory.Delete(data, true);
             var radio = ChannelList._m.RadioRoot.Children.Select(n => (Channel)n.Channel).ToList();
             Main.SetChannel(radio[0], GraphID.Current());
             AppStart.Window.OSD.IOSDPanelOwner_Close();
