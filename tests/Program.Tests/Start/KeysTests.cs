@@ -105,6 +105,13 @@ namespace Program.Tests.Start
             Assert.Equal("Rock FM", CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current()).m_Caption);
             Assert.True(Press(MyKeycode.DPAD_UP));
             Assert.Equal("Jazz FM", CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current()).m_Caption);
+
+            // BACK with no left page: the video panel's (the radio's equalizer bands close).
+            AppStart.Window.IUIMainApi_SendSimpleCommand(EUICSimpleCommands.ShowEqualizer);
+            AppStart.Window.OSD.IOSDPanelOwner_Close();
+            Assert.True(Options.bShowRadioEqualizer);
+            Assert.True(Press(MyKeycode.BACK));
+            Assert.False(Options.bShowRadioEqualizer);
         }
 
         [Fact]
