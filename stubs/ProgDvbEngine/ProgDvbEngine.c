@@ -78,6 +78,11 @@ static void drop(int id)
     if (g_Current == id) g_Current = 0;
 }
 
+/* The way of the channel being set (EPlayerWay); not its own (ProgPlayer, 0): the program's player plays its address. */
+static int g_Way;
+typedef void (*PlaybackModeCb)(int setChannelID, int playerWay);
+typedef void (*OpenUrlCb)(int graphID, const wchar16 *url);
+
 /* Sets the channel of a graph (a new one when the id names none) and calls what an engine calls then. */
 static int set_channel(int graphID, const wchar16 *channel)
 {
@@ -92,6 +97,7 @@ static int set_channel(int graphID, const wchar16 *channel)
     g_Graphs[id].channel = u16dup(channel);
     g_Graphs[id].paused = 0;
     g_Current = id;
+    if (g_Way > 0) return changed ? id + CHANNEL_CHANGED : id; /* the program's player plays it: no DVB playback */
     if (g_Callbacks[1]) ((GraphEventCb)g_Callbacks[1])(id);
     if (g_Callbacks[10]) ((VideoSizeCb)g_Callbacks[10])(id, VIDEO_WIDTH, VIDEO_HEIGHT, 4, 3);
     return changed ? id + CHANNEL_CHANGED : id;
@@ -126,7 +132,20 @@ EXPORT void CPAPI_UiCommandResult(int cmd, const wchar16 *res, int lenght) { }
 EXPORT void CPAPI_OnAppState(int appstate) { }
 
 EXPORT int CPAPI_SetChannel(int graphID, const wchar16 *chParams, const wchar16 *provParams, const wchar16 *extFields,
-    int64_t utcStartTime, int setmode, int forcePlaybackMode, int IDOfSetChannelOperation) { return set_channel(graphID, chParams); }
+    int64_t utcStartTime, int setmode, int forcePlaybackMode, int IDOfSetChannelOperation)
+{
+    const wchar16 *url = chParams, *p;
+    int res;
+    g_Way = forcePlaybackMode;
+    res = set_channel(graphID, chParams);
+    g_Way = 0;
+    if (forcePlaybackMode <= 0 || res < 0) return res;
+    /* the program is told the way (callback 13), then given the address (12): a channel file line's last field */
+    for (p = chParams; p && *p; p++) if (*p == '\t') url = p + 1;
+    if (g_Callbacks[13]) ((PlaybackModeCb)g_Callbacks[13])(IDOfSetChannelOperation, forcePlaybackMode);
+    if (g_Callbacks[12]) ((OpenUrlCb)g_Callbacks[12])(res % CHANNEL_CHANGED, url);
+    return res;
+}
 
 EXPORT uint8_t CPAPI_PlaybackFile(const wchar16 *fname, int32_t isTest, int startPositionSeconds)
 {

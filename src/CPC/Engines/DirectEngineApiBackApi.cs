@@ -58,6 +58,24 @@ namespace CPC.Engines
             StaticEngineEvents.DoPlaybackFinished(new GraphID(graphID));
         }
 
+        // The way the engine gave the playback of the channel being set, for the url it hands over next.
+        static EPlayerWay _PlaybackWay;
+
+        // The engine plays the channel being set (setChannelID) another way than its own: the graph's UI player is told.
+        public static void OnChangePlaybackMode(int setChannelID, int playerWay)
+        {
+            _PlaybackWay = (EPlayerWay)playerWay;
+            Main.Engines.ProgEngine.GetGraph(GraphID.Current()).UIPlayer?.ChangePlaybackMode(setChannelID, _PlaybackWay);
+        }
+
+        // The address of a graph's channel for the program's player of that way (LibVLC, else WPF's media player), on the UI thread.
+        public static void OnMPOpenUrl(int graphID, string url)
+        {
+            var p = new PlayParams(CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current()), url);
+            var way = _PlaybackWay == EPlayerWay.LibVlcPlayer ? EPlaybackEngineType.LIBVLC : EPlaybackEngineType.MS_MediaPlayer;
+            CPC.PlatformDepended.Sync.UIRunAsync(() => Main.PlayUrl(new GraphID(graphID), way, p));
+        }
+
         // The bitmap is the program's to free: it is made the platform's first. It covers the video.
         public static void OnBitmapSubtitles(int graphID, IntPtr bitmap)
         {
@@ -132,8 +150,6 @@ namespace CPC.Engines
         public static void OnChangeTunerState(uint devID, int state) { }
         public static void OnUpdateDynamicUrl(int graphID, string url) { }
         public static void UiCall() { }
-        public static void OnMPOpenUrl(int graphID, string url) { }
-        public static void OnChangePlaybackMode(int setChannelID, int playerWay) { }
         public static void OnChannelTextInfo(int graphID, string text) { }
         public static void OnOnUiCommand(int cmd, string parameters) { }
         public static void OnRemoteControlKey(int key) { }

@@ -24,6 +24,12 @@ namespace CPC.Engines
             }
         }
 
+        internal void Remove(GraphID graphID)
+        {
+            lock (_SystemEngines)
+                _SystemEngines.Remove(graphID.UnsafeID);
+        }
+
         internal List<IBaseEngine> SystemEngines()
         {
             lock (_SystemEngines)
@@ -102,9 +108,19 @@ namespace CPC.Engines
             // the engine reports the new channel's video before it returns
             CurrentChannelStore.Set(graphID, ch);
             bool changed;
-            GraphID id = api.EnAPI_SetChannel(graphID, ch.m_RawParams ?? ch.m_Url, "", "", 0, mode, -1, ++_SetChannelCounter, out changed);
+            // the engine plays it the way the platform's settings give: an address with "://" is IPTV
+            string address = ch.m_RawParams ?? ch.m_Url;
+            var ways = CPC.PlatformDepended.DefaultPlaybackSettings;
+            EPlayerWay way = address.Contains("://") ? ways.IptvWay : ways.DvbWay;
+            GraphID id = api.EnAPI_SetChannel(graphID, address, "", "", 0, mode, (int)way, ++_SetChannelCounter, out changed);
             if (id.IsInvalid)
                 return id;
+            var urlEngine = way == EPlayerWay.ProgPlayer ? Engines.GetEngineByIDOrCurrent(id) as SystemPlayerEngineBase : null;
+            if (urlEngine != null)
+            {
+                urlEngine.PlayerImp.DestroyMediaPlayer("SetChannel", false);
+                Engines.Remove(GraphID.Current());
+            }
             CurrentChannelStore.Set(id, ch);
             Engines.ProgEngine.OnSetChannel(id, ch);
             OnSetChannelOrFile?.Invoke(ch, null, mode);
@@ -137,6 +153,19 @@ namespace CPC.Engines
                 Log.WriteLine("CreatePlaybackEngine " + way + ": " + error);
             OnCreatePlaybackEngine?.Invoke(engine != null, way);
             return engine;
+        }
+
+        // A url the DVB engine hands over for a graph plays through the graph's system engine of the way (made once, kept for
+        // the next url); the engine set the url's channel on the current graph: the engine plays it, in the main video window.
+        internal static void PlayUrl(GraphID graphID, EPlaybackEngineType way, PlayParams p)
+        {
+            var engine = Engines.GetEngineByIDOrCurrent(graphID) as SystemPlayerEngineBase ?? (SystemPlayerEngineBase)CreatePlaybackEngine(graphID, way);
+            Engines.Add(GraphID.Current(), engine);
+            IVideoWindowController ctl;
+            lock (_VideoPanels)
+                _VideoPanels.TryGetValue(GraphID.Current().UnsafeID, out ctl);
+            engine.Engine_SetVideoWindowController(graphID, ctl);
+            engine.PlayerImp.Play(p);
         }
 
         // Hands a graph's video window to the player of the engine playing it; null takes it back.

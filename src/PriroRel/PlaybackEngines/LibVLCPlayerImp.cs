@@ -155,6 +155,7 @@ namespace PriroRel.PlaybackEngines
 		private void _MediaPlayer_EncounteredError(object sender, EventArgs e)
 		{
 			SystemPlayerImpOwner.ISystemPlayerImpOwner_SetState(true, ENetworkConnectionStatus.FastError, 0);
+			SystemPlayerImpOwner.ISystemPlayerImpOwner_SetErrorFromProvider(new TextErrorMsg(g.GetString("Playback error")));
 		}
 
 		private void _MediaPlayer_Playing(object sender, EventArgs e)
@@ -165,6 +166,7 @@ namespace PriroRel.PlaybackEngines
 
 		float _LastVolumeLog = 1.0f;
 		float _LastVolumeLine = 1.0f;
+		readonly object _VolumeLock = new object();
 		public override void DestroyMediaPlayer(string debugSource, bool forRecreate)
 		{
 			Log.WriteLine("VLC.DestroyMediaPlayer - " + debugSource);
@@ -190,7 +192,8 @@ namespace PriroRel.PlaybackEngines
 					Log.g_EngineLog.WriteLineNoEOF("VLC.Dispose MediaPlayer ");
 					try
 					{
-						_MediaPlayer.Dispose();
+						lock (_VolumeLock)
+							_MediaPlayer.Dispose();
 					}
 					catch (Exception ex)
 					{
@@ -419,10 +422,13 @@ namespace PriroRel.PlaybackEngines
 		{
 			if ((int)((_MuteGraphLevel ? 0 : _LastVolumeLine) * 100f) != (int)Math.Round(e.Volume * 100f))
 			{
+				var player = _MediaPlayer;
 				Task.Run(
 () =>
 {
-	SetVolume(_LastVolumeLog, _LastVolumeLine);
+	lock (_VolumeLock) // nothing to do once its player is gone (DestroyMediaPlayer disposes it under this lock)
+		if (_MediaPlayer == player && !_bTerminated)
+			SetVolume(_LastVolumeLog, _LastVolumeLine);
 });
 			}
 		}

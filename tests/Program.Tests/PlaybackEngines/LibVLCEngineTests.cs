@@ -77,9 +77,9 @@ namespace Program.Tests.PlaybackEngines
         }
 
         // A 4-s mono WAV with a same-name .srt beside it.
-        string WriteWavAndSrt()
+        internal static string WriteWavAndSrt(string dir)
         {
-            string path = Path.Combine(_Dir, "a.wav");
+            string path = Path.Combine(dir, "a.wav");
             int data = 8000 * 2 * 4;
             using (var w = new BinaryWriter(File.Create(path)))
             {
@@ -87,7 +87,7 @@ namespace Program.Tests.PlaybackEngines
                 w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
                 w.Write(Encoding.ASCII.GetBytes("data")); w.Write(data); w.Write(new byte[data]);
             }
-            File.WriteAllText(Path.Combine(_Dir, "a.srt"), "1\n00:00:00,000 --> 00:00:04,000\nHello\n");
+            File.WriteAllText(Path.Combine(dir, "a.srt"), "1\n00:00:00,000 --> 00:00:04,000\nHello\n");
             return path;
         }
 
@@ -154,7 +154,7 @@ namespace Program.Tests.PlaybackEngines
         {
             Create(GraphID.Current());
             Player.SetVolume(0.3f, 0.5f);
-            PlayAndWaitReady(WriteWavAndSrt());
+            PlayAndWaitReady(WriteWavAndSrt(_Dir));
             Assert.True(WaitFor(() => Player.MediaPlayer.Volume == 50));
             Player.DoMute(true);
             Assert.True(WaitFor(() => Player.MediaPlayer.Volume == 0));
@@ -211,7 +211,7 @@ namespace Program.Tests.PlaybackEngines
             Assert.Equal(-1, current);
             Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
 
-            PlayAndWaitReady(WriteWavAndSrt());
+            PlayAndWaitReady(WriteWavAndSrt(_Dir));
             Assert.True(WaitFor(() => graph.GetMediaProperties(true).m_AudioStreams == 1 && graph.GetTracks(false, out current).Count == 1));
             Assert.Single(graph.GetTracks(true, out current));
             Assert.Equal(0, current);
