@@ -5,7 +5,7 @@
  * returned strings to be freed by CPAPI_FreeString), and keeps only the state that lets the C# side
  * run: the callbacks given by CPAPI_SetBackApi, started/stopped, the graphs with the channel each was
  * given and its pause state, the equalizer's bands, the display size, the file of the recording started last; it reads a channel file as plain text. After a channel is set it calls
- * the graph event and video size callbacks.
+ * the graph event and video size callbacks; a channel of another way than its own goes to the program's player (OnChangePlaybackMode, OnMPOpenUrl).
  * It decodes nothing: the other entry points answer "nothing there" (0, false or NULL).
  */
 #include <stdint.h>

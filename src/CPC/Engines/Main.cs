@@ -115,6 +115,7 @@ namespace CPC.Engines
             GraphID id = api.EnAPI_SetChannel(graphID, address, "", "", 0, mode, (int)way, ++_SetChannelCounter, out changed);
             if (id.IsInvalid)
                 return id;
+            // a DVB channel on a graph a url played on stops that player: the current graph is the DVB engine's again
             var urlEngine = way == EPlayerWay.ProgPlayer ? Engines.GetEngineByIDOrCurrent(id) as SystemPlayerEngineBase : null;
             if (urlEngine != null)
             {
