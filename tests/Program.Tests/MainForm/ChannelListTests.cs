@@ -41,7 +41,7 @@ namespace Program.Tests.MainForm
         public void The_channels_read_at_start_show_in_the_channel_list_mode_and_a_tap_plays_one()
         {
             Directory.CreateDirectory(_Data);
-            File.WriteAllText(Path.Combine(_Data, "channels.txt"), "# number, caption, type, url\n1\tBBC One\ttv\thttp://tv/1\n2\tRadio 4\tradio\thttp://radio/4\n3\tBBC Two\ttv\thttp://tv/2\n4\tITV\ttv\thttp://tv/3\n");
+            File.WriteAllText(Path.Combine(_Data, "channels.txt"), "# number, caption, type, url\n1\tBBC One\ttv\tfreq=1\n2\tRadio 4\tradio\tfreq=2\n3\tBBC Two\ttv\tfreq=3\n4\tITV\ttv\tfreq=4\n");
             var list = StartAndOpenList();
             Assert.Equal(new[] { "BBC One", "Radio 4", "BBC Two", "ITV" }, ChannelList._m.Channels.Select(c => c.m_Caption));
             var items = list.ItemsSource.Cast<ChannelItemModel>().ToList();
