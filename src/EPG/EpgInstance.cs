@@ -23,6 +23,18 @@ namespace EPG
             lock (_Channels)
                 return _Channels.Find(c => c.OrigenalChannel != null && c.OrigenalChannel.m_ID.CompareIDes(id) == 0);
         }
+
+        // The EPG of a channel; a new, empty one is added when it has none.
+        public EpgChannel FindOrAdd(Channel ch)
+        {
+            lock (_Channels)
+            {
+                EpgChannel ec = FindGlobal(ch.m_ID);
+                if (ec == null)
+                    _Channels.Add(ec = new EpgChannel(ch));
+                return ec;
+            }
+        }
     }
 
     // The program's EPG storage.

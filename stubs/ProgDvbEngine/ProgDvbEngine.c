@@ -171,6 +171,14 @@ EXPORT uint8_t CPAPI_Graph_Close(int graphID)
     return 1;
 }
 
+/* The stand-in's own entry point: hands an EPG event of a graph's stream (the text the test gives, "name=value;" pairs)
+ * to the program as the engine does when it reads the stream's EPG (callback 0). */
+typedef void (*AddEpgEventCb)(int graphID, const wchar16 *epgEvent);
+EXPORT void StandIn_AddEpgEvent(int graphID, const wchar16 *text)
+{
+    if (g_Callbacks[0] && graph_id(graphID)) ((AddEpgEventCb)g_Callbacks[0])(graph_id(graphID), text);
+}
+
 /* The equalizer's bands as last sent: the master, then ten bands. */
 static int g_EqBands[11];
 

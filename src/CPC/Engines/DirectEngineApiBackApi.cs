@@ -94,6 +94,36 @@ namespace CPC.Engines
             Main.GetGraph(new GraphID(graphID))?.OnMediaProperties(properties);
         }
 
+        // An EPG event of the channel playing on the graph, "name=value" pairs separated by ';' or lines (as the media
+        // properties): start (UTC seconds), duration (seconds), name, description. Without a start it is let go.
+        public static void OnAddEpgEvent(int graphID, string epgEvent)
+        {
+            Channel ch = CurrentChannelStore.UI_GetCurrent_Channel(new GraphID(graphID));
+            var ev = new EPG.Data.EpgEvent();
+            string name = "", description = "";
+            bool start = false;
+            int duration = 0;
+            foreach (string pair in (epgEvent ?? "").Split(new[] { ';', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq <= 0)
+                    continue;
+                string value = pair.Substring(eq + 1).Trim();
+                switch (pair.Substring(0, eq).Trim())
+                {
+                    case "start": start = int.TryParse(value, out ev.UtcTimeSec); break;
+                    case "duration": int.TryParse(value, out duration); break;
+                    case "name": name = value; break;
+                    case "description": description = value; break;
+                }
+            }
+            if (!start || ch == null)
+                return;
+            ev.UtcEndTimeSec = ev.UtcTimeSec + duration;
+            ev.Texts[""] = new EPG.EpgEventText(name, description);
+            EPG.EpgInstance.MainStorage.FindOrAdd(ch).Events.AddOrReplace(ev);
+        }
+
         public static void OnUpdateRecordState(int graphID, int recordID)
         {
             Graph g = Main.GetGraph(new GraphID(graphID));
@@ -125,9 +155,8 @@ namespace CPC.Engines
             Audio._m.OnChangeSpdifOverPcmMode(spdifOverPcm);
         }
 
-        // The listeners of these (EPG, scanner, tuner state, UI commands, remote keys, ...) are not in the program:
+        // The listeners of these (scanner, tuner state, UI commands, remote keys, ...) are not in the program:
         // the events are let go.
-        public static void OnAddEpgEvent(int graphID, string epgEvent) { }
         public static void OnAfterScanTransponder(int channelsFound) { }
         public static void OnChangeTunerState(uint devID, int state) { }
         public static void OnUpdateDynamicUrl(int graphID, string url) { }

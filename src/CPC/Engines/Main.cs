@@ -107,6 +107,7 @@ namespace CPC.Engines
                 return id;
             CurrentChannelStore.Set(id, ch);
             Engines.ProgEngine.OnSetChannel(id, ch);
+            EPG.EpgInstance.MainStorage.CurrentEpgChannel = EPG.EpgInstance.MainStorage.FindOrAdd(ch);
             OnSetChannelOrFile?.Invoke(ch, null, mode);
             return id;
         }

@@ -69,6 +69,21 @@ namespace EPG.Data
             int sec = EpgEvent.DataTime2Seconds(utc);
             return Events.FindIndex(e => sec >= e.UtcTimeSec && sec < e.UtcEndTimeSec);
         }
+
+        // Adds an event in its place by start time; an event of the same start is replaced.
+        public void AddOrReplace(EpgEvent ev)
+        {
+            lock (csEvents)
+            {
+                int i = Events.FindIndex(e => e.UtcTimeSec >= ev.UtcTimeSec);
+                if (i < 0)
+                    Events.Add(ev);
+                else if (Events[i].UtcTimeSec == ev.UtcTimeSec)
+                    Events[i] = ev;
+                else
+                    Events.Insert(i, ev);
+            }
+        }
     }
 
     // The EPG of a channel: the channel and its events.

@@ -17,8 +17,9 @@ namespace PriroRel.UIEpg
 
 		public override View CreateView(MyBundle state)
 		{
-			_ListView = new EpgEventsListView(new EpgListModel(OwnerAppWindow), OwnerAppWindow, false);
-			return _ListView.OnCreate(true, true);
+			// the list made (and filled) with its descriptions
+			_ListView = new EpgEventsListView(new EpgListModel(OwnerAppWindow), OwnerAppWindow, true);
+			return (View)_ListView.GetViewObject();
 		}
 
 		public override void OnBeforeDestroyView()
