@@ -124,6 +124,7 @@ namespace CPC.Engines
             }
             CurrentChannelStore.Set(id, ch);
             Engines.ProgEngine.OnSetChannel(id, ch);
+            EPG.EpgInstance.MainStorage.CurrentEpgChannel = EPG.EpgInstance.MainStorage.FindOrAdd(ch);
             OnSetChannelOrFile?.Invoke(ch, null, mode);
             return id;
         }
