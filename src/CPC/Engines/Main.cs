@@ -82,13 +82,16 @@ namespace CPC.Engines
             g._MediaProperties = mp;
         }
 
-        // Starts the DVB engine once (preinit, then start).
-        public static bool StartProgEngine()
+        // Starts the DVB engine once: preinit (with the config folder when given, else the bridge's own), then start.
+        public static bool StartProgEngine(string configPath = null)
         {
             var api = IEnginePlatformApi.g_EnginePlatformApi;
             if (_bProgEngineStarted || api == null)
                 return _bProgEngineStarted;
-            DirectEngineApiBackApi.Owner?.PreinitIfNeed(Tools.MyFolders.GetLogsPath().GetPath(), CpcEnginesOptions.LogEnabled);
+            if (configPath != null)
+                api.EnAPI_Preinit(true, configPath, false, false, false, 0, "", true, false);
+            else
+                DirectEngineApiBackApi.Owner?.PreinitIfNeed(Tools.MyFolders.GetLogsPath().GetPath(), CpcEnginesOptions.LogEnabled);
             _bProgEngineStarted = api.EnAPI_Start(false);
             return _bProgEngineStarted;
         }

@@ -61,6 +61,7 @@ namespace Program.Tests.Start
         {
             if (_Saved == null)
                 return;
+            StopTick();
             var api = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi?.OsWrapper;
             if (api != null)
             {
@@ -78,6 +79,17 @@ namespace Program.Tests.Start
             Page = null;
             FormsApp = null;
             Calls.Clear();
+        }
+
+        // The program's one-second tick stops; a tick under way ends first.
+        public static void StopTick()
+        {
+            var lifeCycle = UIC.LifeCycle.MainLifeCycle._m as TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle;
+            var tick = lifeCycle == null ? null : (System.Threading.Timer)typeof(TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle)
+                .GetField("_Tick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lifeCycle);
+            using (var ended = new System.Threading.ManualResetEvent(false))
+                if (tick != null && tick.Dispose(ended))
+                    ended.WaitOne();
         }
 
         // The engines the tests made stop; the program forgets them, the DVB engine's graphs and the video windows.

@@ -59,7 +59,7 @@ namespace Program.Tests.VideoPanels
             return ((VideoPanelManagerForms)w.VideoPanelManager).VideoPanel;
         }
 
-        static IEnumerable<Element> Tree(Element e)
+        internal static IEnumerable<Element> Tree(Element e)
         {
             yield return e;
             var kids = e is Layout<View> l ? l.Children : e is ContentView c && c.Content != null ? new[] { c.Content } : new View[0];
