@@ -14,7 +14,7 @@ namespace Program.Tests.Start
     // loading (WPFLoading), the windows' manager, the Forms application whose page makes the main window (FirstInit)
     // before its first size. Where the start would reach WPF, recorders stand in: the platform's UI, application
     // functions, keep-screen-on, menus, the images' cache, and the window's and mouse APIs (set by an InitWindowBase handler after
-    // the platform's own). The app header stays off. Reset puts back the statics the start set.
+    // the platform's own). The app header stays off. Reset stops the program's tick and puts back the statics the start set.
     static class AppStart
     {
         // What the recorders were asked, in order ("SetTopmost False", "OnMainFormInit", "OnApplyTheme", ...).
@@ -82,7 +82,7 @@ namespace Program.Tests.Start
         }
 
         // The program's one-second tick stops; a tick under way ends first.
-        public static void StopTick()
+        static void StopTick()
         {
             var lifeCycle = UIC.LifeCycle.MainLifeCycle._m as TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle;
             var tick = lifeCycle == null ? null : (System.Threading.Timer)typeof(TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle)
