@@ -14,7 +14,7 @@ namespace Program.Tests.Start
     // loading (WPFLoading), the windows' manager, the Forms application whose page makes the main window (FirstInit)
     // before its first size. Where the start would reach WPF, recorders stand in: the platform's UI, application
     // functions, keep-screen-on, menus, the images' cache, and the window's and mouse APIs (set by an InitWindowBase handler after
-    // the platform's own). The app header stays off. Reset puts back the statics the start set.
+    // the platform's own). The app header stays off. Reset stops the program's tick and puts back the statics the start set.
     static class AppStart
     {
         // What the recorders were asked, in order ("SetTopmost False", "OnMainFormInit", "OnApplyTheme", ...).
@@ -61,6 +61,7 @@ namespace Program.Tests.Start
         {
             if (_Saved == null)
                 return;
+            StopTick();
             var api = EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi?.OsWrapper;
             if (api != null)
             {
@@ -78,6 +79,17 @@ namespace Program.Tests.Start
             Page = null;
             FormsApp = null;
             Calls.Clear();
+        }
+
+        // The program's one-second tick stops; a tick under way ends first.
+        static void StopTick()
+        {
+            var lifeCycle = UIC.LifeCycle.MainLifeCycle._m as TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle;
+            var tick = lifeCycle == null ? null : (System.Threading.Timer)typeof(TALSALIA.UIC.LifeCycle.TalsaliaMainLifeCycle)
+                .GetField("_Tick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(lifeCycle);
+            using (var ended = new System.Threading.ManualResetEvent(false))
+                if (tick != null && tick.Dispose(ended))
+                    ended.WaitOne();
         }
 
         // The engines the tests made stop; the program forgets them, the DVB engine's graphs and the video windows.
