@@ -29,7 +29,7 @@ namespace Program.Tests.Start
         static Graph Play()
         {
             AppStart.Start();
-            Main.SetChannel(new Channel { m_Caption = "News 24", m_Url = "http://tv/news", ChannelType = EChannelType.TV }, GraphID.Current());
+            Main.SetChannel(new Channel { m_Caption = "News 24", m_RawParams = "freq=1", ChannelType = EChannelType.TV }, GraphID.Current());
             return Main.GetCurrentGraph();
         }
 
