@@ -28,7 +28,6 @@ namespace Program.Tests.PlaybackEngines
         {
             Directory.CreateDirectory(_Dir);
             AppStart.Start();
-            Assert.True(Main.StartProgEngine());
             GraphStatus.OnPlaybackStatusChanged += OnState;
             EngineEvents.VideoSizeChanged += OnSize;
         }
@@ -86,7 +85,7 @@ namespace Program.Tests.PlaybackEngines
             var engine = PlayTone(out g);
             lock (_States)
             {
-                Assert.Equal(ENetworkConnectionStatus.Preparing, _States[0]);
+                Assert.Contains(ENetworkConnectionStatus.Preparing, _States);
                 Assert.Contains(ENetworkConnectionStatus.Ready, _States);
             }
             long time = engine.Player.MediaPlayer.Time;

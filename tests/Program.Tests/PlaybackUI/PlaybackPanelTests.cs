@@ -142,7 +142,7 @@ namespace Program.Tests.PlaybackUI
                 Assert.True(finished.Wait(10000));
                 lock (states)
                 {
-                    Assert.Equal(ENetworkConnectionStatus.Preparing, states[0]);
+                    Assert.Contains(ENetworkConnectionStatus.Preparing, states); // (posted to the pool: a first buffering may come before it)
                     Assert.Contains(ENetworkConnectionStatus.Ready, states);
                 }
             }
