@@ -92,9 +92,11 @@ namespace Program.Tests.Start
                     ended.WaitOne();
         }
 
-        // The engines the tests made stop; the program forgets them, the DVB engine's graphs and the video windows.
+        // The engines the tests made stop (the tick first: here it runs beside the test, not on a UI thread); the program
+        // forgets them, the DVB engine's graphs and the video windows.
         public static void StopEngines()
         {
+            StopTick();
             // first the status listeners go (a libvlc event that reaches a window's info while its player stops blocks the stop)
             typeof(BaseEngine.GraphStatus).GetField("OnPlaybackStatusChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             foreach (var engine in CPC.Engines.Main.Engines.SystemEngines())
