@@ -40,13 +40,9 @@ namespace BaseEngine
         {
             var mp = new MediaProperties();
             int x = 0, y = 0;
-            foreach (string pair in (properties ?? "").Split(new[] { ';', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var pair in NameValuePairs(properties))
             {
-                int eq = pair.IndexOf('=');
-                if (eq <= 0)
-                    continue;
-                string name = pair.Substring(0, eq).Trim();
-                string value = pair.Substring(eq + 1).Trim();
+                string name = pair.Key, value = pair.Value;
                 int n;
                 int.TryParse(value, out n);
                 switch (name)
@@ -63,6 +59,17 @@ namespace BaseEngine
             }
             mp.m_StreamRatio = new BaseTypes.Ratio(x, y);
             _MediaProperties = mp;
+        }
+
+        // The engine's "name=value" pairs separated by ';' or lines (media properties, EPG events), trimmed.
+        public static IEnumerable<KeyValuePair<string, string>> NameValuePairs(string text)
+        {
+            foreach (string pair in (text ?? "").Split(new[] { ';', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0)
+                    yield return new KeyValuePair<string, string>(pair.Substring(0, eq).Trim(), pair.Substring(eq + 1).Trim());
+            }
         }
 
         // The recording running in this graph, or null.

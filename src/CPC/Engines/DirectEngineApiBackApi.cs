@@ -121,13 +121,10 @@ namespace CPC.Engines
             string name = "", description = "";
             bool start = false;
             int duration = 0;
-            foreach (string pair in (epgEvent ?? "").Split(new[] { ';', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var pair in Graph.NameValuePairs(epgEvent))
             {
-                int eq = pair.IndexOf('=');
-                if (eq <= 0)
-                    continue;
-                string value = pair.Substring(eq + 1).Trim();
-                switch (pair.Substring(0, eq).Trim())
+                string value = pair.Value;
+                switch (pair.Key)
                 {
                     case "start": start = int.TryParse(value, out ev.UtcTimeSec); break;
                     case "duration": int.TryParse(value, out duration); break;

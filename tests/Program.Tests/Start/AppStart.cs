@@ -106,6 +106,27 @@ namespace Program.Tests.Start
             CPC.Engines.Main.Engines.ProgEngine.Engine_Stop();
         }
 
+        // Runs body with the UI log written to a file of its own (body is given its path), then puts the log back.
+        public static void WithUiLog(Action<string> body)
+        {
+            string logs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "progtv-log-" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(logs);
+            var logField = typeof(CPC.UILog).GetField("_Log", BindingFlags.Static | BindingFlags.NonPublic);
+            var oldLog = logField.GetValue(null);
+            logField.SetValue(null, new Tools.Log(new NoPCL.PclFolder(logs), "ui.log", true));
+            CPC.UILog.IsLogEnabled = true;
+            try
+            {
+                body(System.IO.Path.Combine(logs, "ui.log"));
+            }
+            finally
+            {
+                CPC.UILog.IsLogEnabled = false;
+                logField.SetValue(null, oldLog);
+                System.IO.Directory.Delete(logs, true);
+            }
+        }
+
         static void Save()
         {
             Reset();

@@ -232,13 +232,7 @@ namespace Program.Tests.Start
         [Fact]
         public void Before_the_window_a_dialog_is_skipped_with_its_log_line_and_no_caption_is_set()
         {
-            string logs = Path.Combine(Path.GetTempPath(), "progtv-t13-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(logs);
-            var logField = typeof(CPC.UILog).GetField("_Log", BindingFlags.Static | BindingFlags.NonPublic);
-            var oldLog = logField.GetValue(null);
-            logField.SetValue(null, new Tools.Log(new NoPCL.PclFolder(logs), "ui.log", true));
-            CPC.UILog.IsLogEnabled = true;
-            try
+            AppStart.WithUiLog(log =>
             {
                 AppStart.Start(beforeWindow: () =>
                 {
@@ -247,20 +241,14 @@ namespace Program.Tests.Start
                     CPC.Engines.Main.StartProgEngine();
                     Assert.False(CPC.Engines.Main.SetChannel(new Channel() { m_Caption = "News", m_Url = "http://tv/1" }, GraphID.Current()).IsInvalid);
                 });
-                Assert.Contains("Error! Skip PopupBaseUIElemetsDlg without AppWindow Rec null", File.ReadAllLines(Path.Combine(logs, "ui.log")));
+                Assert.Contains("Error! Skip PopupBaseUIElemetsDlg without AppWindow Rec null", File.ReadAllLines(log));
                 Assert.DoesNotContain(AppStart.Calls, c => c.StartsWith("SetAppCaption"));
 
                 // With the window a user's channel gives the window's caption (PreInit ran twice: the same caption twice).
                 CPC.Engines.Main.SetChannel(new Channel() { m_Caption = "Sport", m_Url = "http://tv/2" }, GraphID.Current());
                 Assert.All(AppStart.Calls.Where(c => c.StartsWith("SetAppCaption")), c => Assert.Equal("SetAppCaption Sport ", c));
                 Assert.NotEqual(0, Count("SetAppCaption Sport "));
-            }
-            finally
-            {
-                CPC.UILog.IsLogEnabled = false;
-                logField.SetValue(null, oldLog);
-                Directory.Delete(logs, true);
-            }
+            });
         }
 
         [Fact]

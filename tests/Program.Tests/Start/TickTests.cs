@@ -63,13 +63,7 @@ namespace Program.Tests.Start
         [Fact]
         public void Mistake_with_the_engine_stopped_the_tick_goes_on_without_an_error_and_the_osd_stays()
         {
-            string logs = Path.Combine(Path.GetTempPath(), "progtv-tick-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(logs);
-            var logField = typeof(CPC.UILog).GetField("_Log", BindingFlags.Static | BindingFlags.NonPublic);
-            var oldLog = logField.GetValue(null);
-            logField.SetValue(null, new Tools.Log(new NoPCL.PclFolder(logs), "ui.log", true));
-            CPC.UILog.IsLogEnabled = true;
-            try
+            AppStart.WithUiLog(log =>
             {
                 Play();
                 Main.Engines.ProgEngine.Engine_Stop();
@@ -81,15 +75,8 @@ namespace Program.Tests.Start
                 poll = GraphPlaybackInfo.LastValue;
                 Assert.True(LibVLCEngineTests.WaitFor(() => GraphPlaybackInfo.LastValue != poll, 2000));
                 Assert.Equal(before, texts());
-                string log = Path.Combine(logs, "ui.log");
                 Assert.DoesNotContain(File.Exists(log) ? File.ReadAllLines(log) : new string[0], l => l.Contains("Tick"));
-            }
-            finally
-            {
-                CPC.UILog.IsLogEnabled = false;
-                logField.SetValue(null, oldLog);
-                Directory.Delete(logs, true);
-            }
+            });
         }
     }
 }
