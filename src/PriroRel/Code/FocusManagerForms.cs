@@ -105,7 +105,7 @@ namespace PriroRel.Code
             {
                 if (e == removed)
                 {
-                    GetHelper(_Focused)?.OnFocused3(false);
+                    OnFocus(_Focused, false);
                     _Focused = null;
                     return;
                 }
