@@ -12,11 +12,6 @@ namespace BaseEngine
 
         private static IEnginePlatformApi Api { get { return IEnginePlatformApi.g_EnginePlatformApi; } }
 
-        public bool SetSettings(bool enableParser, int codepage)
-        {
-            return Api != null && Api.EnAPI_Teletext_SetSettings(enableParser, codepage);
-        }
-
         // Shows a page: its text, or null when the engine has none.
         public string SelectPage(int page, int subPage)
         {
@@ -28,22 +23,6 @@ namespace BaseEngine
         public string GetPage(int page, int subPage)
         {
             return Api?.EnAPI_Teletext_GetPage(page, subPage);
-        }
-
-        public string GetPagesAccessMask()
-        {
-            return Api?.EnAPI_Teletext_GetPagesAccessMask();
-        }
-
-        public string GetSubPagesAccessMask(int page)
-        {
-            return Api?.EnAPI_Teletext_GetSubPagesAccessMask(page);
-        }
-
-        // The engine's teletext state since an update number.
-        public string GetState(long numberOfUpdate)
-        {
-            return Api?.EnAPI_Teletext_GetState(numberOfUpdate);
         }
     }
 }

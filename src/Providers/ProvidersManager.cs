@@ -13,12 +13,6 @@ namespace Providers
 
         private readonly List<Provider> _Providers = new List<Provider>();
 
-        public void AddProvider(Provider p)
-        {
-            lock (_Providers)
-                _Providers.Add(p);
-        }
-
         // The provider whose channels come on a device, or null (a tuner's channels).
         public Provider FindProviderForDeviceID(DeviceID devID)
         {

@@ -60,7 +60,6 @@ namespace UIC
         }
 
         public ChList.Node Node => _Node;
-        public EMode Mode => _LayoutParams == null ? EMode.SmallLogoWithCaptionAndDescription : _LayoutParams.Mode;
 
         public string Caption => _Node == null ? "" : _Node.Caption;
         public string DescriptionText => _DescriptionText;

@@ -24,12 +24,11 @@ namespace VOD
         void IVodCollectionModelView_RequestFucus();
     }
 
-    // A VOD film list of a window: its owner, and the view showing it.
+    // A VOD film list of a window: its owner.
     public class VodCollectionModel
     {
         public AppWindow OwnerAppWindow;
         public IVodFilmsCollectionViewOwner _Owner;
-        public IVodCollectionModelView View;
 
         public VodCollectionModel(AppWindow w, IVodFilmsCollectionViewOwner owner)
         {

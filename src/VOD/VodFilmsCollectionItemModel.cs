@@ -27,8 +27,6 @@ namespace VOD
     // (Caption0..7, Logo0..7, BackColor0..7, bound by the row's cells). Mouse and clicks go to the list (_OwnerListView).
     internal class VodFilmsListViewItemsRawModel : INotifyPropertyChanged
     {
-        public const int MaxColumns = 8;
-
         public readonly PriroRel.VideoPanels.VODui.VodFilmsOverListView _OwnerListView;
         private readonly List<VodFilmsCollectionItemModel> _Items = new List<VodFilmsCollectionItemModel>();
         private readonly int _Start;

@@ -4,7 +4,7 @@
  * their C signatures (UTF-16 strings, 1-byte bools where marshalled as I1, 4-byte BOOLs elsewhere,
  * returned strings to be freed by CPAPI_FreeString), and keeps only the state that lets the C# side
  * run: the callbacks given by CPAPI_SetBackApi, started/stopped, the graphs with the channel each was
- * given and its pause state, the equalizer's bands, the display size, the file of the recording started last; it reads a channel file as plain text. After a channel is set it calls
+ * given and its pause state, the display size, the file and id of the recording started last; it reads a channel file as plain text. After a channel is set it calls
  * the graph event and video size callbacks; a channel of another way than its own goes to the program's player (OnChangePlaybackMode, OnMPOpenUrl).
  * It decodes nothing: the other entry points answer "nothing there" (0, false or NULL).
  */
@@ -198,13 +198,9 @@ EXPORT void StandIn_AddEpgEvent(int graphID, const wchar16 *text)
     if (g_Callbacks[0] && graph_id(graphID)) ((AddEpgEventCb)g_Callbacks[0])(graph_id(graphID), text);
 }
 
-/* The equalizer's bands as last sent: the master, then ten bands. */
-static int g_EqBands[11];
-
+/* The equalizer's bands are taken; there is no sound to shape. */
 EXPORT uint8_t CPAPI_ApEqualizerSetBands(int master, int b0, int b1, int b2, int b3, int b4, int b5, int b6, int b7, int b8, int b9)
 {
-    int b[11] = { master, b0, b1, b2, b3, b4, b5, b6, b7, b8, b9 };
-    memcpy(g_EqBands, b, sizeof(g_EqBands));
     return 1;
 }
 
@@ -268,16 +264,19 @@ static int g_DisplaySize[2];
 EXPORT void CPAPI_SetDisplaySize(int w, int h) { g_DisplaySize[0] = w; g_DisplaySize[1] = h; }
 EXPORT void StandIn_GetDisplaySize(int *wh) { wh[0] = g_DisplaySize[0]; wh[1] = g_DisplaySize[1]; }
 EXPORT void CPAPI_MediaPlayerPlusPlayState(int bufferingOrMinusForPlay) { }
-/* The file of the recording started last (record id 1, reported by the record state callback); its state gives it back. */
+/* The file of the recording started last and its id (counting up from 1, reported by the record state callback); its state gives the file back. */
 static wchar16 *g_RecordFile;
+static int g_RecordID;
 typedef void (*RecordStateCb)(int graphID, int recordID);
 EXPORT wchar16 *CPAPI_ThRecordStart(int graphID, const wchar16 *filename, int32_t isManual, int durationSecondsOrMinus, int finishAction, int32_t useUiReceiver)
 {
+    char id[16];
     if (!find(graphID)) return NULL;
     free(g_RecordFile);
     g_RecordFile = u16dup(filename);
-    if (g_Callbacks[9]) ((RecordStateCb)g_Callbacks[9])(graph_id(graphID), 1);
-    return u16from("1");
+    snprintf(id, sizeof(id), "%d", ++g_RecordID);
+    if (g_Callbacks[9]) ((RecordStateCb)g_Callbacks[9])(graph_id(graphID), g_RecordID);
+    return u16from(id);
 }
 EXPORT void CPAPI_ThRecordStop(int graphID, int recordID)
 {
@@ -305,7 +304,7 @@ EXPORT wchar16 *CPAPI_GetRecordState(int graphID, int recordID)
 {
     wchar16 *head, *r;
     size_t n, m;
-    if (!g_RecordFile || recordID != 1) return NULL;
+    if (!g_RecordFile || recordID != g_RecordID) return NULL;
     head = u16from("m_FileName=");
     n = u16len(head);
     m = u16len(g_RecordFile);

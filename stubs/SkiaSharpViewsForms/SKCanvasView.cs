@@ -37,18 +37,14 @@ namespace SkiaSharp.Views.Forms
     {
         public SKTouchEventArgs(long id, SKTouchAction type, SKMouseButton mouseButton, SKTouchDeviceType deviceType, SKPoint location, bool inContact)
         {
-            Id = id;
             ActionType = type;
             MouseButton = mouseButton;
-            DeviceType = deviceType;
             Location = location;
             InContact = inContact;
         }
 
-        public long Id { get; private set; }
         public SKTouchAction ActionType { get; private set; }
         public SKMouseButton MouseButton { get; private set; }
-        public SKTouchDeviceType DeviceType { get; private set; }
         public SKPoint Location { get; private set; }
         public bool InContact { get; private set; }
         public bool Handled { get; set; }

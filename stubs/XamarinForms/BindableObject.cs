@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms (not served here): bindable properties and bindings. A value is kept per property;
 // setting a different value raises PropertyChanged with the property's name. A binding reads its path on the
-// binding context (or its own source) and sets the target property; it is read again whenever the context's
+// binding context and sets the target property; it is read again whenever the context's
 // PropertyChanged names the path's first part (or names nothing), and when the context changes.
 using System;
 using System.Collections.Generic;
@@ -25,26 +25,16 @@ namespace Xamarin.Forms
     {
         public string PropertyName { get; private set; }
         public Type ReturnType { get; private set; }
-        public Type DeclaringType { get; private set; }
         public object DefaultValue { get; private set; }
-        public BindingMode DefaultBindingMode { get; private set; }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null, BindingMode defaultBindingMode = BindingMode.OneWay)
         {
-            return new BindableProperty { PropertyName = propertyName, ReturnType = returnType, DeclaringType = declaringType, DefaultValue = defaultValue, DefaultBindingMode = defaultBindingMode };
+            return new BindableProperty { PropertyName = propertyName, ReturnType = returnType, DefaultValue = defaultValue };
         }
-    }
-
-    public interface IValueConverter
-    {
-        object Convert(object value, Type targetType, object parameter, CultureInfo culture);
-        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
     public abstract class BindingBase
     {
-        public BindingMode Mode { get; set; }
-        public string StringFormat { get; set; }
     }
 
     public sealed class Binding : BindingBase
@@ -53,20 +43,12 @@ namespace Xamarin.Forms
         {
         }
 
-        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null, string stringFormat = null, object source = null)
+        public Binding(string path)
         {
             Path = path;
-            Mode = mode;
-            Converter = converter;
-            ConverterParameter = converterParameter;
-            StringFormat = stringFormat;
-            Source = source;
         }
 
         public string Path { get; set; }
-        public IValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
-        public object Source { get; set; }
 
         // The value at the path ("." or empty: the source itself), or false when a part is missing.
         internal bool TryRead(object source, out object value)
@@ -102,7 +84,6 @@ namespace Xamarin.Forms
         bool _bOwnBindingContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event EventHandler BindingContextChanged;
 
         // Set on an object, the context is its own; else it inherits its parent's.
         public object BindingContext
@@ -138,7 +119,6 @@ namespace Xamarin.Forms
 
         protected virtual void OnBindingContextChanged()
         {
-            BindingContextChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public object GetValue(BindableProperty property)
@@ -165,38 +145,25 @@ namespace Xamarin.Forms
         {
             var b = (Binding)binding;
             _Bindings[targetProperty] = b;
-            if (b.Source is INotifyPropertyChanged source)
-                source.PropertyChanged += (s, e) => OnSourcePropertyChanged(targetProperty, b, e.PropertyName);
             ApplyBinding(targetProperty, b);
         }
 
         void OnContextPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             foreach (var pair in _Bindings.ToList())
-                if (pair.Value.Source == null)
-                    OnSourcePropertyChanged(pair.Key, pair.Value, e.PropertyName);
+                if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == pair.Value.FirstPart)
+                    ApplyBinding(pair.Key, pair.Value);
         }
 
-        void OnSourcePropertyChanged(BindableProperty property, Binding binding, string propertyName)
-        {
-            if (string.IsNullOrEmpty(propertyName) || propertyName == binding.FirstPart)
-                ApplyBinding(property, binding);
-        }
-
-        // Reads the binding's path and sets the target; a value of another type goes through the converter,
-        // an implicit conversion or a change of type, and a value that can't be converted is not set.
+        // Reads the binding's path and sets the target; a value of another type goes through an implicit
+        // conversion or a change of type, and a value that can't be converted is not set.
         void ApplyBinding(BindableProperty property, Binding binding)
         {
-            object source = binding.Source ?? _BindingContext;
-            if (source == null)
+            if (_BindingContext == null)
                 return;
             object value;
-            if (!binding.TryRead(source, out value))
+            if (!binding.TryRead(_BindingContext, out value))
                 return;
-            if (binding.Converter != null)
-                value = binding.Converter.Convert(value, property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
-            if (binding.StringFormat != null)
-                value = string.Format(binding.StringFormat, value);
             object converted;
             if (TryConvert(value, property, out converted))
                 SetValue(property, converted);
@@ -238,14 +205,6 @@ namespace Xamarin.Forms
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-    }
-
-    public static class BindableObjectExtensions
-    {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, string stringFormat = null)
-        {
-            self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
         }
     }
 }

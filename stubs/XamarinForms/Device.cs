@@ -32,7 +32,6 @@ namespace Xamarin.Forms
     public static class Device
     {
         public const string Android = "Android";
-        public const string WPF = "WPF";
 
         public static TargetIdiom Idiom
         {
@@ -41,7 +40,7 @@ namespace Xamarin.Forms
 
         public static string RuntimePlatform
         {
-            get { return WPF; }
+            get { return "WPF"; }
         }
 
         public static void BeginInvokeOnMainThread(Action action)

@@ -54,13 +54,13 @@ namespace Xamarin.Forms
         protected virtual void OnChildAdded(Element child)
         {
             child.Parent = this;
-            ChildAdded?.Invoke(this, new ElementEventArgs(child));
+            ChildAdded?.Invoke(this, new ElementEventArgs());
         }
 
         protected virtual void OnChildRemoved(Element child)
         {
             child.Parent = null;
-            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
+            ChildRemoved?.Invoke(this, new ElementEventArgs());
         }
 
         protected virtual void OnParentSet()
@@ -77,12 +77,6 @@ namespace Xamarin.Forms
 
     public class ElementEventArgs : EventArgs
     {
-        public Element Element { get; private set; }
-
-        public ElementEventArgs(Element element)
-        {
-            Element = element;
-        }
     }
 
     [Flags]
@@ -96,8 +90,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create("BackgroundColor", typeof(Color), typeof(VisualElement), default(Color));
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create("IsVisible", typeof(bool), typeof(VisualElement), true);
-
-        int _BatchCount;
 
         public Color BackgroundColor
         {
@@ -133,20 +125,13 @@ namespace Xamarin.Forms
 
         public event EventHandler SizeChanged;
 
-        // Changes between BatchBegin and the last BatchCommit belong together (the platform redraws once).
-        public bool Batched
-        {
-            get { return _BatchCount > 0; }
-        }
-
+        // Changes between BatchBegin and BatchCommit belong together for the platform's redraw: none here.
         public void BatchBegin()
         {
-            _BatchCount++;
         }
 
         public void BatchCommit()
         {
-            _BatchCount = Math.Max(0, _BatchCount - 1);
         }
 
         // No platform moves the focus here: the element takes it.
@@ -155,18 +140,9 @@ namespace Xamarin.Forms
             if (!IsFocused)
             {
                 IsFocused = true;
-                Focused?.Invoke(this, new FocusEventArgs(this, true));
+                Focused?.Invoke(this, new FocusEventArgs());
             }
             return true;
-        }
-
-        public void Unfocus()
-        {
-            if (IsFocused)
-            {
-                IsFocused = false;
-                Unfocused?.Invoke(this, new FocusEventArgs(this, false));
-            }
         }
 
         // The platform gives the element its place; a new size raises PropertyChanged (Width, Height) and reaches
@@ -196,28 +172,15 @@ namespace Xamarin.Forms
         public SizeRequest Measure(double widthConstraint, double heightConstraint, MeasureFlags flags = MeasureFlags.None)
         {
             var request = new Size(WidthRequest, HeightRequest);
-            var minimum = new Size(MinimumWidthRequest != -1 ? MinimumWidthRequest : request.Width, MinimumHeightRequest != -1 ? MinimumHeightRequest : request.Height);
             var view = this as View;
             if ((flags & MeasureFlags.IncludeMargins) != 0 && view != null)
-            {
-                var m = view.Margin;
-                request = new Size(request.Width + m.HorizontalThickness, request.Height + m.VerticalThickness);
-                minimum = new Size(minimum.Width + m.HorizontalThickness, minimum.Height + m.VerticalThickness);
-            }
-            return new SizeRequest(request, minimum);
+                request = new Size(request.Width + view.Margin.HorizontalThickness, request.Height + view.Margin.VerticalThickness);
+            return new SizeRequest(request);
         }
     }
 
     public class FocusEventArgs : EventArgs
     {
-        public FocusEventArgs(VisualElement visualElement, bool isFocused)
-        {
-            VisualElement = visualElement;
-            IsFocused = isFocused;
-        }
-
-        public VisualElement VisualElement { get; private set; }
-        public bool IsFocused { get; private set; }
     }
 
     public class View : VisualElement

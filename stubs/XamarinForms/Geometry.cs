@@ -75,12 +75,10 @@ namespace Xamarin.Forms
     public struct SizeRequest
     {
         public Size Request { get; set; }
-        public Size Minimum { get; set; }
 
-        public SizeRequest(Size request, Size minimum)
+        public SizeRequest(Size request)
         {
             Request = request;
-            Minimum = minimum;
         }
     }
 
@@ -133,7 +131,6 @@ namespace Xamarin.Forms
         public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
         public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
         public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
-        public static readonly LayoutOptions StartAndExpand = new LayoutOptions(LayoutAlignment.Start, true);
         public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(LayoutAlignment.Center, true);
         public static readonly LayoutOptions EndAndExpand = new LayoutOptions(LayoutAlignment.End, true);
         public static readonly LayoutOptions FillAndExpand = new LayoutOptions(LayoutAlignment.Fill, true);

@@ -13,44 +13,28 @@ namespace Xamarin.Forms
     {
     }
 
-    public class TappedEventArgs : EventArgs
-    {
-        public TappedEventArgs(object parameter)
-        {
-            Parameter = parameter;
-        }
-
-        public object Parameter { get; private set; }
-    }
-
     public sealed class TapGestureRecognizer : GestureRecognizer
     {
         public ICommand Command { get; set; }
-        public object CommandParameter { get; set; }
-        public int NumberOfTapsRequired { get; set; } = 1;
 
         public event EventHandler Tapped;
 
         public void SendTapped(View sender)
         {
             var cmd = Command;
-            if (cmd != null && cmd.CanExecute(CommandParameter))
-                cmd.Execute(CommandParameter);
-            Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+            if (cmd != null && cmd.CanExecute(null))
+                cmd.Execute(null);
+            Tapped?.Invoke(sender, EventArgs.Empty);
         }
     }
 
     public sealed class Command : ICommand
     {
-        readonly Action<object> _Execute;
+        readonly Action _Execute;
 
-        public Command(Action<object> execute)
+        public Command(Action execute)
         {
             _Execute = execute;
-        }
-
-        public Command(Action execute) : this(o => execute())
-        {
         }
 
         public event EventHandler CanExecuteChanged
@@ -66,7 +50,7 @@ namespace Xamarin.Forms
 
         public void Execute(object parameter)
         {
-            _Execute(parameter);
+            _Execute();
         }
     }
 }

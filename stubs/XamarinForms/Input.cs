@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms (not served here): text input views (InputView, Entry). A new text raises
-// PropertyChanged and TextChanged with the old and the new text.
+// PropertyChanged and TextChanged.
 using System;
 
 namespace Xamarin.Forms
@@ -10,21 +10,11 @@ namespace Xamarin.Forms
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue)
-        {
-            OldTextValue = oldTextValue;
-            NewTextValue = newTextValue;
-        }
-
-        public string OldTextValue { get; private set; }
-        public string NewTextValue { get; private set; }
     }
 
     public class InputView : View
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(InputView));
-
-        string _LastText;
 
         public string Text
         {
@@ -41,11 +31,8 @@ namespace Xamarin.Forms
         protected override void OnPropertyChanged(string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
-            if (propertyName != TextProperty.PropertyName)
-                return;
-            string old = _LastText;
-            _LastText = Text;
-            TextChanged?.Invoke(this, new TextChangedEventArgs(old, _LastText));
+            if (propertyName == TextProperty.PropertyName)
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
         }
     }
 
@@ -56,10 +43,5 @@ namespace Xamarin.Forms
 
         // Enter (or the keyboard's Done): raised by the platform.
         public event EventHandler Completed;
-
-        public void SendCompleted()
-        {
-            Completed?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

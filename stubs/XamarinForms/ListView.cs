@@ -66,14 +66,12 @@ namespace Xamarin.Forms
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
-        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex)
+        public SelectedItemChangedEventArgs(object selectedItem)
         {
             SelectedItem = selectedItem;
-            SelectedItemIndex = selectedItemIndex;
         }
 
         public object SelectedItem { get; private set; }
-        public int SelectedItemIndex { get; private set; }
     }
 
     public class ListView : ItemsView<Cell>
@@ -105,41 +103,14 @@ namespace Xamarin.Forms
         public void SendItemTapped(object item)
         {
             SelectedItem = item;
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item, IndexOf(item)));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
         }
 
         protected override void OnPropertyChanged(string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
             if (propertyName == SelectedItemProperty.PropertyName)
-                ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(SelectedItem, IndexOf(SelectedItem)));
-        }
-
-        // The item's place in the list (within the groups when grouped), or -1.
-        int IndexOf(object item)
-        {
-            if (item == null || ItemsSource == null)
-                return -1;
-            int i = 0;
-            foreach (var o in ItemsSource)
-            {
-                if (IsGroupingEnabled && o is IEnumerable group && !(o is string))
-                {
-                    foreach (var inner in group)
-                    {
-                        if (Equals(inner, item))
-                            return i;
-                        i++;
-                    }
-                }
-                else
-                {
-                    if (Equals(o, item))
-                        return i;
-                    i++;
-                }
-            }
-            return -1;
+                ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(SelectedItem));
         }
     }
 
@@ -159,15 +130,11 @@ namespace Xamarin.Forms
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item, int itemIndex)
+        public ItemTappedEventArgs(object item)
         {
-            Group = group;
             Item = item;
-            ItemIndex = itemIndex;
         }
 
-        public object Group { get; private set; }
         public object Item { get; private set; }
-        public int ItemIndex { get; private set; }
     }
 }

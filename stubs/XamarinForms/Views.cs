@@ -40,14 +40,6 @@ namespace Xamarin.Forms
         End
     }
 
-    [System.Flags]
-    public enum FontAttributes
-    {
-        None = 0,
-        Bold = 1,
-        Italic = 2
-    }
-
     public class Label : View
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(Label));
@@ -67,7 +59,6 @@ namespace Xamarin.Forms
 
         public Color TextColor { get; set; }
         public double FontSize { get; set; }
-        public FontAttributes FontAttributes { get; set; }
         public LineBreakMode LineBreakMode { get; set; } = LineBreakMode.WordWrap;
         public TextAlignment VerticalTextAlignment { get; set; }
         public int MaxLines { get; set; } = -1;
@@ -119,7 +110,6 @@ namespace Xamarin.Forms
 
         public bool IsAuto { get { return GridUnitType == GridUnitType.Auto; } }
         public bool IsStar { get { return GridUnitType == GridUnitType.Star; } }
-        public bool IsAbsolute { get { return GridUnitType == GridUnitType.Absolute; } }
 
         public static implicit operator GridLength(double absoluteValue)
         {
@@ -161,7 +151,6 @@ namespace Xamarin.Forms
         public static int GetRow(BindableObject bindable) { return (int)bindable.GetValue(RowProperty); }
         public static int GetColumn(BindableObject bindable) { return (int)bindable.GetValue(ColumnProperty); }
         public static int GetRowSpan(BindableObject bindable) { return (int)bindable.GetValue(RowSpanProperty); }
-        public static int GetColumnSpan(BindableObject bindable) { return (int)bindable.GetValue(ColumnSpanProperty); }
         public static void SetRow(BindableObject bindable, int value) { bindable.SetValue(RowProperty, value); }
         public static void SetColumn(BindableObject bindable, int value) { bindable.SetValue(ColumnProperty, value); }
         public static void SetRowSpan(BindableObject bindable, int value) { bindable.SetValue(RowSpanProperty, value); }

@@ -39,12 +39,9 @@ namespace Xamarin.Forms.Platform.WPF
                 };
         }
 
-        protected Application Application { get; private set; }
-
         public void LoadApplication(Application application)
         {
             Application.Current = application;
-            Application = application;
             _Page = application.MainPage;
             if (_Page == null)
                 return;

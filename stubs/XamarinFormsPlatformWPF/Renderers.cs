@@ -11,8 +11,6 @@ namespace Xamarin.Forms.Platform.WPF
 {
     public interface IVisualElementRenderer
     {
-        VisualElement Element { get; }
-
         FrameworkElement GetNativeElement();
 
         void SetElement(VisualElement element);
@@ -36,11 +34,6 @@ namespace Xamarin.Forms.Platform.WPF
     {
         public TNativeElement Control { get; private set; }
         public TElement Element { get; private set; }
-
-        VisualElement IVisualElementRenderer.Element
-        {
-            get { return Element; }
-        }
 
         public FrameworkElement GetNativeElement()
         {
@@ -102,12 +95,6 @@ namespace Xamarin.Forms.Platform.WPF
     // The native panel of a Forms layout.
     public class FormsPanel : Panel
     {
-        public FormsPanel(Layout element)
-        {
-            Element = element;
-        }
-
-        public Layout Element { get; private set; }
     }
 
     public class LayoutRenderer : ViewRenderer<Layout, FormsPanel>
@@ -115,7 +102,7 @@ namespace Xamarin.Forms.Platform.WPF
         protected override void OnElementChanged(ElementChangedEventArgs<Layout> e)
         {
             if (e.NewElement != null && Control == null)
-                SetNativeControl(new FormsPanel(e.NewElement));
+                SetNativeControl(new FormsPanel());
             base.OnElementChanged(e);
         }
     }

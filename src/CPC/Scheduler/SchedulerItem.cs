@@ -16,7 +16,6 @@ namespace CPC.Scheduler
     {
         public EType m_Type;
         public ChannelID m_ChannelID;
-        public string m_FileName;
         public DateTime m_UtcStartTime;
         public TimeSpan m_Duration;
         public int m_LastExecuteResult;

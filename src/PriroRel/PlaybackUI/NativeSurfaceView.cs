@@ -37,11 +37,6 @@ namespace PriroRel.PlaybackUI
             return this;
         }
 
-        public void OnAfterCreateSurface(ICrossPlatformVideoSurface api)
-        {
-            _AfterCreateSurface?.Invoke(this, EventArgs.Empty);
-        }
-
         public VideoSurfaceWrapper ResendOfSurface()
         {
             return null;

@@ -77,16 +77,11 @@ namespace PriroRel.PlaybackUI
         }
     }
 
-    // The radio playback panel: the video panel (a radio stream may carry a picture), no subtitles; it plays no TV.
-    internal class RadioPlaybackPanel : SimpleTvPlaybackPanel, UIC.MultiChannel.IBaseMultiChannelVideoWindow
+    // The radio playback panel: the video panel (a radio stream may carry a picture), no subtitles.
+    internal class RadioPlaybackPanel : SimpleTvPlaybackPanel
     {
         internal RadioPlaybackPanel(UIC.AppWindows.AppWindow o) : base(o)
         {
-        }
-
-        public new bool IsTV()
-        {
-            return false;
         }
     }
 }

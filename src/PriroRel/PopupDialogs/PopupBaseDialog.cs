@@ -32,8 +32,6 @@ namespace PriroRel.PopupDialogs
 
 		public virtual bool IsPopupMenu { get { return false; } }
 
-		public bool IsShown { get { return _bShown; } }
-
 		protected void ShowPopup()
 		{
 			if (_bShown)

@@ -36,7 +36,7 @@ namespace UIC.AppWindows
         TopButtonsWithInfoAndAdditionalButton,
     }
 
-    // The buttons row of a left page. CUSTOM2 is CUSTOM_2.
+    // The buttons row of a left page.
     public enum EMenuPanelDialogButton
     {
         OK,
@@ -44,7 +44,6 @@ namespace UIC.AppWindows
         BACK,
         CUSTOM,
         CUSTOM_2,
-        CUSTOM2 = CUSTOM_2,
     }
 
     // Commands the window hands to its pages and video panel (IUIMainApi_SendSimpleCommand).

@@ -1,12 +1,11 @@
 namespace UIC.AppWindows
 {
-    // The program's windows, by id: the main window (ID_MAIN, also named First_AppWindow) and a second one.
+    // The program's windows, by id: the main window (ID_MAIN) and a second one.
     public abstract class MultiAppWindow
     {
         public enum EID
         {
             ID_MAIN,
-            First_AppWindow = ID_MAIN,
             Second_AppWindow,
         }
 

@@ -42,11 +42,5 @@ namespace UIC.UIElementModels
         protected virtual void BackgroundColor2Build()
         {
         }
-
-        public void UpdateBackground()
-        {
-            BackgroundColor2Build();
-            OnPropertyChanged("BackgroundColor");
-        }
     }
 }

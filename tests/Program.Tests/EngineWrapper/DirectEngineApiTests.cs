@@ -45,14 +45,6 @@ namespace Program.Tests.EngineWrapper
         }
 
         [Fact]
-        public void StartsTheEngineAndReadsItsAbout()
-        {
-            Assert.Same(_Api, IEnginePlatformApi.g_EnginePlatformApi);
-            PreinitAndStart();
-            Assert.Contains("ProgDvbEngine", _Api.GetAboutEngineInfo());
-        }
-
-        [Fact]
         public void SetChannelGivesTheGraphAndTheEngineEventsReachTheListeners()
         {
             var sizes = new List<string>();

@@ -78,6 +78,7 @@ namespace Program.Tests.JalneRia
             Assert.Equal(13, Dimentions.LeftRightBorder);
             Assert.Equal(0.5f, WFBackgroudManager.g_CenterX);
             Assert.Equal(0x80, WFBackgroudManager.GetOsdTransparency());
+            Assert.Equal(0x80, WFBackgroudManager.GetLeftPanelTransparency());
             Assert.Equal("back.png", UIImages.BackgroundImageFileName);
             Assert.Equal(Path.Combine(_Skins, "blue"), UIImages.UIImageFolder);
             Assert.Equal("#FF405060", MyColors.AppBackgroundColor.ToHex());
@@ -228,7 +229,7 @@ namespace Program.Tests.JalneRia
         }
 
         [Fact]
-        public void OsdTransparencyFromOptionsThenSkinThenScheme()
+        public void OsdTransparencyFromOptionsThenScheme()
         {
             Options.ColorScheme = Options.EColorScheme.Light;
             ApplySkinAndTheme();
@@ -239,11 +240,6 @@ namespace Program.Tests.JalneRia
             ApplySkinAndTheme();
             Assert.Equal(0xC0, WFBackgroudManager.GetOsdTransparency());
             Assert.Equal(0xC0, WFBackgroudManager.GetLeftPanelTransparency());
-
-            UseSkin("osd.skin", "OsdTransparency=#90");
-            ApplySkinAndTheme();
-            Assert.Equal(0x90, WFBackgroudManager.GetOsdTransparency());
-            Assert.Equal(0x90, WFBackgroudManager.GetLeftPanelTransparency());
 
             Options.OsdTransparency = 0x40;
             Assert.Equal(0x40, WFBackgroudManager.GetOsdTransparency());

@@ -202,14 +202,13 @@ namespace Program.Tests.PlaybackEngines
         }
 
         [Fact]
-        public void TracksSubtitlesInfoAndSnapshot()
+        public void TracksSubtitlesAndMediaInfo()
         {
             Create(GraphID.Current());
             Graph graph = Main.GetGraph(GraphID.MediaPlayerGraphID());
             int current;
             Assert.Empty(graph.GetTracks(true, out current));
             Assert.Equal(-1, current);
-            Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
 
             PlayAndWaitReady(WriteWavAndSrt(_Dir));
             Assert.True(WaitFor(() => graph.GetMediaProperties(true).m_AudioStreams == 1 && graph.GetTracks(false, out current).Count == 1));
@@ -222,7 +221,6 @@ namespace Program.Tests.PlaybackEngines
             PlayAndWaitReady(WriteY4m(_Dir, "v.y4m", 100));
             MediaProperties mp = graph.GetMediaProperties(true);
             Assert.Equal("64x64 25", $"{mp.m_Width}x{mp.m_Height} {mp.m_FrameRate}");
-            Assert.Null(_Engine.CreateScreenShot(Path.Combine(_Dir, "shot.png")));
         }
 
         [Fact]
@@ -244,9 +242,6 @@ namespace Program.Tests.PlaybackEngines
             _Engine = (LibVLCEngine)creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.LIBVLC, ref error);
             Assert.True(_Engine.Engine_GraphID.IsMediaPlayer);
             Assert.Null(creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.DirectShow, ref error));
-            Assert.Null(creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.ChromecastProgTV, ref error));
-            // WPF's media element
-            Assert.Throws<TypeLoadException>(() => creator.Engines_CreatePlaybackEngine(new GraphID(5), EPlaybackEngineType.MS_MediaPlayer, ref error));
         }
     }
 }

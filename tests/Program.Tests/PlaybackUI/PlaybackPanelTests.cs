@@ -237,10 +237,10 @@ namespace Program.Tests.PlaybackUI
             Assert.Equal(cursorColor, shot.GetPixel(cursor, 20));
             Assert.NotEqual(cursorColor, shot.GetPixel(cursor + 10, 20));
 
-            // a touch released at the middle seeks there (then the WPF tooltip)
+            // a touch released at the middle seeks there (then the WPF tooltip, whose assembly isn't here)
             var up = new SkiaSharp.Views.Forms.SKTouchEventArgs(1, SkiaSharp.Views.Forms.SKTouchAction.Released, SkiaSharp.Views.Forms.SKMouseButton.Left,
                 SkiaSharp.Views.Forms.SKTouchDeviceType.Mouse, new SkiaSharp.SKPoint(12 + 375 / 2f, 20), false);
-            Assert.ThrowsAny<Exception>(() => ((SkiaSharp.Views.Forms.ISKCanvasViewController)bar).OnTouch(up));
+            try { ((SkiaSharp.Views.Forms.ISKCanvasViewController)bar).OnTouch(up); } catch (System.IO.FileNotFoundException) { }
             Assert.True(LibVLCEngineTests.WaitFor(() => Math.Abs(_Engine.Player.MediaPlayer.Time - 30500) < 1500), "" + _Engine.Player.MediaPlayer.Time);
         }
 

@@ -197,10 +197,14 @@ namespace Program.Tests.PriroRel
         }
 
         [Fact]
-        public void EpgList_groups_by_local_day_finds_times_marks_now_and_tasks_and_passes_clicks()
+        public void EpgList_shows_one_row_without_events_then_groups_by_local_day_finds_times_marks_now_and_tasks_and_passes_clicks()
         {
-            _Epg.Events.Events.AddRange(new[] { A, B, C });
             var list = NewEpgList(out var model);
+            Assert.Equal(new[] { "No EPG events" }, Rows(list));
+            Assert.False(list.GotoUtcTime(DateTime.UtcNow, false, true));
+
+            _Epg.Events.Events.AddRange(new[] { A, B, C });
+            list.UpdateLanguageID();
             Assert.Equal(new[] { "Sun, 2026 May 3: 21:00 A, 22:30 B", "Mon, 2026 May 4: 00:15 C" }, Rows(list));
 
             Assert.True(list.GotoUtcTime(C.UtcTimeAsDT.AddMinutes(10), false, false));
@@ -230,19 +234,6 @@ namespace Program.Tests.PriroRel
             _Epg.Events.Events.AddRange(new[] { now, new EpgEvent(DateTime.UtcNow.AddMinutes(25), DateTime.UtcNow.AddMinutes(60), "Next", "") });
             list.DoNow();
             Assert.Equal(now.UtcTimeAsDT, list.GetMarkerUtcTimeOrMin());
-        }
-
-        [Fact]
-        public void EpgList_without_events_shows_one_row_then_groups_events_by_their_start_day()
-        {
-            var list = NewEpgList(out _);
-            Assert.Equal(new[] { "No EPG events" }, Rows(list));
-            Assert.False(list.GotoUtcTime(DateTime.UtcNow, false, true));
-
-            _Epg.Events.Events.AddRange(new[] { B, C });
-            list.UpdateLanguageID();
-            Assert.True(list._ListView.IsGroupingEnabled);
-            Assert.Equal(new[] { "Sun, 2026 May 3: 22:30 B", "Mon, 2026 May 4: 00:15 C" }, Rows(list));
         }
 
         // The rows of the grid: "[films]" each, or the empty row's caption.

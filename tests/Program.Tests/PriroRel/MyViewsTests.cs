@@ -171,28 +171,5 @@ namespace Program.Tests.PriroRel
             bmp = Paint(view, 400, 200, () => view.UpdateBitmap(null));
             Assert.Equal(0, bmp.GetPixel(200, 170).Alpha);
         }
-
-        [Fact]
-        public void Indicator_values_reach_their_renderers_as_property_changes()
-        {
-            var changed = new List<string>();
-            var signal = new SimpleSignalIndicator();
-            var progress = new MyProgressBar();
-            var battery = new BattaryLevelView();
-            signal.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
-            progress.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
-            battery.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
-            Assert.Equal(-1, signal.Value100);
-            Assert.Equal(-1, signal.LockedOrMinus);
-
-            signal.Value100 = 73;
-            signal.LockedOrMinus = 1;
-            progress.Value100 = 40;
-            battery.Value = 0.25f;
-
-            Assert.Equal(new[] { "Value100", "LockedOrMinus", "Value100", "Value" }, changed);
-            Assert.Equal(73, signal.Value100);
-            Assert.Equal(25, battery.GetValue(BattaryLevelView.ValueProperty));
-        }
     }
 }

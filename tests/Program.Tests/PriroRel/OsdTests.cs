@@ -242,7 +242,7 @@ namespace Program.Tests.PriroRel
             Assert.Empty(Shown<ImageButtonView>());
 
             // A recording: its file in the record row; a tap on its image, the record's dialog.
-            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStart(g.ID, "/rec/News 24.ts", true, -1, 0, false);
+            int recordID = int.Parse(IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStart(g.ID, "/rec/News 24.ts", true, -1, 0, false));
             Osd.OnTimer();
             Assert.Single(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
             var image = All(_Bottom.Content).OfType<ImageButtonView>().Single(b => b.GestureRecognizers.Any());
@@ -250,8 +250,8 @@ namespace Program.Tests.PriroRel
             var dialog = (global::PriroRel.PopupDialogs.PopupBaseUIElementsDlg)global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened();
             Assert.Equal(UIC.PopupDialogs.EUIElementsDialogID.RecordProcessInfo, dialog.DialogID);
             var tag = ((UIC.PopupDialogs.DialogParams)dialog.GetType().GetField("_Params", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog)).Tag;
-            Assert.Equal(1, ((RecordProcessID)tag).GetID());
-            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStop(g.ID, 1);
+            Assert.Equal(recordID, ((RecordProcessID)tag).GetID());
+            IEnginePlatformApi.g_EnginePlatformApi.EnAPI_Record_ThStop(g.ID, recordID);
             Osd.OnTimer();
             Assert.DoesNotContain(Shown<Label>(), l => l.Text == "/rec/News 24.ts");
         }

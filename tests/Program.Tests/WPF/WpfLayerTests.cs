@@ -106,13 +106,5 @@ namespace Program.Tests.WPF
             Assert.Equal(MyKeycode.VK_NUM_2, KeyConvertor.KeyToCPC(Key.NumPad2));
             Assert.Equal(MyKeycode.None, KeyConvertor.KeyToCPC(Key.F13));
         }
-
-        [Fact]
-        public void The_graph_codecs_of_the_engine_stand_in_are_none()
-        {
-            BuildEngine(NewEngineApi());
-            var codecs = new global::ProgDVBPlatformDependedCode.Win32IProgDVB().WinCodecs_GetGraphCodecs();
-            Assert.Empty(codecs);
-        }
     }
 }

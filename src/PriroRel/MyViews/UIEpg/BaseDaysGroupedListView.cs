@@ -31,11 +31,6 @@ namespace PriroRel.MyViews.UIEpg
 			return _ListView;
 		}
 
-		protected void RequestFocusOnToolBar()
-		{
-			OnRequestFocusOnToolBar?.Invoke();
-		}
-
 		// A day's group: its items, and the day as its header's caption.
 		public class EpgEventDayModel : ObservableCollection<object>
 		{

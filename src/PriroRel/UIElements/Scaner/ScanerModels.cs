@@ -23,10 +23,6 @@ namespace PriroRel.UIElements.Scaner
 	// A caption and its value on the right (frequency, found channels…).
 	internal class ScanerRightLabelModel
 	{
-		public IScanerRightLabelView View;
-
-		public void SetValueText(string s) => View?.SetValueText(s);
-		public void SetVisible(bool v) => View?.SetVisible(v);
 	}
 
 	// A signal level 0…100 with its lock state (below 0: unknown).
@@ -35,7 +31,6 @@ namespace PriroRel.UIElements.Scaner
 		public IScanerSignalLevelView View;
 
 		public void SetValue(int value, int lockedOrMinus, bool visible) => View?.SetValue(value, lockedOrMinus, visible);
-		public void SetVisible(bool v) => View?.SetVisible(v);
 	}
 
 	// The scan's step among its steps (marks lit up to it).

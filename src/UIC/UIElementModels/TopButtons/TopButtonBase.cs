@@ -47,8 +47,6 @@ namespace UIC.UIElementModels.TopButtons
             _bViewVisible = v;
         }
 
-        public bool IsViewVisible => _bViewVisible;
-
         public void UpdateImage()
         {
             _View.ITopButtonView_UpdateImage(true);

@@ -13,36 +13,19 @@ using UIC.UIElementModels.LongList;
 
 namespace PriroRel.WPF.Renderers.NativeChannelList
 {
-	// The WPF list of a NativeChannelListView, made like WpfEpgEventsListView: a row a channel (WpfChannelItemModel)
-	// or the empty list's row; a click plays the channel; its context menu is the channel's.
+	// The WPF list of a NativeChannelListView, made like WpfEpgEventsListView: a click plays the channel; its context menu is the channel's.
 	internal class WpfChannelListView : ListView, ListItemModelBase.IListItemModelBaseOwner, PriroRel.Code.FtvPopupMenus.IChannelListContextMenuOwner
 	{
 		internal NativeChannelListView _View;
-		ChListLayoutCreatorParams _Layout;
-		List<object> _Models = new List<object>();
 
 		public WpfChannelListView(ChListLayoutCreatorParams layout, NativeChannelListView v)
 		{
 			_View = v;
-			_Layout = layout;
 			ItemTemplate = (DataTemplate)System.Windows.Application.Current.Resources["CellTemplate"];
 			Style = (Style)System.Windows.Application.Current.Resources["ChannelListListViewTemplate"];
 			SelectionMode = SelectionMode.Single;
 			Focusable = true;
 			MouseLeftButtonUp += (s, e) => OnItemClickFromItem(SelectedItem as ListItemModelBase);
-		}
-
-		public void SetNodes(List<Node> nodes)
-		{
-			_Models = new List<object>();
-			if (nodes != null)
-				foreach (Node n in nodes)
-					_Models.Add(new WpfChannelItemModel(this, _Layout, n));
-			bool emptyMode = _Models.Count == 0;
-			if (emptyMode)
-				_Models.Add(new EmptyListModel());
-			ItemsSource = _Models;
-			ItemTemplate = (DataTemplate)System.Windows.Application.Current.Resources[emptyMode ? "ChannelListItem_EmptyList" : "CellTemplate"];
 		}
 
 		public void OnDestroy() { }
