@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using BaseEngine;
 using BaseEngine.VideoSurface;
 using BaseTypes;
@@ -51,17 +50,6 @@ namespace Program.Tests.PlaybackEngines
         // A 4-s tone file the test writes.
         Channel Tone() => Channel(1, new Uri(LibVLCEngineTests.WriteWavAndSrt(_Dir)).AbsoluteUri);
 
-        static object Get(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null)
-                    return f.GetValue(o);
-            }
-            return null;
-        }
-
         static IEnumerable<Element> All(Element e)
         {
             yield return e;
@@ -91,7 +79,7 @@ namespace Program.Tests.PlaybackEngines
             long time = engine.Player.MediaPlayer.Time;
             Assert.True(LibVLCEngineTests.WaitFor(() => engine.Player.MediaPlayer.Time > time));
             var main = ProgTVMultiChannelManager._m.Panels[0];
-            Assert.Same(Get(main, "_VideoWindowController"), Get(engine.Player, "_VideoWindowController"));
+            Assert.Same(AppStart.Field(main, "_VideoWindowController"), AppStart.Field(engine.Player, "_VideoWindowController"));
             lock (_Sizes)
                 Assert.Empty(_Sizes);
         }

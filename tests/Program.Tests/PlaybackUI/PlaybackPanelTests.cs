@@ -44,18 +44,6 @@ namespace Program.Tests.PlaybackUI
             Directory.Delete(_Dir, true);
         }
 
-        // A private field of the program's object (or of its bases).
-        static object Get(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                if (f != null)
-                    return f.GetValue(o);
-            }
-            return null;
-        }
-
         // What WPF would do: the view and all inside it get the size.
         static void Place(View v, double x, double y, double w, double h)
         {
@@ -74,7 +62,7 @@ namespace Program.Tests.PlaybackUI
         static string Text(Ratio r) { return r.X + ":" + r.Y; }
         static string Text(Thickness t) { return $"{t.Left},{t.Top},{t.Right},{t.Bottom}"; }
 
-        static VideoWindowGeo Geo(object panel) { return (VideoWindowGeo)Get(Get(panel, "_VideoWindowController"), "_VideoWindowGeo"); }
+        static VideoWindowGeo Geo(object panel) { return (VideoWindowGeo)AppStart.Field(AppStart.Field(panel, "_VideoWindowController"), "_VideoWindowGeo"); }
 
         string WriteY4m(int frames, string name = "v.y4m")
         {
@@ -100,7 +88,7 @@ namespace Program.Tests.PlaybackUI
             Assert.NotEqual(g, Main.SetChannel(NewChannel(2, "ch=2"), GraphID.Invalid()));
             Assert.Equal(150, geo.IVideoWindow_GetZoom());
 
-            var cover = (HidePrevChannelPictureManager)Get(panel, "_HidePrevChannelPictureManager");
+            var cover = (HidePrevChannelPictureManager)AppStart.Field(panel, "_HidePrevChannelPictureManager");
             Assert.False(cover.IsCoverVisible);
             panel.IBaseMultiChannelVideoWindow_OnSetChannel(NewChannel(3, "ch=3", 120), false);
             Assert.Equal(120, geo.IVideoWindow_GetZoom());
@@ -162,13 +150,13 @@ namespace Program.Tests.PlaybackUI
             Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
             var main = (TvPlaybackPanel)ProgTVMultiChannelManager._m.Panels[0];
             _Engine = (LibVLCEngine)Main.CreatePlaybackEngine(GraphID.Current(), EPlaybackEngineType.LIBVLC);
-            Place((View)Get(main, "_Frame"), 0, 0, 1280, 720);
-            var view = (LibVLCVideoView)Get(Get(main, "_VideoWindowController"), "_VideoView");
+            Place((View)AppStart.Field(main, "_Frame"), 0, 0, 1280, 720);
+            var view = (LibVLCVideoView)AppStart.Field(AppStart.Field(main, "_VideoWindowController"), "_VideoView");
             Assert.Null(view.MediaPlayer);
 
             Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100))));
             Assert.True(LibVLCEngineTests.WaitFor(() => view.MediaPlayer != null && view.MediaPlayer.Scale == 11.25f), "" + view.MediaPlayer?.Scale);
-            Assert.Same(view, Get(Get(main, "_VideoWindowController"), "_VideoView"));
+            Assert.Same(view, AppStart.Field(AppStart.Field(main, "_VideoWindowController"), "_VideoView"));
             Assert.Same(_Engine.Player.MediaPlayer, view.MediaPlayer);
             Assert.Equal("280,0,280,0", Text(main.SubtitlesView.Margin));
 
@@ -183,9 +171,9 @@ namespace Program.Tests.PlaybackUI
             // a tile takes the engine's window; the next play sizes its video (a second play reports the size too)
             Main.Engine_SetVideoPanelOfPlayer(GraphID.Current(), null);
             var tile = (TvPlaybackPanel)ProgTVMultiChannelManager._m.AddPipPanel(AppStart.Window, GraphID.MediaPlayerGraphID());
-            Place((View)Get(tile, "_Frame"), 900, 500, 320, 180);
+            Place((View)AppStart.Field(tile, "_Frame"), 900, 500, 320, 180);
             Assert.True(_Engine.Player.Play(new PlayParams(null, WriteY4m(100, "w.y4m"))));
-            var tileView = (LibVLCVideoView)Get(Get(tile, "_VideoWindowController"), "_VideoView");
+            var tileView = (LibVLCVideoView)AppStart.Field(AppStart.Field(tile, "_VideoWindowController"), "_VideoView");
             Assert.True(LibVLCEngineTests.WaitFor(() => tileView.MediaPlayer != null && tileView.MediaPlayer.Scale == 2.8125f), "" + tileView.MediaPlayer?.Scale);
             Assert.Equal("70,0,70,0", Text(tile.SubtitlesView.Margin));
             Geo(tile).IVideoWindow_SetZoom(150);
@@ -198,9 +186,9 @@ namespace Program.Tests.PlaybackUI
             GraphID g = Main.SetChannel(NewChannel(1, "ch=1"), GraphID.Current());
             var main = (TvPlaybackPanel)ProgTVMultiChannelManager._m.Panels[0];
             DirectEngineApiBackApi.OnTextSubtitles(g.UnsafeID, "Hello");
-            Assert.Equal("Hello", Get(main.SubtitlesView, "_Lines"));
+            Assert.Equal("Hello", AppStart.Field(main.SubtitlesView, "_Lines"));
             DirectEngineApiBackApi.OnTextSubtitles(g.UnsafeID, "");
-            Assert.Equal("", Get(main.SubtitlesView, "_Lines"));
+            Assert.Equal("", AppStart.Field(main.SubtitlesView, "_Lines"));
 
             // the DVB graph's player (Win32PlaybackEnginesCreator's)
             var api = IEnginePlatformApi.g_EnginePlatformApi;
@@ -252,7 +240,7 @@ namespace Program.Tests.PlaybackUI
             GraphID g2 = Main.SetChannel(NewChannel(2, "ch=2"), GraphID.Invalid());
             var main = ProgTVMultiChannelManager._m.Panels[0];
             var tile = ProgTVMultiChannelManager._m.AddPipPanel(AppStart.Window, g2);
-            var frame = (View)Get(tile, "_Frame");
+            var frame = (View)AppStart.Field(tile, "_Frame");
             Place(frame, 900, 500, 320, 180);
 
             Assert.True(api.EnAPI_Graph_Select(g1));
@@ -270,7 +258,7 @@ namespace Program.Tests.PlaybackUI
             CPC.Customization.GlobalUI.bPossibleContextMenu = false;
             Assert.True(tile.TryPipWindowClick(1000, 600, true));
             var dlg = global::PriroRel.PopupDialogs.PopupDialogsManager.IsAnyDialogOpened();
-            var stop = (global::PriroRel.MyViews.TextButtonView)((Layout)Get(dlg, "_Frame")).Children[0];
+            var stop = (global::PriroRel.MyViews.TextButtonView)((Layout)AppStart.Field(dlg, "_Frame")).Children[0];
             Assert.Equal("Stop", stop.Text);
             stop._FormsMyControlHelper.CallClick2();
             Assert.Null(api.EnAPI_Graph_GetChannel(g2));

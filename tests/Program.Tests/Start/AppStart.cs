@@ -106,6 +106,18 @@ namespace Program.Tests.Start
             CPC.Engines.Main.Engines.ProgEngine.Engine_Stop();
         }
 
+        // A private field of the program's object (or of its bases).
+        public static object Field(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null)
+                    return f.GetValue(o);
+            }
+            return null;
+        }
+
         // Runs body with the UI log written to a file of its own (body is given its path), then puts the log back.
         public static void WithUiLog(Action<string> body)
         {

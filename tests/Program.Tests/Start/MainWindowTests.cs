@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using BaseEngine;
@@ -34,20 +33,9 @@ namespace Program.Tests.Start
         [DllImport("ProgDvbEngine")]
         static extern void StandIn_GetDisplaySize(int[] wh);
 
-        static object Field(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                    return f.GetValue(o);
-            }
-            return null;
-        }
-
         static EBackgroundType Bg(object owner, string field)
         {
-            return ((NativeGradientBackground)Field(owner, field)).MyBackgroundType;
+            return ((NativeGradientBackground)AppStart.Field(owner, field)).MyBackgroundType;
         }
 
         static int Count(string call)
@@ -165,7 +153,7 @@ namespace Program.Tests.Start
             Assert.True(UIC.MultiChannel.ProgTVMultiChannelManager._m.IsTvPlayback);
             wnd.BackgroudManager_OnChangeMode(EVideoPanelMode.TvContentPanel);
             Assert.Equal(EBackgroundType.LeftPanelOnlyLeft, Bg(plm._LeftMenuAndOsdLayoutManager, "_Background"));
-            Assert.Equal(MyColors.Transparent, (Color)Field(plm.VideoPanelsLayout, "_MainVideoPanelColor"));
+            Assert.Equal(MyColors.Transparent, (Color)AppStart.Field(plm.VideoPanelsLayout, "_MainVideoPanelColor"));
         }
 
         [Fact]
@@ -294,7 +282,7 @@ namespace Program.Tests.Start
             try
             {
                 Assert.Equal("wndbuttons", ((global::PriroRel.DefaultFrameworkGrid)header._WindowHeaderButtons)._Name);
-                var buttons = (List<UIC.UIElementModels.TopButtons.TopButtonBase>)Field(header, "_AllButtons");
+                var buttons = (List<UIC.UIElementModels.TopButtons.TopButtonBase>)AppStart.Field(header, "_AllButtons");
                 Assert.IsType<UIC.UIElementModels.TopButtons.TopButtonWindowClose>(buttons[1]);
                 buttons[0].OnClick();
                 Assert.Equal(1, Count("Minimize"));
@@ -323,7 +311,7 @@ namespace Program.Tests.Start
                 UIC.UIElementModels.TopButtons.TopButtonUpdateInd.g_bUpdateAvailable = false;
             }
             indicators.SetVolumeVisible(true);
-            var volume = ((global::PriroRel.UIElements.TopPanel.TopPanelVolumeView)Field(indicators, "_TopPanelVolumeView")).Root;
+            var volume = ((global::PriroRel.UIElements.TopPanel.TopPanelVolumeView)AppStart.Field(indicators, "_TopPanelVolumeView")).Root;
             double before = volume.WidthRequest;
             indicators.RootView.Layout(new Rectangle(0, 0, 0, 30));
             Assert.Equal(before, volume.WidthRequest);
