@@ -44,6 +44,7 @@ namespace Program.Tests.MainForm
             File.WriteAllText(Path.Combine(_Data, "channels.txt"), "# number, caption, type, url\n1\tBBC One\ttv\tfreq=1\n2\tRadio 4\tradio\tfreq=2\n3\tBBC Two\ttv\tfreq=3\n4\tITV\ttv\tfreq=4\n");
             var list = StartAndOpenList();
             Assert.Equal(new[] { "BBC One", "Radio 4", "BBC Two", "ITV" }, ChannelList._m.Channels.Select(c => c.m_Caption));
+            Assert.Equal("TV", ((Label)AppStart.Field(AppStart.Window.LeftMenuPanelCaptionModel, "_Caption")).Text);
             var items = list.ItemsSource.Cast<ChannelItemModel>().ToList();
             Assert.Equal(new[] { "BBC One", "BBC Two", "ITV" }, items.Select(i => i.Caption));
 

@@ -290,14 +290,14 @@ namespace Program.Tests.MainForm
             Action show = () => w.IUIMainApi_SwitchMode(ELeftPanelMode.MainMenu, EVideoPanelMode.Unknown);
 
             show();
-            Assert.Equal("Button_OK,Button_Cancel", Texts(place));
+            Assert.Equal("OK,Cancel", Texts(place));
             Click(place, 0);
             Assert.Equal(new[] { "OK False", "BeforeDestroy MainMenu" }, _Calls);
             Assert.Equal(ELeftPanelMode.None, w.IUIMainApi_GetMenuMode());
 
             _Ok = LeftMenuPageModelContext.NO_OK_BUTTON;
             show();
-            Assert.Equal("Button_Back", Texts(place));
+            Assert.Equal("Back", Texts(place));
             Click(place, 0);
             Assert.Equal(ELeftPanelMode.None, w.IUIMainApi_GetMenuMode());
 
@@ -307,7 +307,7 @@ namespace Program.Tests.MainForm
             _CancelBack = _Handled = true;
             _OkResult = LeftMenuPageModelContext.EResult.CLOSE_DIALOG;
             show();
-            Assert.Equal("Save,Button_Cancel,Edit", Texts(place));
+            Assert.Equal("Save,Cancel,Edit", Texts(place));
             _Model.Buttons.SetButtonVisible(EMenuPanelDialogButton.CUSTOM_2, false);
             Assert.True(Buttons(place).All(b => b.IsVisible));
             Click(place, 0);
@@ -334,7 +334,7 @@ namespace Program.Tests.MainForm
             var second = AppWindowForms.AppWindowFormsFactory.CreateAppWindow(MultiAppWindow.EID.Second_AppWindow, new AppWindowContentPage());
             second.IUIMainApi_SwitchMode(ELeftPanelMode.MainMenu, EVideoPanelMode.MenuForPhones);
             host = second.FtvPanelsLayout._OsdParentPanel.Root2;
-            Assert.Equal("Save,Button_Cancel", Texts(host));
+            Assert.Equal("Save,Cancel", Texts(host));
             _Calls.Clear();
             Click(host, 1);
             Assert.Equal(new[] { "Close_OptionsPanel_CancelButton" }, _Calls);

@@ -102,6 +102,7 @@ namespace Program.Tests.PlaybackEngines
             Main.SetChannel(Channel(1, new Uri(Path.Combine(_Dir, "none.wav")).AbsoluteUri), GraphID.Current());
             Assert.True(LibVLCEngineTests.WaitFor(() => GraphStatus.LastStatus == ENetworkConnectionStatus.ErrAll));
             Assert.Contains(All(AppStart.Page).OfType<Label>(), l => l.Text == "Playback error" && l.TextColor.Equals(global::JalneRia.MyColors.ErrorColor) && l.IsVisible);
+            Assert.Contains(All(AppStart.Page).OfType<Label>(), l => l.Text == "Try again" && l.IsVisible);
         }
     }
 }

@@ -254,7 +254,7 @@ namespace Program.Tests.PriroRel
             double f = Dimentions.VodFilmLogoPortretWidth;
             grid.Layout(new Rectangle(0, 0, 3.5 * f, 600));
             view.IVodCollectionModelView_ApplyList(true, new List<VodNode>(), 0);
-            Assert.Equal("VOD_Empty", Rows(grid));
+            Assert.Equal("No videos", Rows(grid));
             Assert.False(grid.IMyFocusable_OnMyKeyCode(new UICKeyEventArgs(MyKeycode.DpadDown, 0, true)));
 
             var films = Enumerable.Range(0, 10).Select(i => new VodNode(i.ToString(), null, null)).ToList();

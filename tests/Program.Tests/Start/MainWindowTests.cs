@@ -201,7 +201,7 @@ namespace Program.Tests.Start
             try
             {
                 dialogs.CreateFileDlg(dir, "shot.png", (fname, stream, caption) => got.Add(Path.GetFileName(fname)));
-                Click("Button_Select");
+                Click("Select");
             }
             finally
             {

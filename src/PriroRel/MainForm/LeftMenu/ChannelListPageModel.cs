@@ -16,11 +16,19 @@ namespace PriroRel.MainForm.LeftMenu
         {
         }
 
+        // The list shown: the window's current one, else the TV list.
+        Node ShownNode { get { return OwnerAppWindow.UIChListState.CurrentNode ?? ChannelList._m.TvRoot; } }
+
+        public override string GetCaption()
+        {
+            return ShownNode.Caption;
+        }
+
         public override object GetViewObjectForListMode()
         {
             var mode = ChannelListOverListView._CreatingMode;
             var list = new ChannelListOverListView(OwnerAppWindow, mode);
-            Node node = OwnerAppWindow.UIChListState.CurrentNode ?? ChannelList._m.TvRoot;
+            Node node = ShownNode;
             List<object> items = node.Children.Select(n => (object)new ChannelItemModel(list, new ChListLayoutCreatorParams(mode), n)).ToList();
             if (items.Count == 0)
             {
