@@ -191,7 +191,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
         private void _StackLayout_SizeChanged(object sender, EventArgs e)
         {
             // Get the native control for manipulation 
-            Panel panel = (Panel)Xamarin.Forms.Platform.WPF.Platform.GetRenderer(_StackLayout);
+            Panel panel = (Panel)Xamarin.Forms.Platform.WPF.Platform.GetRenderer(_StackLayout).GetNativeElement();
 
             if (_MediaElement != null && (!_bAdded))
             {
@@ -265,11 +265,10 @@ namespace PriroRel.WPF.PlaybackEngines.MP
                         // Get the native control for manipulation 
                         if (_StackLayout != null)
                         {
-                            FormsPanel p = (FormsPanel)Xamarin.Forms.Platform.WPF.Platform.GetRenderer(_StackLayout);
+                            Panel p = (Panel)Xamarin.Forms.Platform.WPF.Platform.GetRenderer(_StackLayout)?.GetNativeElement();
                             if (p != null)
                             {
-                                ContentControl panel = (ContentControl)((Panel)p).Children[0];
-                                panel.Content = null;
+                                p.Children.Remove(_MediaElement);
                             }
                         }
                     }
