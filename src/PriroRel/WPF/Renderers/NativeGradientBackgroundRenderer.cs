@@ -71,6 +71,7 @@ namespace PriroRel.WPF.Renderers
                     break;
 
                 case EBackgroundType.Color:
+                    _OrigenalBackground = _View.BackgroundColor;
                     Control.Fill = new SolidColorBrush { Color = WpfFunctions.FormsColor2WPF(_OrigenalBackground) };
                     break;
 

@@ -73,6 +73,7 @@ namespace PriroRel.WPF.Renderers.Helpers
                     break;
 
                 case EBackgroundType.Color:
+                    _OrigenalBackground = _IChangeColor.GetTempBackgroundColor();
                     _Control.Background = new SolidColorBrush { Color = WpfFunctions.FormsColor2WPF(_OrigenalBackground) };
                     break;
 
