@@ -70,6 +70,9 @@ namespace PriroRel.WPF.Renderers
                 }
 
                 _View.SizeChanged += _View_SizeChanged;
+                _Value = _View.Value100;
+                _Locked = _View.LockedOrMinus;
+                MyInvalidate();
             }
         }
 
@@ -117,7 +120,7 @@ namespace PriroRel.WPF.Renderers
                  System.Windows.Media.Colors.Red,
                  System.Windows.Media.Colors.Green,
                  new System.Windows.Point(0, 0),
-                 new System.Windows.Point(totalSize / bmp_width, 0));
+                 new System.Windows.Point(bmp_width > 0 ? totalSize / bmp_width : 1, 0));
 
             _BackRectangle.Stroke = new SolidColorBrush(_Locked > 0 ? _MainColor : _Color);
         }

@@ -36,13 +36,14 @@ namespace PriroRel.WPF.Renderers
         {
             base.OnElementChanged(e);
 
-            if (e.NewElement == null)
+            if (e.OldElement != null)
             {
                 lock (this)
                 {
                     _bCanInvalidate = false;
                     Control.MouseDown -= Control_MouseDown;
                     Control.MouseLeave -= Control_MouseLeave;
+                    Control.SizeChanged -= Control_SizeChanged;
                 }
             }
 
@@ -153,7 +154,7 @@ namespace PriroRel.WPF.Renderers
                             }
                         }
                     }
-                    else
+                    else if (info != null)
                     {
                         double hItem = (H - Y) / 3;
                         double topItem = 0;
@@ -185,7 +186,7 @@ namespace PriroRel.WPF.Renderers
                    MyColors.BadSignalColor.FormsColor2WPF(),
                    MyColors.GoodSignalColor.FormsColor2WPF(),
                    new System.Windows.Point(0, 0),
-                   new System.Windows.Point(totalSize / bmp_width, 0)),
+                   new System.Windows.Point(bmp_width > 0 ? totalSize / bmp_width : 1, 0)),
                  null, new Rect(left, topItem, bmp_width, hItem));
         }
 
