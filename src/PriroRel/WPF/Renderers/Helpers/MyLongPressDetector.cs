@@ -109,7 +109,8 @@ namespace PriroRel.WPF.Renderers.Helpers
                 {
                     if (OnLongClick != null)
                     {
-                        OnLongClick(_DownX, _DownY);
+                        Point p = e.GetPosition(_View);
+                        OnLongClick(p.X - DELTA_X, p.Y);
                     }
                 }
             }
