@@ -390,7 +390,7 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 			int i = SelectedIndex;
 			if (i < 0) i = _oldSelectedIndex;
 
-			if (i >= 0 && i < Items.Count)
+			if (i >= 0 && i < IBaseListKeyImpOwner_GetItemCount())
 				return ((WpfEpgEventItemModel)_EventModels[i])._Event;
 
 			return null;
