@@ -82,7 +82,7 @@ namespace PriroRel.WPF.Code
 			return false;
 		}
 
-		private static bool MonitorEnumProc(IntPtr hMonitor, IntPtr hdcMonitor, NativeMethods.DisplayDevicesMethods.RECT rect, IntPtr dwData)
+		private static bool MonitorEnumProc(IntPtr hMonitor, IntPtr hdcMonitor, ref NativeMethods.DisplayDevicesMethods.RECT rect, IntPtr dwData)
 		{
 			var mi = new NativeMethods.DisplayDevicesMethods.MONITORINFO();
 			if (NativeMethods.DisplayDevicesMethods.GetMonitorInfo(hMonitor, mi))

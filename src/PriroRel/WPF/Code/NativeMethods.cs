@@ -26,7 +26,7 @@ namespace PriroRel.WPF.Code
 				public int dwFlags;
 			}
 
-			internal delegate bool EnumMonitorsDelegate(IntPtr hMonitor, IntPtr hdcMonitor, RECT rect, IntPtr dwData);
+			internal delegate bool EnumMonitorsDelegate(IntPtr hMonitor, IntPtr hdcMonitor, ref RECT rect, IntPtr dwData);
 
 			[DllImport("user32.dll")]
 			internal static extern bool EnumDisplayMonitors(IntPtr hdc, IntPtr lprcClip, EnumMonitorsDelegate lpfnEnum, IntPtr dwData);
