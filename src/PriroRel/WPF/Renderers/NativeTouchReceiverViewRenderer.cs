@@ -32,10 +32,10 @@ namespace PriroRel.WPF.Renderers
                     
                     var grid1 = new Grid();                    
                     SetNativeControl(grid1);
-                    _Helper = new RendererNavigationHelper(grid1, _View, _View._FormsMyControlHelper);                   
                     grid1.Background = System.Windows.Media.Brushes.Transparent;
                    
                 }
+                _Helper = new RendererNavigationHelper(Control, _View, _View._FormsMyControlHelper);
             }
 
 

@@ -244,7 +244,7 @@ namespace PriroRel.WPF.Renderers.Helpers
 
         public void EnableFocusable(bool v)
         {
-            _FormsMyControlHelper.IsFocusable = true;
+            _FormsMyControlHelper.IsFocusable = v;
             _Control.IsHitTestVisible = _FormsMyControlHelper.IsFocusable;
         }
 
