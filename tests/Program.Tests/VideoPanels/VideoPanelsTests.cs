@@ -246,6 +246,12 @@ namespace Program.Tests.VideoPanels
             Assert.Equal(0, engineEq.GetBandsValues(out min, out max)[0]);
             Assert.Equal(CPC.Loc.g.GetString("equalizer_off"), presetText.Text);
             panel.OnDestroy();
+
+            // The radio layout over the video alone: its buttons below the spectrum's and the bands' rows.
+            var radio = new EqualizerPanel(w, EqualizerPanel.EEqLayoutMode.LandscapeRadio);
+            var radioView = (Grid)radio.CreateView4(0.6);
+            Assert.Equal(2, Grid.GetRow(radioView.Children.OfType<StackLayout>().Single()));
+            radio.OnDestroy();
         }
 
         // The WPF renderer's part the panel uses: its renderer base, and the redraws asked for.

@@ -164,7 +164,7 @@ namespace PriroRel.VideoPanels.Equalizer
                 }
                 else
                 {
-                    _RootLayout.GridAdd(_EqualizerButtonsLayout, 0, 1);
+                    _RootLayout.GridAdd(_EqualizerButtonsLayout, 0, 2);
                 }
             }
 
@@ -411,7 +411,7 @@ namespace PriroRel.VideoPanels.Equalizer
                     target = _SpectrumButton;
                 }
 
-                if (target != null)
+                if (target != null && target.IsVisible)
                 {
                     if (args.bIsDown)
                     {
@@ -420,8 +420,7 @@ namespace PriroRel.VideoPanels.Equalizer
 
                     handled = true;
                 }
-
-                if (_EqualizerBandsPanel != null)
+                else if (_EqualizerBandsPanel != null)
                 {
                     if (args.bIsDown)
                     {
