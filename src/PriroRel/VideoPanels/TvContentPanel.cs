@@ -66,6 +66,8 @@ namespace PriroRel.VideoPanels
             if (playbackEngineType == EPlaybackEngineType.ChromecastProgTV||
 				playbackEngineType == EPlaybackEngineType.ChromecastVVOne)
             {
+                if (_ChromecastIDLabel != null)
+                    _RootLayout.Children.Remove(_ChromecastIDLabel);
                 _ChromecastIDLabel = new CaptionLabel() { Text= "Chromecast", VerticalOptions=LayoutOptions.CenterAndExpand,HorizontalOptions=LayoutOptions.CenterAndExpand };
                 FrameworkConverter.GridAdd(_RootLayout, _ChromecastIDLabel, 0, 0);
             }

@@ -147,6 +147,8 @@ namespace Program.Tests.VideoPanels
 
             CPC.Engines.Main.CreatePlaybackEngine(BaseEngine.GraphID.Current(), CPC.Engines.EPlaybackEngineType.ChromecastProgTV);
             Assert.Equal("Chromecast", ((Label)root.Children[3]).Text);
+            CPC.Engines.Main.CreatePlaybackEngine(BaseEngine.GraphID.Current(), CPC.Engines.EPlaybackEngineType.ChromecastVVOne);
+            Assert.Equal(4, root.Children.Count);
             CPC.Engines.Main.CreatePlaybackEngine(BaseEngine.GraphID.Current(), CPC.Engines.EPlaybackEngineType.DirectShow);
             Assert.Equal(3, root.Children.Count);
 
