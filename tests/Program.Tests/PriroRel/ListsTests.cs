@@ -247,6 +247,8 @@ namespace Program.Tests.PriroRel
         [Fact]
         public void VodGrid_lays_films_in_rows_of_the_width_colours_them_and_passes_long_press_and_menu()
         {
+            AppStart.Start();
+            API.Menus = _Menus;
             var owner = new FilmsOwner();
             var w = new AppWindow(MultiAppWindow.EID.ID_MAIN);
             var grid = new VodFilmsOverListView(new VodCollectionModel(w, owner), new MyGridGroupVert(new Grid()));
@@ -258,6 +260,10 @@ namespace Program.Tests.PriroRel
             Assert.False(grid.IMyFocusable_OnMyKeyCode(new UICKeyEventArgs(MyKeycode.DpadDown, 0, true)));
 
             var films = Enumerable.Range(0, 10).Select(i => new VodNode(i.ToString(), null, null)).ToList();
+            view.IVodCollectionModelView_ApplyList(false, films.Take(2).ToList(), 0);
+            Assert.Equal("[0 1]", Rows(grid));
+            Assert.True(grid.IMyFocusable_OnMyKeyCode(new UICKeyEventArgs(MyKeycode.Enter, 0, true)));
+            Assert.Equal(new[] { "click 0" }, owner.Calls);
             view.IVodCollectionModelView_ApplyList(true, films.Take(7).ToList(), 0);
             Assert.Equal("[0 1 2][3 4 5][6]", Rows(grid));
             var last = grid._ItemsModels[2];
@@ -279,7 +285,7 @@ namespace Program.Tests.PriroRel
             Assert.Equal(new[] { MyColors.MouseOverColor, MyColors.PressedColor, MyColors.MouseOverColor, MyColors.NearTransparentIfNeed }, colours);
 
             row.OnItemLongPress(0);
-            Assert.Equal(new[] { "long 1" }, owner.Calls);
+            Assert.Equal(new[] { "click 0", "long 1" }, owner.Calls);
             Assert.Equal(new[] { "Back ", "Main menu ", "Channel list " }, _Menus.Open(grid));
         }
     }

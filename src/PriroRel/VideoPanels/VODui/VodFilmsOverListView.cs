@@ -257,7 +257,7 @@ namespace PriroRel.VideoPanels.VODui {
         public void SetVodsItems(bool isFirst, List<VOD.VodNode> items,int newSelected)
         {
             int columnCount = Math.Max(1, Math.Min(8,(int) (Width / GetFilmWidth())));
-            if (columnCount!=_ColumnCount)
+            if (columnCount!=_ColumnCount || _bEmptyListMode)
                 isFirst=true;
             VodFilmsListViewItemsRawView.g_ColumnsCount = _ColumnCount = columnCount;
 
@@ -444,9 +444,11 @@ namespace PriroRel.VideoPanels.VODui {
 
         public void OnItemLongPress(VodFilmsCollectionItemModel item)
         {
-            if (_VodItems.IndexOf(item._VodNode) >= 0)
+            int index = _VodItems.IndexOf(item._VodNode);
+            if (index >= 0)
             {
-                SelectedItem = item;
+                _SelectedVodItem = item._VodNode;
+                SelectedItem = _ItemsModels[index / _ColumnCount];
                 _Model._Owner.IVodFilmsCollectionViewOwner_OnLockPress(item._VodNode);
             }
         }
@@ -564,7 +566,10 @@ namespace PriroRel.VideoPanels.VODui {
             if (SelectedItem==null)
             {
                 if (_ItemsModels.Count > 0)
+                {
                     SelectedItem = _ItemsModels[0];
+                    _SelectedVodItem = _VodItems[0];
+                }
                 else
                     return false;
             }
