@@ -234,6 +234,13 @@ namespace Program.Tests.PriroRel
             _Epg.Events.Events.AddRange(new[] { now, new EpgEvent(DateTime.UtcNow.AddMinutes(25), DateTime.UtcNow.AddMinutes(60), "Next", "") });
             list.DoNow();
             Assert.Equal(now.UtcTimeAsDT, list.GetMarkerUtcTimeOrMin());
+
+            BaseEpgEventsListView.EpgGridSettings.ShowDescription = false;
+            var plain = NewEpgList(out model);
+            BaseEpgEventsListView.EpgGridSettings.ShowDescription = true;
+            Assert.False(plain._ListView.HasUnevenRows);
+            plain.UpdateShowDescription(true);
+            Assert.True(plain._ListView.HasUnevenRows);
         }
 
         // The rows of the grid: "[films]" each, or the empty row's caption.

@@ -289,6 +289,7 @@ namespace PriroRel.MyViews.UIEpg
         public override void UpdateShowDescription(bool isNeedDescription)
         {
             EpgEventItemCell.g_bNeedDescription = isNeedDescription;
+            _ListView.HasUnevenRows = isNeedDescription;
 
             if (!_bNoEventsMode)
             {
@@ -442,7 +443,7 @@ namespace PriroRel.MyViews.UIEpg
 
                                 DateTime currtime = DateTime.UtcNow;
 
-                                DateTime time = epgEvents.Events[0].UtcEndTimeAsDT.ToLocalTime().Date;
+                                DateTime time = epgEvents.Events[0].UtcTimeAsDT.ToLocalTime().Date;
 
                                 eventAllItemModels.Add(new EpgEventItemModel(_ListView, EpgEvent.CreateFakeEventForDayHeader(time.ToString("ddd, yyyy MMM d")), this));
 
