@@ -45,7 +45,7 @@ namespace PriroRel.MyViews
             _Index = index;
 
             _LineWidth = DisplayState.DipToPixels(2.0);
-            _Padding = (float)DisplayState.DipToPixels(InputTypeManager.bRcPressent ? _LineWidth + Dimentions.ChannelsItemsBorderDip : 0);
+            _Padding = InputTypeManager.bRcPressent ? _LineWidth + DisplayState.DipToPixels(Dimentions.ChannelsItemsBorderDip) : 0;
             _ValueMarkWidth = (float)DisplayState.DipToPixels(4.0);
 
             _Color = MyColors.MainColor.ToSkColor();

@@ -138,7 +138,7 @@ namespace PriroRel.MyViews
                             {
                                 var x = dist * i + (dist - len) / 2;
 
-                                var specHeight = (float)_SpectrValuesClone[i];
+                                var specHeight = (float)DisplayState.DipToPixels(_SpectrValuesClone[i]);
 
                                 var xEnd = x + len;
 
@@ -147,7 +147,7 @@ namespace PriroRel.MyViews
 
                                 if (_MaximumLevels[i] > 1)
                                 {
-                                    var spec = y - (float)_MaximumLevels[i];
+                                    var spec = y - DisplayState.DipToPixels(_MaximumLevels[i]);
                                     path.AddRect(new SKRect(x, spec - _MaxLevelBarHeight, xEnd, spec));
                                 }
                             }
