@@ -372,6 +372,7 @@ namespace PriroRel.PlaybackEngines
 					if (!string.IsNullOrEmpty(p.UserAgent))
 						md.AddOption(string.Format(":http-user-agent={0}", p.UserAgent));
 					_MediaPlayer.Media = md;
+					md.Dispose(); // the player keeps the media it was given
 					_MediaPlayer.Play();
 					SetVolume(_LastVolumeLog, _LastVolumeLine);
 					_MediaPlayer.EnableMouseInput = false;
@@ -477,7 +478,7 @@ namespace PriroRel.PlaybackEngines
 							ret.m_AudioChannels2 = 1;
 							break;
 							case AudioOutputChannel.Right:
-							ret.m_AudioChannels2 = 2;
+							ret.m_AudioChannels2 = 1;
 							break;
 							case AudioOutputChannel.Dolbys:
 							ret.m_AudioChannels2 = 5;

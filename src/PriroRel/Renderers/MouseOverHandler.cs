@@ -41,6 +41,7 @@ namespace PriroRel.Renderers
 
 		public void Dispose()
 		{
+			_View.SizeChanged -= View_SizeChanged;
 			if (_Control != null)
 			{
 				_Control.MouseEnter -= Control_MouseEnter;
