@@ -592,7 +592,9 @@ namespace PriroRel.PlaybackEngines
 		{
 			if (tss == null || _MediaPlayer == null)
 				return;
-			long time = (_MediaPlayer.Media != null) ? _MediaPlayer.Media.Duration : 0;
+			long time;
+			using (var media = _MediaPlayer.Media) // each read of Media holds the player's media until disposed
+				time = (media != null) ? media.Duration : 0;
 			bool isSeek = _LastPlayParams != null && _LastPlayParams.Channel != null && _LastPlayParams.Channel.m_TunerType == ETunerType.Online;
 			if (_MediaPlayer.IsPlaying && time > 60 * 1000 && _MediaPlayer.IsSeekable)
 			{
@@ -628,7 +630,9 @@ namespace PriroRel.PlaybackEngines
 				{
 					if (isOffset)
 					{
-						var fileLen = TimeSpan.FromMilliseconds(_MediaPlayer.Position * _MediaPlayer.Media.Duration);
+						TimeSpan fileLen;
+						using (var media = _MediaPlayer.Media)
+							fileLen = TimeSpan.FromMilliseconds(_MediaPlayer.Position * media.Duration);
 						_MediaPlayer.SeekTo(fileLen + seconds);
 					}
 					else
