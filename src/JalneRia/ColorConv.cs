@@ -14,7 +14,7 @@ namespace JalneRia
 
         public static string ToHex(this Color s)
         {
-            return s.ToString();
+            return s.ToHex();
         }
 
         public static Color MultiplyAlpha(Color s, double alpha)

@@ -157,6 +157,8 @@ namespace JalneRia
             g_RadiusY = 2.22308f;
             g_CenterX = 0.8f;
             g_CenterY = 1.03887f;
+            g_OsdTransparency = 0xC0;
+            g_SkinColor0 = g_SkinColor1 = g_SkinColor2 = default(Xamarin.Forms.Color);
         }
 
         public static bool ApplyValue(string name, string value)
@@ -170,7 +172,11 @@ namespace JalneRia
                 case "BGCenterY": g_CenterY = (float)Tools.MyStrings.SafeToDouble1(value); return true;
                 case "BGRadiusX": g_RadiusX = (float)Tools.MyStrings.SafeToDouble1(value); return true;
                 case "BGRadiusY": g_RadiusY = (float)Tools.MyStrings.SafeToDouble1(value); return true;
-                case "OsdTransparency":  byte.TryParse(value.Substring(1), System.Globalization.NumberStyles.HexNumber,null,out g_OsdTransparency ); return true;
+                case "OsdTransparency":
+                    byte tr;
+                    if (value.Length > 1 && byte.TryParse(value.Substring(1), System.Globalization.NumberStyles.HexNumber, null, out tr))
+                        g_OsdTransparency = tr;
+                    return true;
             }
 
             return false;

@@ -49,7 +49,7 @@ namespace JalneRia
 
                 if (g_bSkinMode == false)
                 {
-                    UIImages.UIImageFolder = System.IO.Path.Combine( Tools.MyFolders.GetApplicationPath().GetPath() , "Skins\\original");
+                    UIImages.UIImageFolder = System.IO.Path.Combine( Tools.MyFolders.GetApplicationPath().GetPath() , "Skins", "original");
                 }
 
 

@@ -55,7 +55,7 @@ namespace Program.Tests.JalneRia
             Options.SkinFileName = name;
         }
 
-        static string OriginalImages => Path.Combine(Tools.MyFolders.GetApplicationPath().GetPath(), "Skins\\original");
+        static string OriginalImages => Path.Combine(Tools.MyFolders.GetApplicationPath().GetPath(), "Skins", "original");
 
         [Fact]
         public void ApplySkinReadsItsLinesThenNoSkinGoesBackToTheScheme()
@@ -82,6 +82,12 @@ namespace Program.Tests.JalneRia
             Assert.Equal("back.png", UIImages.BackgroundImageFileName);
             Assert.Equal(Path.Combine(_Skins, "blue"), UIImages.UIImageFolder);
             Assert.Equal("#FF405060", MyColors.AppBackgroundColor.ToHex());
+
+            // the next skin has none of the first's background values
+            UseSkin("plain.skin", "MainColor=#FF000000");
+            ApplySkinAndTheme();
+            Assert.Equal(0xC0, WFBackgroudManager.GetOsdTransparency());
+            Assert.Equal(default(Color), MyColors.AppBackgroundColor);
 
             Options.SkinFileName = "missing.skin";
             ApplySkinAndTheme();
