@@ -130,7 +130,6 @@ namespace EngineWrapper.ProgEngine
 		[ResourceExposure(ResourceScope.None)]
 		unsafe private static extern bool Graph_IsPaused(int graphID);
         [DllImport(ENGINE_DLL, EntryPoint = "CPAPI_Graph_CreateScreenShot", CallingConvention = CALL_Convention, CharSet = API_CharSet)]
-		[return: MarshalAs(UnmanagedType.I1)] 
 		[ResourceExposure(ResourceScope.None)]
         unsafe private static extern IntPtr Graph_CreateScreenShot(int grID, [MarshalAs(UnmanagedType.LPWStr)]string graphID);
         [DllImport(ENGINE_DLL, CallingConvention = CALL_Convention, CharSet = API_CharSet)]
@@ -225,7 +224,6 @@ namespace EngineWrapper.ProgEngine
 		[DllImport(ENGINE_DLL, EntryPoint = "CPAPI_Device_GetMisInfo", CallingConvention = CALL_Convention, CharSet = API_CharSet)]
 		unsafe private static extern IntPtr Devices_GetMisInfo(long devID );
 		[DllImport(ENGINE_DLL, CallingConvention = CALL_Convention, CharSet = API_CharSet)]
-		[return: MarshalAs(UnmanagedType.I1)] 
 		[ResourceExposure(ResourceScope.None)]
 		unsafe private static extern int CPAPI_Device_StaticCheckAttributes(uint devID, int attr);
         [DllImport(ENGINE_DLL, CallingConvention = CALL_Convention, CharSet = API_CharSet)]
@@ -274,7 +272,6 @@ namespace EngineWrapper.ProgEngine
 		[ResourceExposure(ResourceScope.None)]
 		unsafe private static extern bool Record_SetClipParameters(int recordID, [MarshalAs(UnmanagedType.LPWStr)]string fname, long endTume, int finishAction);
 		[DllImport(ENGINE_DLL, EntryPoint = "CPAPI_ThGetAllState", CallingConvention = CALL_Convention, CharSet = API_CharSet)]
-		[return: MarshalAs(UnmanagedType.I1)] 
 		[ResourceExposure(ResourceScope.None)]
 		unsafe private static extern IntPtr ThGetAllState();
 		[DllImport(ENGINE_DLL, CallingConvention = CALL_Convention, CharSet = API_CharSet)]
