@@ -71,7 +71,7 @@ namespace CPC.Engines
         // The address of a graph's channel for the program's player of that way (LibVLC, else WPF's media player), on the UI thread.
         public static void OnMPOpenUrl(int graphID, string url)
         {
-            var p = new PlayParams(CurrentChannelStore.UI_GetCurrent_Channel(GraphID.Current()), url);
+            var p = new PlayParams(CurrentChannelStore.UI_GetCurrent_Channel(new GraphID(graphID)), url);
             var way = _PlaybackWay == EPlayerWay.LibVlcPlayer ? EPlaybackEngineType.LIBVLC : EPlaybackEngineType.MS_MediaPlayer;
             CPC.PlatformDepended.Sync.UIRunAsync(() => Main.PlayUrl(new GraphID(graphID), way, p));
         }

@@ -108,8 +108,8 @@ namespace CPC.Engines
             var api = IEnginePlatformApi.g_EnginePlatformApi;
             if (api == null || ch == null)
                 return GraphID.Invalid();
-            // the engine reports the new channel's video before it returns
-            CurrentChannelStore.Set(graphID, ch);
+            // the engine reports the new channel's video and url (by the current graph's own id) before it returns
+            CurrentChannelStore.Set(graphID.IsCurrent ? Engines.ProgEngine.GetGraph(graphID).ID : graphID, ch);
             bool changed;
             // the engine plays it the way the platform's settings give: an address with "://" is IPTV
             string address = ch.m_RawParams ?? ch.m_Url;
@@ -161,10 +161,12 @@ namespace CPC.Engines
         }
 
         // A url the DVB engine hands over for a graph plays through the graph's system engine of the way (made once, kept for
-        // the next url); the engine set the url's channel on the current graph: the engine plays it, in the main video window.
+        // the next url; none when the platform makes none); the engine set the url's channel on the current graph: the engine plays it, in the main video window.
         internal static void PlayUrl(GraphID graphID, EPlaybackEngineType way, PlayParams p)
         {
             var engine = Engines.GetEngineByIDOrCurrent(graphID) as SystemPlayerEngineBase ?? (SystemPlayerEngineBase)CreatePlaybackEngine(graphID, way);
+            if (engine == null)
+                return;
             Engines.Add(GraphID.Current(), engine);
             IVideoWindowController ctl;
             lock (_VideoPanels)

@@ -96,6 +96,39 @@ namespace Program.Tests.PlaybackEngines
                 Assert.Equal(new[] { g.UnsafeID + ":720x576" }, _Sizes);
         }
 
+        static Channel Played(LibVLCEngine engine) => ((PlayParams)AppStart.Field(engine.Player, "_LastPlayParams")).Channel;
+
+        [Fact]
+        public void EachUrlPlaysWithTheChannelOfItsGraph()
+        {
+            GraphID g;
+            var engine = PlayTone(out g);
+            Channel second = Channel(2, Played(engine).m_Url);
+            Assert.Equal(g, Main.SetChannel(second, GraphID.Current()));
+            Assert.Same(second, Played(engine));
+
+            // a channel in a new window (a PiP graph); then the engine hands the first graph's url again
+            Channel pip = Channel(3, second.m_Url);
+            Assert.NotEqual(g, Main.SetChannel(new SetChannelParams(new ChList.Node(ChList.Node.EType.tChannel, pip.m_Caption, pip), true)));
+            DirectEngineApiBackApi.OnMPOpenUrl(g.UnsafeID, second.m_Url);
+            Assert.Same(second, Played(engine));
+        }
+
+        // A platform that makes no player.
+        class NoPlayers : CPC.PlatformDepended.IPlaybackEnginesCreator { }
+
+        [Fact]
+        public void UrlChannelWithoutAPlayerOfItsWayIsSetAndPlaysNothing()
+        {
+            CPC.PlatformDepended.EnginesCreator = new NoPlayers();
+            var made = new List<string>();
+            Main.OnCreatePlaybackEngine += (ok, way) => made.Add(way + " " + ok);
+            GraphID g = Main.SetChannel(Tone(), GraphID.Current());
+            Assert.False(g.IsInvalid);
+            Assert.Equal(new[] { "LIBVLC False" }, made);
+            Assert.Empty(Main.Engines.SystemEngines());
+        }
+
         [Fact]
         public void MissingFileEndsInTheErrorShownByTheChannelInfo()
         {
