@@ -33,7 +33,7 @@ namespace ProgYoutube
             {
                 _CancellationTokenSource.Cancel();
             }
-            _CancellationTokenSource = new CancellationTokenSource();
+            var cts = _CancellationTokenSource = new CancellationTokenSource();
 
             var videos = new List<YoutubeVideo>();
             bool firstStep = true;
@@ -54,7 +54,7 @@ namespace ProgYoutube
                     videos.Add(ToYoutubeVideo(item));
 
                     if (AfterVideoAdded(videos, receiver, ref startTimeMS, ref firstStep, vodPath)){
-                        _CancellationTokenSource.Cancel();
+                        cts.Cancel();
                         break;
                     }
                 }
@@ -89,7 +89,7 @@ namespace ProgYoutube
             {
                 _CancellationTokenSource.Cancel();
             }
-            _CancellationTokenSource = new CancellationTokenSource();
+            var cts = _CancellationTokenSource = new CancellationTokenSource();
 
             var exp = _Youtube.Search.GetVideosAsync(searchLine, _CancellationTokenSource.Token);
             var videos = new List<YoutubeVideo>();
@@ -102,7 +102,7 @@ namespace ProgYoutube
                     videos.Add(ToYoutubeVideo(item));
                     if (AfterVideoAdded(videos, receiver, ref startTimeMS, ref firstStep, vodPath))
                     {
-                        _CancellationTokenSource.Cancel();
+                        cts.Cancel();
                         break;
                     }
                 }

@@ -34,13 +34,20 @@ namespace CommonAllPlayers.LibVlcPlayer
         public override bool Start(string name, ReceiveListHandler ev)
         {
             LibVLC libvlc = LibVlcApiManager.GetLib();
-            name = libvlc.MediaDiscoverers (MediaDiscovererCategory.Lan) [ 0 ].Name;
+            var lan = libvlc.MediaDiscoverers (MediaDiscovererCategory.Lan);
+            if (lan.Length == 0)
+            {
+                LibVlcApiManager.Free();
+                return false;
+            }
+            name = lan [ 0 ].Name;
             _MediaDiscoverer = new MediaDiscoverer(libvlc, name );
             _MediaDiscoverer.Stopped += _MediaDiscoverer_Stopped;
             if (_MediaDiscoverer.Start() == false)
             {
                 _MediaDiscoverer.Dispose();
                 _MediaDiscoverer = null;
+                LibVlcApiManager.Free();
                 return false;
             }
 

@@ -33,7 +33,6 @@ namespace Program.Tests.CommonAllPlayers
             Assert.False(discoverer.Start("lan", list => called = true));
             discoverer.Stop();
             Assert.False(called);
-            LibVlcApiManager.Free();
         }
 
         // The log once it holds the awaited text (libvlc may write it after the error event), or after 5 s.
