@@ -416,7 +416,8 @@ namespace PriroRel.MainForm
         internal void AddPopupDialog(PopupBaseDialog p)
         {
             FrameworkConverter.GridAdd(_RootLayout, p, 0, 0);
-            Grid.SetRowSpan(p, _RootLayout.RowDefinitions.Count);
+            if (_RootLayout.RowDefinitions.Count > 0)
+                Grid.SetRowSpan(p, _RootLayout.RowDefinitions.Count);
         }
 
         internal void RemovePopupDialog(PopupBaseDialog p)

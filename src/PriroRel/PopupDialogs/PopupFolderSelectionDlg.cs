@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using BaseTypes;
+using JalneRia;
+using PriroRel.MyViews;
 using UIC.AppWindows;
 using UIC.PlatformDepended;
 using Xamarin.Forms;
@@ -48,18 +51,26 @@ namespace PriroRel.PopupDialogs
 			var parent = Directory.GetParent(folder);
 			if (parent != null)
 				AddButton(_List, "..", () => ShowFolder(parent.FullName));
-			foreach (var d in Directory.GetDirectories(folder))
+			try
 			{
-				string dir = d;
-				AddButton(_List, Path.GetFileName(d), () => ShowFolder(dir));
-			}
-			if (!_bSelectFolder)
-			{
-				foreach (var f in Directory.GetFiles(folder, _Mask))
+				foreach (var d in Directory.GetDirectories(folder))
 				{
-					string file = f;
-					AddButton(_List, Path.GetFileName(f), () => Select(file));
+					string dir = d;
+					AddButton(_List, Path.GetFileName(d), () => ShowFolder(dir));
 				}
+				if (!_bSelectFolder)
+				{
+					foreach (var f in Directory.GetFiles(folder, _Mask))
+					{
+						string file = f;
+						AddButton(_List, Path.GetFileName(f), () => Select(file));
+					}
+				}
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				// A folder that can't be read (no rights, gone): its error in the list, ".." still leads back.
+				_List.Children.Add(new DescriptionLabel() { Text = e.Message, TextColor = MyColors.ErrorColor });
 			}
 		}
 

@@ -198,9 +198,17 @@ namespace Program.Tests.Start
             string dir = Path.Combine(Path.GetTempPath(), "progtv-t13-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "shot.png"), "");
+            Directory.CreateDirectory(Path.Combine(dir, "gone"));
             try
             {
                 dialogs.CreateFileDlg(dir, "shot.png", (fname, stream, caption) => got.Add(Path.GetFileName(fname)));
+                var folders = PopupDialogsManager.IsAnyDialogOpened();
+                Assert.Equal(1, Grid.GetRowSpan(folders));
+                // A folder gone before it is opened: its error is listed, ".." leads back.
+                Directory.Delete(Path.Combine(dir, "gone"));
+                Click("gone");
+                Assert.Contains(All(folders).OfType<Label>(), l => l.Text.Contains("gone") && l.TextColor.Equals(MyColors.ErrorColor));
+                Click("..");
                 Click("Select");
             }
             finally
