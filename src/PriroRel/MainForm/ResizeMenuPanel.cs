@@ -60,8 +60,8 @@ namespace PriroRel.MainForm
       }
       var vm = OwnerAppWindow.VideoPanelManager.VideoPanelMode;
 
-      if (vm != EVideoPanelMode.ClosedTvGuideInOsd || vm != EVideoPanelMode.ClosedRadio || vm != EVideoPanelMode.ClosedRadio_AimpTvGuideInOSD ||
-        vm != EVideoPanelMode.ClosedVideo || vm != EVideoPanelMode.ClosedVideo_AimpEpgInOSD || vm != EVideoPanelMode.ClosedVideo_AimpEpgInOSD_NoBorders)
+      if (vm != EVideoPanelMode.ClosedTvGuideInOsd && vm != EVideoPanelMode.ClosedRadio && vm != EVideoPanelMode.ClosedRadio_AimpTvGuideInOSD &&
+        vm != EVideoPanelMode.ClosedVideo && vm != EVideoPanelMode.ClosedVideo_AimpEpgInOSD && vm != EVideoPanelMode.ClosedVideo_AimpEpgInOSD_NoBorders)
       {
         return false;
       }

@@ -287,7 +287,7 @@ namespace PriroRel.MainForm
         {
             if (EnginesSettings.UsedEngine != EnginesSettings.EEngine.VlcEngine)
             {
-                Grid gv = GetMainVideoPanel() as Grid;
+                Grid gv = (_LastTVView ?? GetMainVideoPanel()) as Grid;
                 if (gv != null)
                 {
                     _LastTVView = gv;

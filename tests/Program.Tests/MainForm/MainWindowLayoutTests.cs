@@ -200,6 +200,29 @@ namespace Program.Tests.MainForm
         }
 
         [Fact]
+        public void The_tv_picture_goes_into_the_platforms_grid_and_back()
+        {
+            var w = Start();
+            var layout = w.FtvPanelsLayout.VideoPanelsLayout;
+            w.IUIMainApi_SwitchMode(ELeftPanelMode.Unknown, EVideoPanelMode.RadioContentPanel);
+            var panel = (SimpleTvPlaybackPanel)w.CreatePlaybackPanel(false);
+            panel.Create(BaseEngine.GraphID.Current(), 0);
+            var main = layout.GetMainVideoPanel();
+            var parent = (Grid)main.Parent;
+            var tv = new Grid();
+
+            layout.ITvPosition_Set(tv);
+            layout.ITvPosition_SetMargin(new Thickness(5));
+            Assert.Same(main, tv.Children.Single());
+            Assert.False(w.FtvPanelsLayout._OsdParentPanel.IsVisible);
+            layout.ITvPosition_Reset();
+            Assert.Empty(tv.Children);
+            Assert.Same(main, parent.Children.Single());
+            Assert.True(w.FtvPanelsLayout._OsdParentPanel.IsVisible);
+            panel.Destroy();
+        }
+
+        [Fact]
         public void Dragging_the_menu_edge_resizes_the_menu_down_to_its_floor()
         {
             var w = Start();
@@ -238,6 +261,11 @@ namespace Program.Tests.MainForm
             drag.OnTouchEventDip(10, 500, EMyTouchAction.UP, true);
             Assert.Equal(0.505, share(), 3);
             Assert.Equal(505, menu.HeightRequest, 3);
+
+            // The window's own touches drag the edge while the video is closed (else the video panel's swipe does).
+            Assert.False(drag.OnTouchEventDipIfNeed(10, 505, EMyTouchAction.DOWN, true));
+            w.IUIMainApi_SwitchMode(ELeftPanelMode.Unknown, EVideoPanelMode.ClosedVideo);
+            Assert.True(drag.OnTouchEventDipIfNeed(10, 505, EMyTouchAction.DOWN, true));
         }
 
         [Fact]
