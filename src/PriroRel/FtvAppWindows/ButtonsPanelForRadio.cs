@@ -52,6 +52,8 @@ namespace PriroRel.FtvAppWindows
 				OSDChannelInfo findInfoPanel = (OwnerAppWindow.OSD as OSDManagerForms).InfoButtonPanelOrNull;
 				if (findInfoPanel != null) {
 					CPC.PlatformDepended.Sync.UIRunAsync(() => {
+						if (_IndicatorNavigationButtons != null)
+							return;
 						_IndicatorNavigationButtons = new IndicatorsManager(
 							(StackLayout)ButtonsLayout, null, findInfoPanel.ChannelInfoModel, OwnerAppWindow, false, false,
 								UICIndicatorsManager.IsNeedSplitMode(OwnerAppWindow) ?

@@ -59,6 +59,8 @@ namespace PriroRel.MainForm
             if (_VideoPanel != null)
             {
                 _VideoPanel.OnBeforeDestroyView();
+                if (hostPanel.Content != null)
+                    hostPanel.Content.SizeChanged -= V_SizeChanged;
                 hostPanel.ClearChilds();
                 _VideoPanel.OnAfterDestroyView();
             }

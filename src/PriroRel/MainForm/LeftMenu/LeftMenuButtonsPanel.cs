@@ -208,7 +208,7 @@ namespace PriroRel.MainForm.LeftMenu
 
         private void backButton_Click()
         {
-            EMenuPanelDialogButton bb = _Owner.Model.IsCancelBackButton() ? EMenuPanelDialogButton.CANCEL : EMenuPanelDialogButton.BACK;
+            EMenuPanelDialogButton bb = _Owner.Model != null && _Owner.Model.IsCancelBackButton() ? EMenuPanelDialogButton.CANCEL : EMenuPanelDialogButton.BACK;
             if (!this._Owner.OnDialogButton(bb))
             {
                 if (_Owner.Model != null && _Owner.Model.bRightOptionsMode)

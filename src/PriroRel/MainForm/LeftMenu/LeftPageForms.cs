@@ -390,10 +390,8 @@ namespace PriroRel.MainForm.LeftMenu
                     }
                 }
             }
-            catch
-            {
-
-            }
+            catch (Exception ex)
+            { CPC.UILog.Log("_ListView_SizeChanged Crash! " + ex.ToString()); }
         }
 
         public void AfterAddView()
@@ -563,6 +561,8 @@ namespace PriroRel.MainForm.LeftMenu
         {
             if (!_bBeforeDestroy)
             {
+                (_Parent.IGroup_GetParent() as View).SizeChanged -= _Parent_SizeChanged;
+                UIC.DisplayState.SetKeepScreenOn(this, false);
                 if (_Model != null) { _Model.BeforeDestroy(); }
                 _bBeforeDestroy = true;
 

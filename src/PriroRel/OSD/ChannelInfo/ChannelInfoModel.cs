@@ -84,6 +84,7 @@ namespace PriroRel.OSD.ChannelInfo
 		public override void OnDestroy()
 		{
 			_ProgTVViews.OwnerAppWindow.DisplayState.OnScreenSizeChanged -= RootView_SizeChanged;
+			_ProgTVViews.Zones.RootView.SizeChanged -= IndicatorsZone_SizeChanged;
 			_TimeShiftModel.OnDestory();
 			_LogoModel.OnDestroy();
 

@@ -182,11 +182,13 @@ namespace PriroRel.OSD.ChannelInfo
             }
             else
             {
-                this._Grid.RowDefinitions.RemoveAt(4);  // Ddue runtime Add/Remove
+                this._Grid.RowDefinitions.RemoveAt(this._Grid.RowDefinitions.Count - 1);  // Ddue runtime Add/Remove
                 if (bNeedIndicatorsInOsd)
                 {
-                    Grid.SetRow(this.IndicatorsZone2, 0);
-                    this.IndicatorsZone2.HorizontalOptions = LayoutOptions.End;
+                    // Back to Init's place: their own bottom row (row 4) if Init added one, else the top right.
+                    bool bBottom = this._Grid.RowDefinitions.Count > 4;
+                    Grid.SetRow(this.IndicatorsZone2, bBottom ? 4 : 0);
+                    this.IndicatorsZone2.HorizontalOptions = bBottom ? LayoutOptions.Center : LayoutOptions.End;
                 }
             }
         }
