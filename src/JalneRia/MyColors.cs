@@ -118,8 +118,7 @@ namespace JalneRia
 
     private static void AddLine(List<string> text, string name, Color c)
     {
-      string str = string.Format("{0}={1}", name, c.ToHex());
-      text.Add(str);
+      text.Add(string.Format("{0}={1}", name, c.ToHex()));
     }
 
     public static void SaveToText(List<string> text)

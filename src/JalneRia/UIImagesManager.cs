@@ -19,14 +19,14 @@ namespace JalneRia
       if (string.IsNullOrEmpty(resourceID))
         return null;
       if (UIImages.IsDisabledImage(resourceID))
-        return (ImageSource) resourceID.Remove(0, 1);
-      ImageSource imageSource1 = (ImageSource) null;
-      if (UIImagesManager._UIImagesCache.TryGetValue(resourceID, out imageSource1))
-        return imageSource1;
-      string str = UIImagesManager.UIImagesID2ImageSourceFromFile(resourceID);
-      ImageSource imageSource2 = str == null ? (ImageSource) null : ImageSource.FromFile(str);
-      UIImagesManager._UIImagesCache[resourceID] = imageSource2;
-      return imageSource2;
+        return resourceID.Remove(0, 1);
+      ImageSource cached = null;
+      if (UIImagesManager._UIImagesCache.TryGetValue(resourceID, out cached))
+        return cached;
+      string fname = UIImagesManager.UIImagesID2ImageSourceFromFile(resourceID);
+      ImageSource imageSource = fname == null ? null : ImageSource.FromFile(fname);
+      UIImagesManager._UIImagesCache[resourceID] = imageSource;
+      return imageSource;
     }
 
     public static string GetUIImageNameFromSkinOrNull(string imageName)
@@ -37,7 +37,7 @@ namespace JalneRia
         if (File.Exists(path))
           return path;
       }
-      return (string) null;
+      return null;
     }
 
     public static string UIImagesID2ImageSourceFromFile(string s)
@@ -52,8 +52,7 @@ namespace JalneRia
 
     public static string UIImagesID2ImageSourceFromFileWithPath(string s)
     {
-      string imageSourceFromFile = UIImagesManager.UIImagesID2ImageSourceFromFile(s);
-      return imageSourceFromFile;
+      return UIImagesManager.UIImagesID2ImageSourceFromFile(s);
     }
 
     public static void Reset()
@@ -69,7 +68,7 @@ namespace JalneRia
       if (customLogoId != null)
       {
         if (customLogoId == "")
-          return (MyImageSource) null;
+          return null;
         return MyImageSource.FromUIImageID(customLogoId);
       }
       switch (node.Type)
@@ -78,25 +77,25 @@ namespace JalneRia
           return MyImageSource.FromUIImageID("list_folder");
         case ChList.Node.EType.tChannel:
           if (GlobalUI.bHideChannelTypeLogos)
-            return (MyImageSource) null;
+            return null;
           BaseTypes.Channel channel = (BaseTypes.Channel) node.Channel;
           if (GlobalCPC.ScreenShortMode != CPC.Customization.GlobalCPC.EScreenShotMode.NEUTRAL)
           {
             myImageSource = ChannelLogosManager._m.GetImage(channel);
-            if ((object) myImageSource != null)
+            if (myImageSource != null)
               return myImageSource;
           }
-          switch (((BaseTypes.Channel0) channel).ChannelType)
+          switch (channel.ChannelType)
           {
             case BaseTypes.EChannelType.TYPE_RADIO:
               return MyImageSource.FromUIImageID("list_radio");
             case BaseTypes.EChannelType.TYPE_TV:
               return MyImageSource.FromUIImageID("list_tv");
             default:
-              return (MyImageSource) null;
+              return null;
           }
         default:
-          return (MyImageSource) null;
+          return null;
       }
     }
   }
