@@ -245,7 +245,7 @@ EXPORT wchar16 *CPAPI_ReadChannelsFromFile(const wchar16 *fname)
 }
 
 /* Entry points whose state the stand-in doesn't keep: nothing there. */
-EXPORT wchar16 *CPAPI_Graph_CreateScreenShot(int grID, const wchar16 *fname) { return NULL; }
+EXPORT wchar16 *CPAPI_Graph_CreateScreenShot(int graphID, const wchar16 *fname) { return NULL; }
 EXPORT void *CPAPI_Graph_GetTimeshiftIcon(int graphID, int64_t utcTime) { return NULL; }
 EXPORT uint8_t CPAPI_Graph_SetECMPid(int graphID, int pid) { return 0; }
 EXPORT void CPAPI_Graph_UpdatePmtAgain(int graphID) { }

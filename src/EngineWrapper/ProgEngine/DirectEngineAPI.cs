@@ -131,7 +131,7 @@ namespace EngineWrapper.ProgEngine
 		unsafe private static extern bool Graph_IsPaused(int graphID);
         [DllImport(ENGINE_DLL, EntryPoint = "CPAPI_Graph_CreateScreenShot", CallingConvention = CALL_Convention, CharSet = API_CharSet)]
 		[ResourceExposure(ResourceScope.None)]
-        unsafe private static extern IntPtr Graph_CreateScreenShot(int grID, [MarshalAs(UnmanagedType.LPWStr)]string graphID);
+        unsafe private static extern IntPtr Graph_CreateScreenShot(int graphID, [MarshalAs(UnmanagedType.LPWStr)]string fname);
         [DllImport(ENGINE_DLL, CallingConvention = CALL_Convention, CharSet = API_CharSet)]
         unsafe private static extern IntPtr CPAPI_Graph_GetTimeshiftIcon(int graphID, long utcTime);
 
@@ -627,8 +627,7 @@ namespace EngineWrapper.ProgEngine
             long _time = 0;
             try
             {
-                long l = (st == DateTime.MinValue ? 0 : st.ToFileTimeUtc());
-                _time = l;
+                _time = (st == DateTime.MinValue ? 0 : st.ToFileTimeUtc());
             }
             catch
             {
@@ -753,7 +752,7 @@ namespace EngineWrapper.ProgEngine
                     ret.m_UtcStartRecordTime = DateTimeFromInt64(_info.m_UtcStartRecordTime);
                     ret.m_UtcEngineStartTime = DateTimeFromInt64(_info.m_UtcEngineStartTime);
                     ret.m_UtcProviderStartTime = DateTimeFromInt64(_info.m_UtcProviderStartTime);
-                    ret.m_BufferUsedPercent = (int)_info.m_BufferUsedInPercent;
+                    ret.m_BufferUsedPercent = _info.m_BufferUsedInPercent;
 					ret.m_Generation = _info.m_Generation;
 					ret.m_Type = (BaseEngine.EPlaybackType)_info.m_PlaybackType;
 				}
