@@ -24,25 +24,25 @@ namespace ProgDVBPlatformDependedCode
             double maxWidthOrMinus, out double maxheight, out double sumHeights, out double emptyLineHeigth)
         {
 
-            var t1 = new System.Windows.Controls.TextBlock();
-            t1.FontSize = label.FontSize;
+            var tb = new System.Windows.Controls.TextBlock();
+            tb.FontSize = label.FontSize;
 
             maxheight = 0;
             sumHeights = 0;
 
             double res = 0;
 
-            t1.Text = "";
-            t1.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
-            emptyLineHeigth = (float)t1.DesiredSize.Height;
+            tb.Text = "";
+            tb.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+            emptyLineHeigth = (float)tb.DesiredSize.Height;
 
             foreach (var ln in lines)
             {
-                t1.Text = ln;
-                t1.Measure(new System.Windows.Size(maxWidthOrMinus < 0 ? double.PositiveInfinity : maxWidthOrMinus, double.PositiveInfinity));
+                tb.Text = ln;
+                tb.Measure(new System.Windows.Size(maxWidthOrMinus < 0 ? double.PositiveInfinity : maxWidthOrMinus, double.PositiveInfinity));
 
-                var hh = t1.DesiredSize.Height;
-                var ww = t1.DesiredSize.Width;
+                var hh = tb.DesiredSize.Height;
+                var ww = tb.DesiredSize.Width;
 
                 maxheight = Math.Max(maxheight, hh);
                 sumHeights += hh;
@@ -142,7 +142,7 @@ namespace ProgDVBPlatformDependedCode
     {
         public override object ConvertNativeBitmapToPlatform(BaseEngine.BitmapSubtitlesParams p)
         {
-            return SkiaSharp.Views.WPF.WPFExtensions.ToSKBitmap(System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap((IntPtr)p.NativeBitmap, IntPtr.Zero,
+            return SkiaSharp.Views.WPF.WPFExtensions.ToSKBitmap(System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(p.NativeBitmap, IntPtr.Zero,
     System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()));
         }
 

@@ -13,9 +13,9 @@ namespace ProgDVBPlatformDependedCode
     {
         public override BaseEngine.IBaseEngine Engines_CreatePlaybackEngine(GraphID graphID, EPlaybackEngineType way, ref string error)
         {
-            var res1 = base.Engines_CreatePlaybackEngine(graphID, way, ref error);
-            if (res1 != null)
-                return res1;
+            var engine = base.Engines_CreatePlaybackEngine(graphID, way, ref error);
+            if (engine != null)
+                return engine;
             
             if (way != EPlaybackEngineType.DirectShow)
                 graphID = GraphID.MediaPlayerGraphID();
