@@ -123,8 +123,8 @@ namespace ProgYoutube
             {
                 _CancellationTokenSource.Cancel();
             }
-            List<YoutubeVideoStream> resultQueue = new List<YoutubeVideoStream>();
-            TextErrorMsg returnCode = null;
+            List<YoutubeVideoStream> streams = new List<YoutubeVideoStream>();
+            TextErrorMsg error = null;
 
             try
             {
@@ -143,7 +143,7 @@ namespace ProgYoutube
                         res.VideoResolution = new Resolution(item.VideoResolution.Width, item.VideoResolution.Height);
                         res.VideoCodec = item.VideoCodec;
                         res.AudioCodec = item.AudioCodec;
-                        resultQueue.Add(res);
+                        streams.Add(res);
                     }
                 }
                 else
@@ -168,19 +168,19 @@ namespace ProgYoutube
                         }
                         if ((asi != null) || (vs != null))
                         {
-                            resultQueue.Add(res);
+                            streams.Add(res);
                         }
                     }
                 }
             }
             catch (Exception err)
             {
-                returnCode = new TextErrorMsg(err.Message);
+                error = new TextErrorMsg(err.Message);
                 ProvidersManager._m.g_Log.WriteLine("QueryVideoManifest Error! " + err.ToString());
             }
             if (receiver != null)
             {
-                receiver.Youtube_ReceiveStreamsList(videoID, resultQueue, film, tag, returnCode);
+                receiver.Youtube_ReceiveStreamsList(videoID, streams, film, tag, error);
             }
         }
 
