@@ -3,7 +3,7 @@ namespace CPC.Customization
     // What the program's build makes possible: the engines' flags.
     public static partial class GlobalCPC
     {
-        // The vendor's DVB engine can be used (WPFLoading sets it as IsMeldaTraEnginePossible: one flag, this name).
+        // The vendor's DVB engine can be used (WPFLoading sets it).
         public static bool IsProgDVBEnginePossible;
     }
 }
