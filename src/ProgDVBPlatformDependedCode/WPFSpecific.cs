@@ -335,7 +335,7 @@ namespace ProgDVBPlatformDependedCode
     {
         public override bool ProgDVB_IsPossibleSwitch()
         {
-            return Tools.MyFolders.GetApplicationPath().FileExists("ProgDVBNet.exe");
+            return Tools.MyFolders.GetApplicationPath().FileExists(CommonWin32.SwitchApp.ProgDVBExe);
         }
 
         public override void ProgDVB_Switch()

@@ -891,7 +891,7 @@ namespace EngineWrapper.ProgEngine
 
         public override bool EnAPI_Devices_ShowDialog(System.IntPtr wndOr0, BaseTypes.DeviceID devID)
         {
-            return Devices_DeviceShowDialog(wndOr0, 0, devID.All.ToString(), BaseEngine.GraphID.Current().UnsafeID);
+            return Devices_DeviceShowDialog(wndOr0, (int)BaseEngine.EModuleListType.Devices, devID.All.ToString(), BaseEngine.GraphID.Current().UnsafeID);
         }
 
         public override string EnAPI_Devices_GetMisInfo(BaseTypes.DeviceID devID)
