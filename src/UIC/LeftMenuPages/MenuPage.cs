@@ -9,7 +9,7 @@ namespace UIC.LeftMenuPages
         public static class GenMenuItems
         {
             // The items of the menu of the mode; refreshIntervalInSeconds: how often the menu is to be rebuilt
-            // (0: never). The fragment holds no menu definitions of its own: every mode gives an empty list.
+            // (0: never). No menu definitions are held here: every mode gives an empty list.
             public static UicMenuItemList CreateMenus3(AppWindow wnd, EMenuMode mode, MenuPanelInitParams imps, out int refreshIntervalInSeconds, bool isContextMenu)
             {
                 refreshIntervalInSeconds = 0;

@@ -195,7 +195,7 @@ namespace Program.Tests.Start
             Click("Minimize");
             dialogs.ShowCustomListDlg(new List<string> { "Off", "English", "German" }, 1, "Subtitles", i => got.Add("subtitles " + i));
             Click("German");
-            string dir = Path.Combine(Path.GetTempPath(), "progtv-t13-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "progtv-shots-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "shot.png"), "");
             Directory.CreateDirectory(Path.Combine(dir, "gone"));
@@ -250,7 +250,7 @@ namespace Program.Tests.Start
         [Fact]
         public void Folders_come_from_the_data_folder_and_the_users_folders()
         {
-            string data = Path.Combine(Path.GetTempPath(), "progtv-t13-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(Path.GetTempPath(), "progtv-data-" + Guid.NewGuid().ToString("N"));
             try
             {
                 AppStart.Start(beforeWindow: () => UIC.LifeCycle.AppParamsProcessor._m = new UIC.LifeCycle.AppParamsProcessor() { ForceDataFolder = data });
