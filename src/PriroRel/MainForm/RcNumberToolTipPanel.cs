@@ -33,17 +33,17 @@ namespace PriroRel.MainForm
 
       for (int i = 0; i < 4; i++)
       {
-        var r5 = new RowDefinition();
-        r5.Height = new GridLength(Dimentions.Font_ExtraLarge, GridUnitType.Absolute);
-        _MainPanel.RowDefinitions.Add(r5);
+        var row = new RowDefinition();
+        row.Height = new GridLength(Dimentions.Font_ExtraLarge, GridUnitType.Absolute);
+        _MainPanel.RowDefinitions.Add(row);
       }
 
       {
         for (int i = 0; i < 3; i++)
         {
-          ColumnDefinition r5 = new ColumnDefinition();
-          r5.Width = new GridLength(Dimentions.TextBoxShortWidth, GridUnitType.Absolute);
-          _MainPanel.ColumnDefinitions.Add(r5);
+          ColumnDefinition column = new ColumnDefinition();
+          column.Width = new GridLength(Dimentions.TextBoxShortWidth, GridUnitType.Absolute);
+          _MainPanel.ColumnDefinitions.Add(column);
         }
       }
 
@@ -67,14 +67,14 @@ namespace PriroRel.MainForm
         bor.BackgroundColor = MyColors.ButtonBackColor;
 
 
-        StackLayout _MainFrame = new StackLayout();
-        _MainFrame.Margin = Dimentions.ButtonsDiv / 2;
-        _MainFrame.Padding = Dimentions.LeftRightBorder;
-        _MainFrame.Orientation = StackOrientation.Vertical;
-        _MainFrame.HorizontalOptions = LayoutOptions.Center;
+        StackLayout keyLayout = new StackLayout();
+        keyLayout.Margin = Dimentions.ButtonsDiv / 2;
+        keyLayout.Padding = Dimentions.LeftRightBorder;
+        keyLayout.Orientation = StackOrientation.Vertical;
+        keyLayout.HorizontalOptions = LayoutOptions.Center;
 
         var l = new CaptionLabel() { Text = i.ToString() };
-        _MainFrame.Children.Add(l);
+        keyLayout.Children.Add(l);
 
         var d = new DescriptionLabel();
         d.TextColor = MyColors.MainColor;
@@ -85,9 +85,9 @@ namespace PriroRel.MainForm
           txt = txt.Substring(1).Replace(' ', '_');
         }
         d.Text = txt;
-        _MainFrame.Children.Add(d);
+        keyLayout.Children.Add(d);
 
-        bor.Content = _MainFrame;
+        bor.Content = keyLayout;
 
         GridAdd(_MainPanel, bor, c, r);
       }

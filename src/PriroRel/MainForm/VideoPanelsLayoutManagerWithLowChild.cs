@@ -82,8 +82,8 @@ namespace PriroRel.MainForm
                 currIndex = 0;
             else
             {
-                double yOfFirst = 0.22 * OwnerAppWindow.DisplayState.ScreenHeightDip;
-                double windowHeight = OwnerAppWindow.DisplayState.ScreenHeightDip * 0.22;
+                double yOfFirst = PIP_BottomPadding * OwnerAppWindow.DisplayState.ScreenHeightDip;
+                double windowHeight = OwnerAppWindow.DisplayState.ScreenHeightDip * PIP_Scale;
                 double marginBotttom = pp.Margin.Bottom;
                 double currYOffset = (marginBotttom - yOfFirst + 1) / (windowHeight + PIP_Spacing);
                 currIndex = (int)(currYOffset) + 1;
@@ -132,7 +132,6 @@ namespace PriroRel.MainForm
                 var parent = VideoPanelsParent;
                 if (parent != null)
                 {
-                    View main = parent.Children[0];
                     return parent.Children[0];
                 }
             }
@@ -199,7 +198,6 @@ namespace PriroRel.MainForm
         BaseEngine.GraphID FindPipGraph(double x, double y, out View panel)
         {
             panel = null;
-            var PanelToGraphID = _ViewToApi;
 
             BaseEngine.Graph g = CPC.Engines.Main.GetCurrentGraph();
 
@@ -207,7 +205,7 @@ namespace PriroRel.MainForm
             if (g != null)
             {
                 mainID = g.ID;
-                foreach (var kv in PanelToGraphID)
+                foreach (var kv in _ViewToApi)
                 {
                     var gidPip = kv.Value.GetGraphID();
                     if (gidPip.CompareTo(mainID) == 0)
@@ -308,7 +306,7 @@ namespace PriroRel.MainForm
             {
                 foreach (var vw in l.Children)
                 {
-                    VisualElement e = (VisualElement)(View)vw;
+                    VisualElement e = (VisualElement)vw;
                     e.WidthRequest = w;
                     e.HeightRequest = h;
                 }

@@ -127,10 +127,10 @@ namespace PriroRel.MainForm.LeftMenu
             {
                 if (args.bIsDown)
                 {
-                    var fv_m= OwnerAppWindow.BackButton;
-                    if (fv_m != null)
+                    var backButton= OwnerAppWindow.BackButton;
+                    if (backButton != null)
                     {
-                        fv_m.FocusToBackButton();
+                        backButton.FocusToBackButton();
                     }
                 }
                 handled = true;

@@ -233,8 +233,8 @@ namespace PriroRel.MainForm.LeftMenu
         protected override void DoAnimationBeforeShow(bool fade)
         {
             var panel = ((PanelsLayoutManagerForms) this.OwnerAppWindow.PanelsLayout)._LeftPanel;
-            Xamarin.Forms.View pf_v = panel.Root2;
-            AnimationManagerForms._m.HideBeforeDo(OwnerAppWindow, pf_v, this.GetAnimationDirection(), fade ? AnimationManagerForms.EEffect.fade : AnimationManagerForms.EEffect.none);
+            Xamarin.Forms.View panelView = panel.Root2;
+            AnimationManagerForms._m.HideBeforeDo(OwnerAppWindow, panelView, this.GetAnimationDirection(), fade ? AnimationManagerForms.EEffect.fade : AnimationManagerForms.EEffect.none);
         }
 
         protected override void DoAnimationAfterShow(bool fade)

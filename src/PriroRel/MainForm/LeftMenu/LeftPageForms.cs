@@ -241,13 +241,13 @@ namespace PriroRel.MainForm.LeftMenu
             }
             else
             {
-                ScrollView scum = new ScrollView();
+                ScrollView scroll = new ScrollView();
 
                 (_Parent.IGroup_GetParent() as Xamarin.Forms.View).VerticalOptions = LayoutOptions.Fill;
-                scum.VerticalOptions = LayoutOptions.FillAndExpand;
-                scum.HorizontalOptions = LayoutOptions.FillAndExpand;
-                scum.Content = _Parent.IGroup_GetParent() as View;
-                scum.Padding = new Thickness(0, 0, FtvPlatformDepended.PlatformUI.ScrollBarWidth(), 0);
+                scroll.VerticalOptions = LayoutOptions.FillAndExpand;
+                scroll.HorizontalOptions = LayoutOptions.FillAndExpand;
+                scroll.Content = _Parent.IGroup_GetParent() as View;
+                scroll.Padding = new Thickness(0, 0, FtvPlatformDepended.PlatformUI.ScrollBarWidth(), 0);
 
                 AddButtonsPanelToViewIfNeed(_Model, _Parent);
 
@@ -265,7 +265,7 @@ namespace PriroRel.MainForm.LeftMenu
                     SetButtonText(EMenuPanelDialogButton.CANCEL, cap);
                 }
 
-                _MainLayout = scum;
+                _MainLayout = scroll;
             }
             if (_Model != null && _Model.IsNoSleep())
             {
@@ -380,10 +380,10 @@ namespace PriroRel.MainForm.LeftMenu
                         _Model.AfterCreateLeftPanel();
                     }
 
-                    double ss = _ListView.Height;
-                    if (ss > _Model.OwnerAppWindow.DisplayState.ScreenHeightDip + 10)
+                    double height = _ListView.Height;
+                    if (height > _Model.OwnerAppWindow.DisplayState.ScreenHeightDip + 10)
                     {
-                        CPC.UILog.Log("Error! ListView too large " + ((int)ss).ToString());
+                        CPC.UILog.Log("Error! ListView too large " + ((int)height).ToString());
 
                         if (Device.RuntimePlatform == Device.Android)
                             _ListView.HeightRequest = (_Parent.IGroup_GetParent() as View).Height;
