@@ -54,8 +54,8 @@ namespace PriroRel.Code
                 {
                     if (s.ImageID != null)
                     {
-                        string ImageName3 = JalneRia.UIImagesManager.UIImagesID2ImageSourceFromFile(s.ImageID);
-                        Result = ImageSource.FromFile(ImageName3);
+                        string fileName = JalneRia.UIImagesManager.UIImagesID2ImageSourceFromFile(s.ImageID);
+                        Result = ImageSource.FromFile(fileName);
                     }
                     else
                     {

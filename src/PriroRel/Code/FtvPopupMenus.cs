@@ -97,8 +97,8 @@ namespace PriroRel.Code
 		{
 			Menus.InitContextMenu(v, (object sender, System.EventArgs args) =>
 							  {
-								  VodNode city = VodContextMenuOwner.IVodContextMenuOwner_GetCurrentItem();                                  
-								  var items = VodMenu.Create(wnd,true,city);
+								  VodNode item = VodContextMenuOwner.IVodContextMenuOwner_GetCurrentItem();                                  
+								  var items = VodMenu.Create(wnd,true,item);
 								  Menus.ConvertAndSetContextMenu(items, v, null, GraphID.Current());
 							  });
 		}
@@ -107,8 +107,8 @@ namespace PriroRel.Code
 		{
 			Menus.InitContextMenu(v, (object sender, System.EventArgs args) =>
 							  {
-								  VodNode city = VodContextMenuOwner.IVodContextMenuOwner_GetCurrentItem();
-								  UicMenuItemList items = VodMenu.Create(wnd,true, city);
+								  VodNode item = VodContextMenuOwner.IVodContextMenuOwner_GetCurrentItem();
+								  UicMenuItemList items = VodMenu.Create(wnd,true, item);
 
 								  Menus.ConvertAndSetContextMenu(items, v, null, GraphID.Current());
 							  });

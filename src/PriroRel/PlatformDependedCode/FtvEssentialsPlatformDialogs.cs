@@ -104,9 +104,9 @@ namespace PriroRel.PlatformDependedCode
 				PopupFolderSelectionDlg dialog = new PopupFolderSelectionDlg(AppWindowsManager.DefaultDialogWindow);
 				dialog.Show(folder, (string fname, System.IO.Stream streamOrNull, string fileCaption) =>
 				{
-					string Name2 = System.IO.Path.Combine(fname, defFileName);
-					Name2 = Tools.MyFileFunctions.GenUniqFileName(Name2);
-					if (SelectFileEvent != null) SelectFileEvent(Name2, streamOrNull, fileCaption);
+					string fileName = System.IO.Path.Combine(fname, defFileName);
+					fileName = Tools.MyFileFunctions.GenUniqFileName(fileName);
+					if (SelectFileEvent != null) SelectFileEvent(fileName, streamOrNull, fileCaption);
 				}, true, "*.*");
 			}
 		}
