@@ -18,7 +18,7 @@ namespace PriroRel.FtvAppWindows
 	{
 		public StackLayout ButtonsLayout = new StackLayout();
 		public StackLayout RootLayout = new StackLayout();
-		IndicatorsManager _IndicatorNavigationButtons = null;
+		IndicatorsManager _IndicatorsManager = null;
 
 		public static double PANEL_HEIGHT {
 			get {
@@ -48,24 +48,24 @@ namespace PriroRel.FtvAppWindows
 		}
 
 		void RootLayout_SizeChanged(object sender, EventArgs e) {
-			if (_IndicatorNavigationButtons == null) {
+			if (_IndicatorsManager == null) {
 				OSDChannelInfo findInfoPanel = (OwnerAppWindow.OSD as OSDManagerForms).InfoButtonPanelOrNull;
 				if (findInfoPanel != null) {
 					CPC.PlatformDepended.Sync.UIRunAsync(() => {
-						if (_IndicatorNavigationButtons != null)
+						if (_IndicatorsManager != null)
 							return;
-						_IndicatorNavigationButtons = new IndicatorsManager(
-							(StackLayout)ButtonsLayout, null, findInfoPanel.ChannelInfoModel, OwnerAppWindow, false, false,
+						_IndicatorsManager = new IndicatorsManager(
+							ButtonsLayout, null, findInfoPanel.ChannelInfoModel, OwnerAppWindow, false, false,
 								UICIndicatorsManager.IsNeedSplitMode(OwnerAppWindow) ?
 								(_IsPlayback ? UICIndicatorsManager.EButtons.PlaybackPause : UICIndicatorsManager.EButtons.TVUnzap) : 
 								UICIndicatorsManager.EButtons.Default
 							);
-						_IndicatorNavigationButtons.OnResize(RootLayout.Width, false);
+						_IndicatorsManager.OnResize(RootLayout.Width, false);
 					});
 				}
 			}
-			if (_IndicatorNavigationButtons != null) {
-				_IndicatorNavigationButtons.OnResize(RootLayout.Width, false);
+			if (_IndicatorsManager != null) {
+				_IndicatorsManager.OnResize(RootLayout.Width, false);
 			}
 		}
 	}

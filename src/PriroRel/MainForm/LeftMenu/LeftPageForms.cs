@@ -137,8 +137,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Xamarin.Forms.Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                string val = (string)ret; ;
-                return val;
+                return (string)ret;
             }
 
             public override void PutBoolean(string name, bool value)
@@ -151,8 +150,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                bool val = (bool)ret; ;
-                return val;
+                return (bool)ret;
 
             }
 
@@ -167,8 +165,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                int val = (int)ret; ;
-                return val;
+                return (int)ret;
 
             }
         }

@@ -499,7 +499,7 @@ namespace PriroRel.OSD.ChannelInfo
                 foreach (IBaseForButtonAndDiv c in _AllButtons)
                 {
                     IBaseForButtonAndDiv d;
-                    if ((d = (c as IBaseForButtonAndDiv)) != null)
+                    if ((d = c) != null)
                         d.OnResize(smallButtons, _bNeedDiv);
                 }
             }
