@@ -377,8 +377,8 @@ namespace PriroRel.MainForm
 
       PanelsLayout.UpdateDivState2(PanelsLayout._OsdParentPanel.Root2);
 
-      var mm = (LeftMenu.LeftMenuPanelManagerForms)OwnerAppWindow.LeftMenuPanelManager;
-      mm.ApplySafeArea();
+      var leftMenu = (LeftMenu.LeftMenuPanelManagerForms)OwnerAppWindow.LeftMenuPanelManager;
+      leftMenu.ApplySafeArea();
 
       if (OwnerAppWindow.OSD != null)
       {

@@ -249,7 +249,6 @@ namespace PriroRel.MainForm
         ///
         public override void AfterRotate(double width, double height)
         {
-            var rt = RootSize;
             this.OwnerAppWindow.DisplayState.UpdateScreenSize(width, height);
             Sync.UIRunAsync(new Action(() =>
             {

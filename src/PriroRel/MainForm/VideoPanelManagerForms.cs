@@ -71,8 +71,8 @@ namespace PriroRel.MainForm
             {
                 var fv = (_VideoPanel as ICreateView).CreateView(_InstanceState);
 
-                (fv as View).SizeChanged += V_SizeChanged;
-                hostPanel.Content = fv as View;
+                fv.SizeChanged += V_SizeChanged;
+                hostPanel.Content = fv;
             }
 
             hostPanel.BatchCommit();

@@ -63,8 +63,7 @@ namespace PriroRel.MainForm
         {
             if (_AdditionVideoLayout != null) return;
 
-            View pp = v;
-            int currIndex = VideoPanelsParent.Children.IndexOf(pp);
+            int currIndex = VideoPanelsParent.Children.IndexOf(v);
             if (currIndex > 1)
             {
                 currIndex--;
@@ -75,16 +74,16 @@ namespace PriroRel.MainForm
                 if (index == 0)
                 {
                     FrameworkConverter.GridLowerChild(VideoPanelsParent, _LeftMenuAndOsdLayoutManager.LeftMenuAndOsdLayout);
-                    FrameworkConverter.GridLowerChild(VideoPanelsParent, pp);
+                    FrameworkConverter.GridLowerChild(VideoPanelsParent, v);
                 }
             }
-            if (pp.Margin.Top == 0)
+            if (v.Margin.Top == 0)
                 currIndex = 0;
             else
             {
                 double yOfFirst = PIP_BottomPadding * OwnerAppWindow.DisplayState.ScreenHeightDip;
                 double windowHeight = OwnerAppWindow.DisplayState.ScreenHeightDip * PIP_Scale;
-                double marginBotttom = pp.Margin.Bottom;
+                double marginBotttom = v.Margin.Bottom;
                 double currYOffset = (marginBotttom - yOfFirst + 1) / (windowHeight + PIP_Spacing);
                 currIndex = (int)(currYOffset) + 1;
             }
@@ -94,23 +93,23 @@ namespace PriroRel.MainForm
 
             if (index == 0)
             {
-                pp.InputTransparent = false;
+                v.InputTransparent = false;
 
                 if (VideoPanelsParent == null)
                 {
-                    pp.BackgroundColor = _MainVideoPanelColor;
+                    v.BackgroundColor = _MainVideoPanelColor;
                 }
             }
             else
             {
-                pp.InputTransparent = false;
+                v.InputTransparent = false;
 
                 if (VideoPanelsParent == null)
                 {
-                    pp.BackgroundColor = MyColors.Transparent;
+                    v.BackgroundColor = MyColors.Transparent;
                 }
             }
-            UpdateVideoPanelPadding(pp, index);
+            UpdateVideoPanelPadding(v, index);
         }
         
         public override void UpdatePaddingForAllVideoPanels()
@@ -244,11 +243,11 @@ namespace PriroRel.MainForm
 
             bool isPip = !gid.IsInvalid;
             var owner = _LeftMenuAndOsdLayoutManager.OwnerAppWindow;
-            var f_gid = gid.IsInvalid ? BaseEngine.GraphID.Current() : gid;
+            var menuGraphID = gid.IsInvalid ? BaseEngine.GraphID.Current() : gid;
             UicMenuItemList m = isPip ? 
-                ProgDvbVideoContextMenu.CreatePip(owner, f_gid) :
-                ProgDvbVideoContextMenu.CreateMain(owner, f_gid);
-            Menus.ShowContextMenu(m, owner, f_gid, VideoPanelsParent.Children.Count>0 ? VideoPanelsParent.Children[0] : VideoPanelsParent, x, y);
+                ProgDvbVideoContextMenu.CreatePip(owner, menuGraphID) :
+                ProgDvbVideoContextMenu.CreateMain(owner, menuGraphID);
+            Menus.ShowContextMenu(m, owner, menuGraphID, VideoPanelsParent.Children.Count>0 ? VideoPanelsParent.Children[0] : VideoPanelsParent, x, y);
             return true;
         }
         

@@ -23,9 +23,9 @@ namespace PriroRel.MainForm.LeftMenu
             _UICLeftMenuFormsWrapper = new UICLeftMenuFormsWrapper(imps, mode, bRightOptionsMode, wnd);
         }
 
-        public View CreateView(MyBundle state, IGroup dbgParent)
+        public View CreateView(MyBundle state, IGroup menuPlace)
         {
-            return _UICLeftMenuFormsWrapper.CreateView(state, dbgParent);
+            return _UICLeftMenuFormsWrapper.CreateView(state, menuPlace);
         }
 
         public override void OnBeforeDestroy()
@@ -206,12 +206,12 @@ namespace PriroRel.MainForm.LeftMenu
         bool _bBeforeDestroy = false;
 
 
-        public View CreateView(MyBundle state, IGroup dbgParent)
+        public View CreateView(MyBundle state, IGroup menuPlace)
         {
             _bBeforeDestroy = false;
 
             if (IsChannelList())
-            { _Parent = dbgParent; }
+            { _Parent = menuPlace; }
             else
             {
                 DefaultFrameworkGrid rootLayout = new DefaultFrameworkGrid("UICLeftMenuWrapper.g");
