@@ -23,9 +23,9 @@ namespace PriroRel.MainForm.LeftMenu
             _UICLeftMenuFormsWrapper = new UICLeftMenuFormsWrapper(imps, mode, bRightOptionsMode, wnd);
         }
 
-        public View CreateView(MyBundle state, IGroup dbgParent)
+        public View CreateView(MyBundle state, IGroup menuPlace)
         {
-            return _UICLeftMenuFormsWrapper.CreateView(state, dbgParent);
+            return _UICLeftMenuFormsWrapper.CreateView(state, menuPlace);
         }
 
         public override void OnBeforeDestroy()
@@ -137,8 +137,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Xamarin.Forms.Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                string val = (string)ret; ;
-                return val;
+                return (string)ret;
             }
 
             public override void PutBoolean(string name, bool value)
@@ -151,8 +150,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                bool val = (bool)ret; ;
-                return val;
+                return (bool)ret;
 
             }
 
@@ -167,8 +165,7 @@ namespace PriroRel.MainForm.LeftMenu
                 object ret = "";
                 if (!Application.Current.Properties.TryGetValue(name, out ret))
                 { return defValue; };
-                int val = (int)ret; ;
-                return val;
+                return (int)ret;
 
             }
         }
@@ -209,12 +206,12 @@ namespace PriroRel.MainForm.LeftMenu
         bool _bBeforeDestroy = false;
 
 
-        public View CreateView(MyBundle state, IGroup dbgParent)
+        public View CreateView(MyBundle state, IGroup menuPlace)
         {
             _bBeforeDestroy = false;
 
             if (IsChannelList())
-            { _Parent = dbgParent; }
+            { _Parent = menuPlace; }
             else
             {
                 DefaultFrameworkGrid rootLayout = new DefaultFrameworkGrid("UICLeftMenuWrapper.g");
@@ -241,13 +238,13 @@ namespace PriroRel.MainForm.LeftMenu
             }
             else
             {
-                ScrollView scum = new ScrollView();
+                ScrollView scroll = new ScrollView();
 
                 (_Parent.IGroup_GetParent() as Xamarin.Forms.View).VerticalOptions = LayoutOptions.Fill;
-                scum.VerticalOptions = LayoutOptions.FillAndExpand;
-                scum.HorizontalOptions = LayoutOptions.FillAndExpand;
-                scum.Content = _Parent.IGroup_GetParent() as View;
-                scum.Padding = new Thickness(0, 0, FtvPlatformDepended.PlatformUI.ScrollBarWidth(), 0);
+                scroll.VerticalOptions = LayoutOptions.FillAndExpand;
+                scroll.HorizontalOptions = LayoutOptions.FillAndExpand;
+                scroll.Content = _Parent.IGroup_GetParent() as View;
+                scroll.Padding = new Thickness(0, 0, FtvPlatformDepended.PlatformUI.ScrollBarWidth(), 0);
 
                 AddButtonsPanelToViewIfNeed(_Model, _Parent);
 
@@ -265,7 +262,7 @@ namespace PriroRel.MainForm.LeftMenu
                     SetButtonText(EMenuPanelDialogButton.CANCEL, cap);
                 }
 
-                _MainLayout = scum;
+                _MainLayout = scroll;
             }
             if (_Model != null && _Model.IsNoSleep())
             {
@@ -380,10 +377,10 @@ namespace PriroRel.MainForm.LeftMenu
                         _Model.AfterCreateLeftPanel();
                     }
 
-                    double ss = _ListView.Height;
-                    if (ss > _Model.OwnerAppWindow.DisplayState.ScreenHeightDip + 10)
+                    double height = _ListView.Height;
+                    if (height > _Model.OwnerAppWindow.DisplayState.ScreenHeightDip + 10)
                     {
-                        CPC.UILog.Log("Error! ListView too large " + ((int)ss).ToString());
+                        CPC.UILog.Log("Error! ListView too large " + ((int)height).ToString());
 
                         if (Device.RuntimePlatform == Device.Android)
                             _ListView.HeightRequest = (_Parent.IGroup_GetParent() as View).Height;
