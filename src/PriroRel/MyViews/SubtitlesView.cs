@@ -39,7 +39,7 @@ namespace PriroRel.MyViews
 
             EnableTouchEvents = true;
             Touch += SubtitlesSkiaView_Touch;
-            PaintSurface += TimeShiftTrackBarView_PaintSurface;
+            PaintSurface += SubtitlesView_PaintSurface;
         }
 
         private void SubtitlesSkiaView_Touch(object sender, SKTouchEventArgs e)
@@ -113,7 +113,6 @@ namespace PriroRel.MyViews
                     return;
                 _Lines = lines;
 
-                _Lines = lines;
                 _CharsPerLine = charsPerLine == 0 ? 40 : charsPerLine;
             }
 
@@ -162,7 +161,7 @@ namespace PriroRel.MyViews
         }
 
 
-        private void TimeShiftTrackBarView_PaintSurface(object sender, SKPaintSurfaceEventArgs args)
+        private void SubtitlesView_PaintSurface(object sender, SKPaintSurfaceEventArgs args)
         {
             SKCanvas canvas = args.Surface.Canvas;
 
@@ -219,14 +218,14 @@ namespace PriroRel.MyViews
                     var left = _LeftBorder;
                     using (SKPaint pnt = new SKPaint { Style = SKPaintStyle.StrokeAndFill, Typeface = SKTypeface.FromFamilyName("Consolas", SKFontStyle.Bold), IsAntialias = true })
                     {
-                        var cpl = (int)(_CharsPerLine == 0 ? 40 : _CharsPerLine);
+                        var cpl = _CharsPerLine == 0 ? 40 : _CharsPerLine;
 
                         int maxLen = Tools.MyStrings.SubsMaxLinesLen(lines);
                         if (maxLen > cpl)
                             cpl = maxLen;
                         float divider = 1;
                         var width = (float)DisplayState.DipToPixels(pnt.MeasureText("WWWWW")) * Math.Min(40, cpl) / 5;
-                        divider = (float)(w - _LeftBorder * 2) / width;
+                        divider = (w - _LeftBorder * 2) / width;
                         pnt.TextSize = (float)Math.Min(pnt.TextSize * divider * AVSettings.SubtitlesScale, OSDValues.Subtitles.MaxSubtitlesSize);
 
                         width = pnt.MeasureText("WWWWW") * cpl / 5;
