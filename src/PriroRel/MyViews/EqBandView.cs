@@ -46,7 +46,7 @@ namespace PriroRel.MyViews
 
             _LineWidth = DisplayState.DipToPixels(2.0);
             _Padding = InputTypeManager.bRcPressent ? _LineWidth + DisplayState.DipToPixels(Dimentions.ChannelsItemsBorderDip) : 0;
-            _ValueMarkWidth = (float)DisplayState.DipToPixels(4.0);
+            _ValueMarkWidth = DisplayState.DipToPixels(4.0);
 
             _Color = MyColors.MainColor.ToSkColor();
             _BackColor = SKColors.Transparent;
@@ -164,7 +164,7 @@ namespace PriroRel.MyViews
                     path.MoveTo((centerX - strlenh), _Bottom);
                     path.LineTo((centerX + strlenh), _Bottom);
 
-                    var dist_v = (float)(_Bottom - middle) / count;
+                    var dist_v = (_Bottom - middle) / count;
 
                     var center = centerX - strlenh / 2;
                     var cen2 = centerX + strlenh / 2;

@@ -92,7 +92,7 @@ namespace PriroRel.MyViews
             for (int i = 0; i < _MaximumLevels.Length; i++)
             {
                 var c = _MaximumLevels[i];
-                var newValue = Math.Max((double)_SpectrValues[i], c - crop);
+                var newValue = Math.Max(_SpectrValues[i], c - crop);
                 _MaximumLevels[i] = newValue;
                 bNeedUpd |= c != newValue;
             }
@@ -117,8 +117,8 @@ namespace PriroRel.MyViews
 
             float l = 0;
             float t = 0;
-            float r = (int)DisplayState.DipToPixels(Width) - 1;
-            float b = (int)DisplayState.DipToPixels(Height) - 1;
+            float r = DisplayState.DipToPixels(Width) - 1;
+            float b = DisplayState.DipToPixels(Height) - 1;
 
             canvas.Clear();
 

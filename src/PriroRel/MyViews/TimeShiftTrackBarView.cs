@@ -157,7 +157,7 @@ namespace PriroRel.MyViews
 		{
 			int height = info.Height;
 			int width = info.Width;
-			_Model._VertPadding = (float)(height / 4f);
+			_Model._VertPadding = height / 4f;
 
 			SKRect r = new SKRect(
 			_Model._HorPadding,
@@ -242,7 +242,7 @@ namespace PriroRel.MyViews
 
 		private void DrawCusor(SKCanvas canvas, TimeShiftTimeWindow.TimesSpanshot times)
 		{
-			float ms1 = (float)_Model.TimeToIntCursor(times.UtcCurrentTime, _MainRect.Width);
+			float ms1 = _Model.TimeToIntCursor(times.UtcCurrentTime, _MainRect.Width);
 			SKColor c = _Model.bEnabled ? _MainColor : _MainColorDisabled;
 			using (SKPath pathFill = new SKPath())
 			{

@@ -29,7 +29,7 @@ namespace PriroRel.MyViews
 				CPC.Engines.GraphPlaybackInfo info = CPC.Engines.GraphPlaybackInfo.LastValue;
 				if (info != null)
 				{
-					UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD.DoClockViewSetTrafficValue((long)(info.Signal.m_TrafficSpeedMiddle));
+					UIC.AppWindows.AppWindowsManager.CurrentWindow.OSD.DoClockViewSetTrafficValue(info.Signal.m_TrafficSpeedMiddle);
 				}
 
 			}

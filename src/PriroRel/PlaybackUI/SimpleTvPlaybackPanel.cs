@@ -95,7 +95,7 @@ namespace PriroRel.PlaybackUI
             var view = RealRootView;
             ((PanelsLayoutManagerForms)OwnerAppWindow.PanelsLayout).VideoPanelsLayout.SetupVideoPanel(RealRootView, index, this);
             
-            ((VisualElement)view).SizeChanged += _BlackRect_SizeChanged;
+            view.SizeChanged += _BlackRect_SizeChanged;
             
             InitEvents();
             UpdateRecordInd();

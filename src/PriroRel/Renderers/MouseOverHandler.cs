@@ -25,7 +25,7 @@ namespace PriroRel.Renderers
 
 		void View_SizeChanged(object sender, EventArgs e)
 		{
-			var renderer = Platform.GetRenderer((VisualElement)_View);
+			var renderer = Platform.GetRenderer(_View);
 			if (renderer == null) return;
 			var fe = renderer.GetNativeElement();
 			if (fe != null)

@@ -211,7 +211,7 @@ namespace PriroRel.MyViews.CLOLV
 			var e = this.BindingContext as ChannelItemModel;
 			if (e != null)
 			{
-				((UIC.UIElementModels.ListItemModelBase)e)._OwnerListView.OnItemLongPress((UIC.UIElementModels.ListItemModelBase)e, eClickSource);
+				e._OwnerListView.OnItemLongPress(e, eClickSource);
 			}
 		}
 

@@ -363,7 +363,7 @@ namespace PriroRel.VideoPanels.VODui {
             }
 
             int modelIndex = index / _ColumnCount;
-            SelectedItem = (object)_ItemsModels[modelIndex];
+            SelectedItem = _ItemsModels[modelIndex];
 
             if (oldsel!=null)
             {
