@@ -99,8 +99,6 @@ namespace PriroRel.PlaybackUI
             
             InitEvents();
             UpdateRecordInd();
-
-            var appWindowForms = OwnerAppWindow as PriroRel.FtvAppWindows.AppWindowForms;
         }
 
         protected virtual void CreateSubtitlesViewPanelIfNeed(GraphID graphID)
@@ -201,8 +199,6 @@ namespace PriroRel.PlaybackUI
         public virtual void Destroy()
         {
             _VideoWindowController.BeforeDestroy();
-
-            var appWindowForms = OwnerAppWindow as PriroRel.FtvAppWindows.AppWindowForms;
 
             DoneEvents();
 
@@ -337,17 +333,17 @@ namespace PriroRel.PlaybackUI
 
         private void UpdateRecordInd()
         {
-            bool New = false;
+            bool recording = false;
             if (_VideoWindowController.Index>0)
             {
                 var eng = Engines.Main.Engines.GetEngineByIDOrCurrent(_VideoWindowController.GraphID);
-                New = (eng!=null ? eng.Engine_GetGraphOrCurrent(_VideoWindowController.GraphID).IsAnyRecordingInGraph() : null) != null;
+                recording = (eng!=null ? eng.Engine_GetGraphOrCurrent(_VideoWindowController.GraphID).IsAnyRecordingInGraph() : null) != null;
             }
             bool added = _RootLayout.Children.IndexOf(_RecordIndLayout)>=0;
 
-            if (New != added)
+            if (recording != added)
             {
-                if (New)
+                if (recording)
                 {
                     if (_RecordIndLayout.Children.Count==0)
                     {
@@ -592,8 +588,7 @@ namespace PriroRel.PlaybackUI
             {
                 Engines.Log.WriteLine("sur: RequestResendOfSurface");
                 {
-                    var ret = _SurfaceView2.ResendOfSurface();
-                    return ret;
+                    return _SurfaceView2.ResendOfSurface();
                 }
             }
 

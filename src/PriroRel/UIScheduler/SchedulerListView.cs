@@ -60,9 +60,9 @@ namespace PriroRel.UIScheduler
                     {
                         if (_ListView != null)
                         {
-                            int num = RefreshList();
+                            int tasksCount = RefreshList();
 
-                            OwnerAppWindow.IUIMainApi_SendSimpleCommand(num > 0 ? EUICSimpleCommands.ScheduleListNotEmpty : EUICSimpleCommands.ScheduleListEmpty);
+                            OwnerAppWindow.IUIMainApi_SendSimpleCommand(tasksCount > 0 ? EUICSimpleCommands.ScheduleListNotEmpty : EUICSimpleCommands.ScheduleListEmpty);
                         }
                     }
                 });

@@ -52,7 +52,6 @@ namespace PriroRel.UIScheduler
             View v=_SchedulerListView.OnCreate(true);
             v.VerticalOptions = LayoutOptions.FillAndExpand;
 
-            v.VerticalOptions = LayoutOptions.FillAndExpand;
             _MainLayout.Children.Add(v);
             _SchedulerListView._ListView.UIKeyEvent = this;
 
