@@ -183,7 +183,7 @@ namespace PriroRel.MyViews.CLOLV
 					_AttrImagesFrameLayout.Children.Add(img);
 					}
 				}
-			InitClockEvent();
+			InitClickEvent();
 			}
 		protected override void OnParentSet()
 			{
@@ -195,11 +195,11 @@ namespace PriroRel.MyViews.CLOLV
 		/// <summary>
 		/// subscribes to the click and context menu requests of the touch background.
 		/// </summary>
-		protected virtual void InitClockEvent()
+		protected virtual void InitClickEvent()
 			{
 			_TouchBackground._FormsMyControlHelper.CallContextMenu += OnCallContextMenu;	
 			_TouchBackground._FormsMyControlHelper.Click += OnClick;	
-			}// InitClockEvent
+			}// InitClickEvent
 
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace PriroRel.MyViews.CLOLV
 	/// </summary>
 	class MyChannelLayoutForListView : MyChannelLayout
 	{
-		protected override void InitClockEvent()
+		protected override void InitClickEvent()
 		{
 		}
 	} // MyChannelLayoutForListView
