@@ -181,10 +181,10 @@ namespace PriroRel.MyViews
                     }
 
                     var value = _Value;
-                    if (value < -5f)
-                        value = -5f;
-                    if (value > 5f)
-                        value = 5f;
+                    if (value < -_MAX_VALUE)
+                        value = -_MAX_VALUE;
+                    if (value > _MAX_VALUE)
+                        value = _MAX_VALUE;
 
                     value = -(middle - _Top) / 5 * value + middle;
                     var strlenh2 = (right - left) / 5;
