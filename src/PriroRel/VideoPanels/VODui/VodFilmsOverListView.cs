@@ -214,10 +214,10 @@ namespace PriroRel.VideoPanels.VODui {
 
             place.AddChild(this);
 
-            SizeChanged += VodFilmsOverListView_SizeChanged1;
+            SizeChanged += SetContextMenuOnFirstSize;
         }
 
-        private void VodFilmsOverListView_SizeChanged1(object sender, EventArgs e)
+        private void SetContextMenuOnFirstSize(object sender, EventArgs e)
         {
             if (!_bInited)
             {
