@@ -183,7 +183,7 @@ namespace PriroRel.MyViews.CLOLV
 					_AttrImagesFrameLayout.Children.Add(img);
 					}
 				}
-			InitClockEvent();
+			InitClickEvent();
 			}
 		protected override void OnParentSet()
 			{
@@ -195,11 +195,11 @@ namespace PriroRel.MyViews.CLOLV
 		/// <summary>
 		/// subscribes to the click and context menu requests of the touch background.
 		/// </summary>
-		protected virtual void InitClockEvent()
+		protected virtual void InitClickEvent()
 			{
 			_TouchBackground._FormsMyControlHelper.CallContextMenu += OnCallContextMenu;	
 			_TouchBackground._FormsMyControlHelper.Click += OnClick;	
-			}// InitClockEvent
+			}// InitClickEvent
 
 
 		/// <summary>
@@ -211,7 +211,7 @@ namespace PriroRel.MyViews.CLOLV
 			var e = this.BindingContext as ChannelItemModel;
 			if (e != null)
 			{
-				((UIC.UIElementModels.ListItemModelBase)e)._OwnerListView.OnItemLongPress((UIC.UIElementModels.ListItemModelBase)e, eClickSource);
+				e._OwnerListView.OnItemLongPress(e, eClickSource);
 			}
 		}
 
