@@ -105,8 +105,8 @@ namespace PriroRel.WPF.Renderers
             {
                 Point p = e.GetPosition(Control);
 
-                float xx = (float)(int)p.X;
-                float yy = (float)(int)p.Y;
+                float xx = (int)p.X;
+                float yy = (int)p.Y;
 
                 int number = _CommonRender.GetNumberByClick(xx, yy);
                 if(number > 0)
@@ -161,9 +161,9 @@ namespace PriroRel.WPF.Renderers
                     string PageString = _CommonRender.m_LastPage;
                     int base_div = 0xA500;
 
-                    double char_height = (double)ControlHeight / 25f;
+                    double char_height = ControlHeight / TeletextRenderBase.Rows;
 
-                    double font_size = char_height / (double)_Font.FontFamily.LineSpacing;
+                    double font_size = char_height / _Font.FontFamily.LineSpacing;
                     double resize = 1;
                     FormattedText ftxt = new FormattedText("WWWWW", ci, FlowDirection.LeftToRight,
                                                             new Typeface(App.g_UiWindow.FontFamily.Source), font_size,
@@ -182,8 +182,8 @@ namespace PriroRel.WPF.Renderers
                         char_width = ftxt.Width * 8;
                     }
                     _CommonRender.CharHeightDp = (float)(char_height);
-                    _CommonRender.CharWidthDp = (float)char_width / 40;
-                    _CommonRender.TopBorderDp = (float)(actual_height - _CommonRender.CharHeightDp * 25) / 2;
+                    _CommonRender.CharWidthDp = (float)char_width / TeletextRenderBase.Columns;
+                    _CommonRender.TopBorderDp = (float)(actual_height - _CommonRender.CharHeightDp * TeletextRenderBase.Rows) / 2;
                     _CommonRender.LeftBorderDp = (float)(actual_width - char_width) / 2;
                     Brush fgBrush = Brushes.White, bgBrush = Brushes.Black;
 
@@ -191,7 +191,7 @@ namespace PriroRel.WPF.Renderers
                     {
                         if (drawLikePicture)
                             dc.DrawRectangle(Brushes.Black, null, new Rect(_CommonRender.LeftBorderDp, _CommonRender.TopBorderDp,
-                                                                            char_width, _CommonRender.CharHeightDp * 25));
+                                                                            char_width, _CommonRender.CharHeightDp * TeletextRenderBase.Rows));
                     }
                     else
                     {
@@ -207,12 +207,12 @@ namespace PriroRel.WPF.Renderers
                             PageString += "                                                     ";
                         int Length = PageString.Length;
 
-                        for (int row = 0; row < 25; ++row)
+                        for (int row = 0; row < TeletextRenderBase.Rows; ++row)
                         {
                             bgBrush = Brushes.Black;
                             fgBrush = Brushes.White;
 
-                            for (int column = 0; column < 40 && Position < Length; ++column, ++Position)
+                            for (int column = 0; column < TeletextRenderBase.Columns && Position < Length; ++column, ++Position)
                             {
                                 int code = PageString[Position];
 
@@ -231,7 +231,7 @@ namespace PriroRel.WPF.Renderers
                                             code = page_number[2];
                                             break;
                                         case 3:
-                                            code = (int)'/';
+                                            code = '/';
                                             break;
                                         case 4:
                                             code = page_sub_number[0];
@@ -240,7 +240,7 @@ namespace PriroRel.WPF.Renderers
                                             code = page_sub_number[1];
                                             break;
                                         default:
-                                            code = (int)' ';
+                                            code = ' ';
                                             break;
                                     }
                                 }
