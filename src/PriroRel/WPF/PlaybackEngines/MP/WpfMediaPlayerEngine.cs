@@ -354,9 +354,9 @@ namespace PriroRel.WPF.PlaybackEngines.MP
                 _MediaElement.Stop();
 
             }
-            catch (Exception eeeeeee)
+            catch (Exception ex)
             {
-                Log.WriteLine("MPStop " + eeeeeee.Message);
+                Log.WriteLine("MPStop " + ex.Message);
             }
         }
         public override void DoMute(bool mute)
@@ -370,9 +370,9 @@ namespace PriroRel.WPF.PlaybackEngines.MP
                 {
                     _MediaElement.Pause();
                 }
-                catch (Exception eeeeeee)
+                catch (Exception ex)
                 {
-                    Log.WriteLine("DoPause " + eeeeeee.Message);
+                    Log.WriteLine("DoPause " + ex.Message);
                 }
                 _Paused = true;
             }
@@ -385,9 +385,9 @@ namespace PriroRel.WPF.PlaybackEngines.MP
                 {
                     _MediaElement.Play();
                 }
-                catch (Exception eeeeeee)
+                catch (Exception ex)
                 {
-                    Log.WriteLine("DoPlay " + eeeeeee.Message);
+                    Log.WriteLine("DoPlay " + ex.Message);
                 }
                 _Paused = false;
             }
@@ -407,9 +407,9 @@ namespace PriroRel.WPF.PlaybackEngines.MP
                         _MediaElement.Pause();
                     }
                 }
-                catch (Exception eeeeeee)
+                catch (Exception ex)
                 {
-                    Log.WriteLine("Pause " + _Paused.ToString() + " " + eeeeeee.Message);
+                    Log.WriteLine("Pause " + _Paused.ToString() + " " + ex.Message);
                 }
                 _Paused = !_Paused;
                 return _Paused;
@@ -532,12 +532,10 @@ namespace PriroRel.WPF.PlaybackEngines.MP
             current = -1;
             List<StreamItem> l = new List<StreamItem>();
             if (needAudio == false) return l;
-            bool bIsInited = intIsInited();
             return l;
         }
         public override bool SetSubtitlesTrack(StreamItem item)
         {
-            bool bIsInited = intIsInited();
             return true;
         }
         public override void intUpdateTimeShiftStatus(ref TimeShiftStatus tss)
@@ -547,33 +545,27 @@ namespace PriroRel.WPF.PlaybackEngines.MP
 
         void SafeGetDurationHelper(ManualResetEvent ev)
         {
-            TimeSpan ii = TimeSpan.Zero;
+            TimeSpan duration = TimeSpan.Zero;
             try
             {
-                ii = _MediaElement.NaturalDuration.HasTimeSpan ? _MediaElement.NaturalDuration.TimeSpan : TimeSpan.MaxValue;
+                duration = _MediaElement.NaturalDuration.HasTimeSpan ? _MediaElement.NaturalDuration.TimeSpan : TimeSpan.MaxValue;
                 _LastPosition = _MediaElement.Position;
             }
             catch (Exception)
             {
             }
-            if (ii == TimeSpan.MaxValue)
-                ii = TimeSpan.FromSeconds(-1);
+            if (duration == TimeSpan.MaxValue)
+                duration = TimeSpan.FromSeconds(-1);
 
-            _LastDuration = ii;
+            _LastDuration = duration;
             if (ev != null) ev.Set();
         }
 
         TimeSpan SafeGetDuration(out TimeSpan position)
         {
-            TimeSpan d = TimeSpan.Zero;
-
-            TimeSpan p = TimeSpan.Zero;
-
             SafeGetDurationHelper(null);
             position = _LastPosition;
-            d = _LastDuration;
-
-            return d;
+            return _LastDuration;
         }
 
         public void intUpdateTimeShiftStatus2(TimeShiftStatus tss)
@@ -582,8 +574,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
             try
             {
                 tss.m_Type = EPlaybackType.UnknownLive;
-                bool bIsInited = intIsInited();
-                if (bIsInited)
+                if (intIsInited())
                 {
                    
 
@@ -623,8 +614,7 @@ namespace PriroRel.WPF.PlaybackEngines.MP
         }
         public override bool intNavChangePosition(TimeSpan seconds, bool isOffset, int generation)
         {
-            bool bIsInited = intIsInited();
-            if (bIsInited)
+            if (intIsInited())
             {
                 try
                 {
@@ -643,9 +633,9 @@ namespace PriroRel.WPF.PlaybackEngines.MP
 
                     }
                 }
-                catch (Exception eeeeeee)
+                catch (Exception ex)
                 {
-                    Log.WriteLine("MP.Engine_NavChangePosition Error " + eeeeeee.Message);
+                    Log.WriteLine("MP.Engine_NavChangePosition Error " + ex.Message);
 
                 }
 
