@@ -20,14 +20,14 @@ namespace PriroRel.WPF.Renderers.Helpers
         {
             this.DELTA_X = deltaX;
             this._View = view;
-            _View.MouseDown += NativeScrollViewRenderer_PointerPressed;
-            _View.MouseUp += NativeScrollViewRenderer_PointerReleased;
+            _View.MouseDown += _View_PointerPressed;
+            _View.MouseUp += _View_PointerReleased;
         }
 
         public void DoneEvents()
         {
-            _View.MouseDown -= NativeScrollViewRenderer_PointerPressed;
-            _View.MouseUp -= NativeScrollViewRenderer_PointerReleased;
+            _View.MouseDown -= _View_PointerPressed;
+            _View.MouseUp -= _View_PointerReleased;
             this._View = null;
         }
 
@@ -89,7 +89,7 @@ namespace PriroRel.WPF.Renderers.Helpers
             }
         }
 
-        private void NativeScrollViewRenderer_PointerReleased(object sender, MouseButtonEventArgs e)
+        private void _View_PointerReleased(object sender, MouseButtonEventArgs e)
         {
             if (e.ChangedButton == MouseButton.Left)
             {
@@ -97,7 +97,7 @@ namespace PriroRel.WPF.Renderers.Helpers
             }
         }
 
-        private void NativeScrollViewRenderer_PointerPressed(object sender, MouseButtonEventArgs e)
+        private void _View_PointerPressed(object sender, MouseButtonEventArgs e)
         {
             if (e.ChangedButton == MouseButton.Left)
             {

@@ -38,10 +38,10 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 			Style = (Style)System.Windows.Application.Current.Resources["ChannelListListViewTemplate"];
 			var x = GroupStyle; // tak żeby go utworzyć w odpowiednim miejscu w drzewie
 
-			PreviewMouseDown += WpfChannelListView_MouseDown;
-			PreviewMouseUp += WpfChannelListView_PreviewMouseUp;
-			PreviewKeyDown += WpfChannelListView_PreviewKeyDown;
-			PreviewKeyUp += WpfChannelListView_PreviewKeyUp;
+			PreviewMouseDown += WpfEpgEventsListView_MouseDown;
+			PreviewMouseUp += WpfEpgEventsListView_PreviewMouseUp;
+			PreviewKeyDown += WpfEpgEventsListView_PreviewKeyDown;
+			PreviewKeyUp += WpfEpgEventsListView_PreviewKeyUp;
 
 			SelectionMode = SelectionMode.Single;
 			Focusable = true;
@@ -49,7 +49,7 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 			MaxHeight = UIC.AppWindows.AppWindowsManager.MainWindow.DisplayState.ScreenHeightDip;
 		}
 
-		private void WpfChannelListView_PreviewKeyUp(object sender, KeyEventArgs e)
+		private void WpfEpgEventsListView_PreviewKeyUp(object sender, KeyEventArgs e)
 		{
 			if (MyKeycodes.IsOKKey(PriroRel.WPF.Code.KeyConvertor.ToCPC(e)))
 			{
@@ -72,7 +72,7 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 				e.Handled = false;
 		}
 
-		private void WpfChannelListView_PreviewKeyDown(object sender, KeyEventArgs e)
+		private void WpfEpgEventsListView_PreviewKeyDown(object sender, KeyEventArgs e)
 		{
 			if (MyKeycodes.IsOKKey(PriroRel.WPF.Code.KeyConvertor.ToCPC(e)))
 			{
@@ -98,7 +98,7 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 			return -1;
 		}
 
-		private void WpfChannelListView_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+		private void WpfEpgEventsListView_PreviewMouseUp(object sender, MouseButtonEventArgs e)
 		{
 			if (e.ChangedButton == MouseButton.Left)
 			{
@@ -120,7 +120,7 @@ namespace PriroRel.WPF.Renderers.NativeEpg
 			}
 		}
 
-		private void WpfChannelListView_MouseDown(object sender, MouseButtonEventArgs e)
+		private void WpfEpgEventsListView_MouseDown(object sender, MouseButtonEventArgs e)
 		{
 			if (e.ChangedButton == MouseButton.Right)
 			{
