@@ -20,7 +20,7 @@ namespace PriroRel.WPF.Renderers.NativeChannelList
         {
             get
             {
-                return ChannelItemBaseModel.g_CurrentMaxLines * FontSize * ((App.g_UiWindow as Control).FontFamily.LineSpacing);
+                return ChannelItemBaseModel.g_CurrentMaxLines * FontSize * App.g_UiWindow.FontFamily.LineSpacing;
             }
         }
 
@@ -59,7 +59,7 @@ namespace PriroRel.WPF.Renderers.NativeChannelList
         {
             get
             {
-                return ChannelItemBaseModel.g_CurrentMaxLines * DescriptionFontSize * ((App.g_UiWindow as Control).FontFamily.LineSpacing);
+                return ChannelItemBaseModel.g_CurrentMaxLines * DescriptionFontSize * App.g_UiWindow.FontFamily.LineSpacing;
             }
         }
 
