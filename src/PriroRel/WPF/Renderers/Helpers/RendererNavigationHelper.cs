@@ -265,20 +265,13 @@ namespace PriroRel.WPF.Renderers.Helpers
         {
             try
             {
-                FrameworkElement tmp = view;
-
-                if (tmp != null)
+                if (view != null)
                 {
-                    FrameworkElement fe = tmp;
-
                     if (hasFocus)
                     {
                         MyCurrentFocus = view;
 
-                        if (fe != null)
-                        {
-                            fe.Focus();
-                        }
+                        view.Focus();
 
                         MyCurrentFocus.BringIntoView();
                     }
