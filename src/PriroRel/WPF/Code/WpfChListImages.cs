@@ -74,13 +74,13 @@ namespace PriroRel.WPF.Code
 			return null;
 		}
 
-		static Dictionary<string, ImageSource> _UwpUIImagesCache = new Dictionary<string, ImageSource>();
+		static Dictionary<string, ImageSource> _WpfUIImagesCache = new Dictionary<string, ImageSource>();
 		public static ImageSource WpfMyImage(string s)
 		{
 			ImageSource cachedImage = null;
 			try
 			{
-				if (_UwpUIImagesCache.TryGetValue(s, out cachedImage))
+				if (_WpfUIImagesCache.TryGetValue(s, out cachedImage))
 				{
 					return cachedImage;
 				}
@@ -88,13 +88,13 @@ namespace PriroRel.WPF.Code
 				cachedImage = new BitmapImage(new Uri(s));
 			}
 			catch { }
-			_UwpUIImagesCache[s] = cachedImage;
+			_WpfUIImagesCache[s] = cachedImage;
 			return cachedImage;
 		}
 
 		public static void ResetCache()
 		{
-			_UwpUIImagesCache.Clear();
+			_WpfUIImagesCache.Clear();
 		}
 
 		public static BitmapImage Convert(MyImageSource s)
