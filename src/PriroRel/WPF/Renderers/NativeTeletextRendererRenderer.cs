@@ -82,7 +82,7 @@ namespace PriroRel.WPF.Renderers
                 _View.Renderer = this;
                 _CommonRender = new TeletextRenderBase(_View.API);
 
-                _CommonRender.LeftBorderDp = (float)Dimentions.LeftRightBorder;
+                _CommonRender.LeftBorderDp = Dimentions.LeftRightBorder;
 
                 Control.MouseDown += Control_MouseDown;
                 Control.MouseUp += Control_MouseUp;
