@@ -498,9 +498,8 @@ namespace PriroRel.OSD.ChannelInfo
                 _SmallButtonsMode = smallButtons;
                 foreach (IBaseForButtonAndDiv c in _AllButtons)
                 {
-                    IBaseForButtonAndDiv d;
-                    if ((d = c) != null)
-                        d.OnResize(smallButtons, _bNeedDiv);
+                    if (c != null)
+                        c.OnResize(smallButtons, _bNeedDiv);
                 }
             }
             UpdateVisibleOfButtons(zoneWidth);
